@@ -1,0 +1,20 @@
+using Newtonsoft.Json;
+
+namespace BellaTo.Domain.Model.Api
+{
+    public class AddressDto
+    {
+        public string City { get; set; }
+        public string State { get; set; }
+        public string ZipCode { get; set; }
+
+        public string Apartment { get; set; }
+
+        /// <summary>
+        /// Maps the JSON field "Street" to StreetAddress.
+        /// </summary>
+        [JsonProperty("Street")]
+        public string StreetAddress { get; set; }
+    }
+
+}

@@ -1,0 +1,20 @@
+using System.Threading.Tasks;
+using BellaTo.Domain.Model.Api;
+
+namespace BellaTo.Domain.Repository.Abstract
+{
+    public interface INotificationsRepository
+    {
+        /// <summary>
+        /// Registers this device id together with the notification settings.
+        /// </summary>
+        Task<bool> EnableNotifications(string RegistrationId, NotificationRequest model);
+
+        /// <summary>
+        /// changeStatus is passed through to the disable request.
+        /// </summary>
+        Task<bool> DisableNotifications(string RegistrationIdб, bool changeStatus);
+
+        Task<bool> ResetNotificationsBadge();
+    }
+}

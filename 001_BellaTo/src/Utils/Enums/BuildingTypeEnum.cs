@@ -1,0 +1,11 @@
+namespace BellaTo.Utils.Enums
+{
+    /// <summary>
+    /// Kind of building the app is configured for.
+    /// </summary>
+    public enum BuildingTypeEnum
+    {
+        Multifamily,
+        Commercial
+    }
+}

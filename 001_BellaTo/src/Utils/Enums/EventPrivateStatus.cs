@@ -1,0 +1,11 @@
+namespace BellaTo.Utils.Enums
+{
+    /// <summary>
+    /// Public or private visibility of an event.
+    /// </summary>
+    public enum EventPrivateStatus
+    {
+        Public,
+        Private
+    }
+}

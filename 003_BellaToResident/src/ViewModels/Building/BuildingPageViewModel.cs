@@ -1,0 +1,228 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows.Input;
+using Acr.UserDialogs;
+using BellaTo.Domain;
+using BellaTo.Domain.Interactor.Abstract;
+using BellaTo.Domain.Model.Domain;
+using BellaTo.Resident.Utils;
+using BellaTo.Utils.Exceptions;
+using BellaTo.ViewModels;
+using Prism.Commands;
+using Prism.Navigation;
+using Xamarin.Essentials;
+using static BellaTo.Domain.Model.Domain.AppAttribute;
+
+namespace BellaTo.Resident.ViewModels.Building
+{
+    /// <summary>
+    /// Building tab: lists the app attribute services in SortOrder and sends each service type to
+    /// an e-mail composer, a web page, a ride-share app or the team list.
+    /// </summary>
+    public class BuildingPageViewModel : ViewModelBase
+    {
+        #region -- Private helpers --
+
+        private ObservableCollection<AppAttributeServices> _appAttributeServices;
+        private string _buildingName;
+
+        #endregion -- Private helpers --
+
+        #region -- Constructors --
+        private readonly IBuildingInteractor _myBuildingInteractor;
+        protected readonly INotificationsInteractor _notificationsInteractor;
+
+        public BuildingPageViewModel(INavigationService navigationService,
+                                     IUserDialogs userDialogs,
+                                     IBuildingInteractor myBuildingInteractor,
+                                     INotificationsInteractor notificationsInteractor) : base(navigationService, userDialogs)
+        {
+
+            _myBuildingInteractor = myBuildingInteractor;
+            _notificationsInteractor = notificationsInteractor;
+            Title = "Building";
+            BuildingName = AppInfo.Name;
+            // Loading starts in the background from the constructor, so the page appears before
+            // the data arrives and the constructor never waits on the network.
+            Task.Run(async () => await OnRetry());
+        }
+
+        #endregion -- Constructors --
+
+        #region -- Overrides --
+
+        protected override async Task OnRetry()
+        {
+            // Always forces a fresh load, for both the first load and pull-to-refresh.
+            await Init(true);
+        }
+
+        #endregion -- Overrides --
+
+        #region -- ICommand implementations --
+
+        public ICommand RefreshCommand => new DelegateCommand(async () => await OnRetry());
+
+        #endregion -- ICommand implementations --
+
+        #region -- Public properties --
+
+        public ObservableCollection<AppAttributeServices> AppAttributeServices
+        {
+            get => _appAttributeServices;
+            set => SetProperty(ref _appAttributeServices, value);
+        }
+
+        public string BuildingName
+        {
+            get => _buildingName;
+            set => SetProperty(ref _buildingName, value);
+        }
+
+        #endregion -- Public properties --
+
+        #region -- Private helpers --
+
+        private async Task Init(bool force = false)
+        {
+            try
+            {
+                var appAttributeResponse = await _myBuildingInteractor.GetAppAttributes(force);
+                if (appAttributeResponse.IsSuccessful)
+                {
+                    AppAttributeServices = new ObservableCollection<AppAttributeServices>(appAttributeResponse.Data.OrderBy(x => x.SortOrder).ToList());
+
+                    foreach (var sort in AppAttributeServices)
+                    {
+                        // OrderBy returns a new sequence and the result is dropped here, so the
+                        // inner AppAttributes keep the order they came in.
+                        sort.AppAttributes.OrderBy(x => x.SortOrder);
+                    }
+                    return;
+                }
+
+                // On an unsuccessful response the current list stays in place and only Error is
+                // set.
+                Error = GetErrorText(appAttributeResponse.ErrorMessage);
+            }
+            catch (BellaToException exception) { await HandleExceptions(exception); }
+            catch (Exception ex) { await _userDialogs.AlertAsync(GetErrorText(ex.Message)); }
+        }
+
+        /// <summary>
+        /// async void, so every exception has to be caught inside; one that escaped could not be
+        /// observed by the caller.
+        /// </summary>
+        public async void BuildingInternalServiceNavigation(AppAttribute appAttribute)
+        {
+            switch (appAttribute.Type)
+            {
+                case (int)AppAttributeType.NewIssue:
+
+                    try
+                    {
+                        // Cc and Bcc always get one entry each, even when that attribute value is
+                        // null or empty.
+                        var message = new EmailMessage
+                        {
+                            Subject = appAttribute.Subject,
+                            Body = string.Empty,
+                            To = new List<string> { appAttribute.Email },
+                            Cc = new List<string> { appAttribute.CC },
+                            Bcc = new List<string> { appAttribute.BCC }
+                        };
+                        await Email.ComposeAsync(message);
+                    }
+                    catch (Exception)
+                    {
+                        // Any composer failure, such as having no mail client, ends in the same
+                        // generic alert.
+                        await _userDialogs.AlertAsync("Content not Found !!!");
+                    }
+
+                    break;
+                // DigitalMailRoom, Package and Concierge all open the web page with the same
+                // parameters; only the Type value differs.
+                case (int)AppAttributeType.DigitalMailRoom:
+                    var parametersDigitalMailRoom = new NavigationParameters
+                    {
+                        { "appAttribute", appAttribute},
+                        { "title", appAttribute.Name }
+                    };
+                    await NavigationFlow.NavigateToWebPage(NavigationService, parametersDigitalMailRoom);
+                    break;
+                case (int)AppAttributeType.Rideshare:
+                    await OpenRideShareAsync(appAttribute);
+                    break;
+                case (int)AppAttributeType.Package:
+                    var parametersDigitalPackageTracking = new NavigationParameters
+                    {
+                        { "appAttribute", appAttribute},
+                        { "title", appAttribute.Name }
+                    };
+                    await NavigationFlow.NavigateToWebPage(NavigationService, parametersDigitalPackageTracking);
+                    break;
+                case (int)AppAttributeType.Concierge:
+                    var parametersDigitalConcierges = new NavigationParameters
+                    {
+                        { "appAttribute", appAttribute},
+                        { "title", appAttribute.Name}
+                    };
+                    await NavigationFlow.NavigateToWebPage(NavigationService, parametersDigitalConcierges);
+                    break;
+                case (int)AppAttributeType.CommunityTeams:
+                    var parametersDigitalCommunity = new NavigationParameters
+                    {
+                        { "appAttribute", appAttribute},
+                        { "title", appAttribute.Name }
+                    };
+                    await NavigationFlow.NavigateToCommunityTeamPage(NavigationService, parametersDigitalCommunity);
+                    break;
+                // Amenities share the community team page, which picks its list by the attribute's
+                // Type.
+                case (int)AppAttributeType.Amenities:
+                    var parametersAmenities = new NavigationParameters
+                    {
+                        { "appAttribute", appAttribute},
+                        { "title", appAttribute.Name }
+                    };
+                    await NavigationFlow.NavigateToCommunityTeamPage(NavigationService, parametersAmenities);
+                    break;
+                default:
+                    await _userDialogs.AlertAsync("Content not Found !!!");
+                    break;
+            }
+        }
+
+        public async Task OpenRideShareAsync(AppAttribute appAttribute)
+        {
+            try
+            {
+                var appUrl = appAttribute.AppLink;
+                // A link without ":" gives IndexOf -1, so Substring throws; the catch below turns
+                // that into the generic alert.
+                if (await Launcher.CanOpenAsync(appUrl.Substring(0, appUrl.IndexOf(":")) + "://"))
+                {
+                    await Launcher.OpenAsync(appUrl);
+                }
+                else
+                {
+                    var parametersDigitalConcierges = new NavigationParameters
+                    {
+                        { "appAttribute", appAttribute},
+                        { "title", appAttribute.Name}
+                    };
+                    await NavigationFlow.NavigateToWebPage(NavigationService, parametersDigitalConcierges);
+                }
+            }
+            catch (Exception)
+            {
+                await _userDialogs.AlertAsync("Content not Found !!!");
+            }
+        }
+        #endregion -- Private helpers --
+    }
+}

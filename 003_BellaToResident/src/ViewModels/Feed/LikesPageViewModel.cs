@@ -1,0 +1,41 @@
+using Acr.UserDialogs;
+using BellaTo.Domain.Interactor.Abstract;
+using BellaTo.ViewModels.Feed;
+using Prism.Navigation;
+using System;
+using System.Threading.Tasks;
+using BellaTo.Resident.Utils;
+using BellaTo.Views.Logout;
+using BellaTo.Resident.ViewModels.Account;
+using Rg.Plugins.Popup.Contracts;
+
+namespace BellaTo.Resident.ViewModels.Feed
+{
+    public class LikesPageViewModel : LikesPageBaseViewModel
+    {
+        public LikesPageViewModel(INavigationService navigationService, IUserDialogs userDialogs, IFeedInteractor feedInteractor, IAuthInteractor authInteractor, IPopupNavigation popupNavigation) : base(navigationService, userDialogs, feedInteractor, authInteractor, popupNavigation)
+        {
+        }
+
+        /// <summary>
+        /// Shows the logout confirmation popup, bound to a new view model that receives this page's
+        /// services.
+        /// </summary>
+        protected override async Task OnLogOut()
+        {
+            var popup = new LogoutPopupPage
+            {
+                BindingContext = new LogoutPopupPageViewModel(NavigationService, _userDialogs, _popupNavigation, _authInteractor)
+            };
+            await _popupNavigation.PushAsync(popup);
+        }
+
+        /// <summary>
+        /// Absolute navigation resets the stack so Back cannot return to the likes list.
+        /// </summary>
+        protected override async Task OnLogoutToLoginPage()
+        {
+            await NavigationFlow.NavigateToLoginPageAbsolute(NavigationService);
+        }
+    }
+}

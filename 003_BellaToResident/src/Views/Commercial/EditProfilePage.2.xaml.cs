@@ -1,0 +1,10 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace BellaTo.Resident.Views.Commercial
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class EditProfilePage : ContentPage
+    {
+    }
+}
