@@ -1,0 +1,201 @@
+// Stand-in for the Android head (MainActivity): starts the app on a headless Xamarin.Forms, shows its screen as text and takes a user's commands.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Xamarin.Forms;
+
+namespace BellaTo.Host
+{
+    /// <summary>
+    /// The phone, headless. Start creates the app on the main loop and sends it start; Screen and Run
+    /// return the screen once the app has settled (MainLoop.WaitSettled). Commands: show, type N TEXT,
+    /// tap N, back, resume, photo PATH (quit is the caller's). One Host at a time per process:
+    /// Xamarin.Forms keeps its platform and Application.Current in statics.
+    /// </summary>
+    public sealed class Host : IDisposable
+    {
+        public readonly MainLoop Loop = new MainLoop();
+        readonly List<string> _crashes = new List<string>();
+        XfDialogs _dialogs;
+        List<Page> _shown = new List<Page>();
+        ScreenText _last;
+
+        public Application App { get; private set; }
+
+        /// <summary>The phone's start: Forms.Init, LoadApplication(create()), then the app's start.</summary>
+        public void Start(Func<Application> create)
+        {
+            Loop.Unhandled += e =>
+            {
+                Console.Error.WriteLine("[host] unhandled: " + e);
+                lock (_crashes)
+                    _crashes.Add(e.GetType().Name + ": " + e.Message);
+            };
+            Loop.Invoke(() =>
+            {
+                HeadlessPlatform.Init(Loop);
+                _dialogs = new XfDialogs();
+                App = create();
+                App.SendStart();
+                return 0;
+            });
+        }
+
+        /// <summary>The settled screen as text, with its elements numbered.</summary>
+        public string Screen()
+        {
+            // Pages coming into view get Appearing (their view models often load there): settle again after.
+            for (var i = 0; i < 10; i++)
+            {
+                Loop.WaitSettled(WaitingForUser);
+                if (!Loop.Invoke(UpdateShown))
+                    break;
+            }
+            return Loop.Invoke(() =>
+            {
+                var screen = new ScreenText();
+                lock (_crashes)
+                {
+                    foreach (var crash in _crashes)
+                        screen.Heading("!! " + crash);
+                    _crashes.Clear();
+                }
+                screen.Page(Popups().LastOrDefault() ?? TopPage());
+                foreach (var dialog in Dialogs())
+                    screen.Dialog(dialog);
+                _last = screen;
+                // Rows drawn for the first time come into view now (a list's end may load more, shown next time).
+                foreach (var appearing in screen.Appearing)
+                    appearing();
+                return screen.ToString();
+            });
+        }
+
+        /// <summary>Runs one command on the main loop, then returns the settled screen.</summary>
+        public string Run(string command)
+        {
+            if (_last == null && command.Trim() != "show")
+                Screen();
+            string error = null;
+            try { Loop.Invoke(() => { Execute(command.Trim()); return 0; }); }
+            catch (Exception e) { error = "?? " + e.Message + Environment.NewLine; }
+            return error + Screen();
+        }
+
+        void Execute(string command)
+        {
+            var parts = command.Split(' ', 3);
+            switch (parts[0])
+            {
+                case "show":
+                case "":
+                    return;
+                case "tap":
+                    (Target(parts).Tap ?? throw new InvalidOperationException("nothing to tap there"))();
+                    return;
+                case "type":
+                    (Target(parts).Type ?? throw new InvalidOperationException("nothing to type in there"))(parts.Length > 2 ? parts[2] : "");
+                    return;
+                case "back":
+                    Back();
+                    return;
+                case "resume":
+                    App.SendSleep();
+                    App.SendResume();
+                    return;
+                case "photo":
+                    StandIns.SetNextPhoto(command.Substring(6).Trim());
+                    return;
+                default:
+                    throw new InvalidOperationException("commands: show, type N TEXT, tap N, back, resume, photo PATH, quit");
+            }
+        }
+
+        ScreenText.Target Target(string[] parts)
+        {
+            if (parts.Length < 2 || !int.TryParse(parts[1], out var n) || n < 1 || n > _last.Targets.Count)
+                throw new InvalidOperationException("no element " + (parts.Length > 1 ? parts[1] : "given"));
+            if (n <= _last.Blocked)
+                throw new InvalidOperationException("a dialog is open: answer it first");
+            return _last.Targets[n - 1];
+        }
+
+        /// <summary>The phone's back button: an open dialog is cancelled, a popup gets it, else the page on top.</summary>
+        void Back()
+        {
+            var dialog = Dialogs().LastOrDefault(d => d.Back != null);
+            var popup = Popups().LastOrDefault();
+            if (dialog != null)
+                dialog.Back();
+            else if (popup != null)
+                StandIns.PopupBack(popup);
+            else if (!TopPage().SendBackButtonPressed())
+                throw new InvalidOperationException("back not handled: a phone would leave the app");
+        }
+
+        /// <summary>The top of the modal stack, else the main page.</summary>
+        Page TopPage() => App.MainPage.Navigation.ModalStack.LastOrDefault() ?? App.MainPage;
+
+        IReadOnlyList<Page> Popups() => StandIns.Popups();
+
+        IEnumerable<Dialog> Dialogs() => _dialogs.Open.Concat(StandIns.AcrDialogs());
+
+        // An open dialog with buttons means the app waits for the user, not for itself.
+        bool WaitingForUser() => Dialogs().Any(d => d.Buttons.Count > 0);
+
+        /// <summary>
+        /// What the renderers would do as pages come and go: pages now in view get Appearing, pages
+        /// gone get Disappearing; every page is "platform enabled" so its alerts are sent at once.
+        /// True when something was sent.
+        /// </summary>
+        bool UpdateShown()
+        {
+            if (App.MainPage == null)
+                return false;
+            foreach (var page in AllPages())
+                page.IsPlatformEnabled = true;
+            var shown = new List<Page>();
+            AddShown(TopPage(), shown);
+            foreach (var popup in Popups())
+                AddShown(popup, shown);
+            var gone = _shown.Where(p => !shown.Contains(p)).Reverse().ToList();
+            var come = shown.Where(p => !_shown.Contains(p)).ToList();
+            _shown = shown;
+            foreach (var page in gone)
+                page.SendDisappearing();
+            foreach (var page in come)
+                page.SendAppearing();
+            return gone.Count + come.Count > 0;
+        }
+
+        static void AddShown(Page page, List<Page> shown)
+        {
+            for (; page != null; page = page is NavigationPage nav ? nav.CurrentPage : page is TabbedPage tabs ? tabs.CurrentPage : null)
+                shown.Add(page);
+        }
+
+        IEnumerable<Page> AllPages()
+        {
+            var roots = new List<Page> { App.MainPage };
+            roots.AddRange(App.MainPage.Navigation.ModalStack);
+            roots.AddRange(Popups());
+            var pages = new List<Page>();
+            foreach (var root in roots)
+                AddAll(root, pages);
+            return pages;
+        }
+
+        static void AddAll(Page page, List<Page> pages)
+        {
+            pages.Add(page);
+            foreach (var child in page is NavigationPage nav ? nav.Navigation.NavigationStack : page is TabbedPage tabs ? tabs.Children : (IEnumerable<Page>)Array.Empty<Page>())
+                AddAll(child, pages);
+        }
+
+        public void Dispose()
+        {
+            Loop.Invoke(() => { _dialogs?.Dispose(); return 0; });
+            Loop.Stop();
+        }
+    }
+}
