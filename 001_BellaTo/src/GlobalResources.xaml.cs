@@ -1,3 +1,4 @@
+using System.Linq;
 using BellaTo.Global.Entities;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -14,6 +15,11 @@ namespace BellaTo
         public GlobalResources()
         {
             InitializeComponent();
+            // Code looks the font names up as strings, so each one's value for this platform is
+            // taken out of its OnPlatform here; XAML reads them the same either way.
+            foreach (var key in Keys.ToList())
+                if (this[key] is OnPlatform<string> fontName)
+                    this[key] = (string)fontName;
         }
     }
 }

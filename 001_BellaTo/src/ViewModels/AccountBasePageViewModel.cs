@@ -1,5 +1,6 @@
 using Acr.UserDialogs;
 using BellaTo.Controls;
+using StateManager = BellaTo.Controls.StateManager;
 using BellaTo.Domain;
 using BellaTo.Domain.Interactor.Abstract;
 using BellaTo.Utils;

@@ -1,5 +1,6 @@
 using Acr.UserDialogs;
 using BellaTo.Controls;
+using StateManager = BellaTo.Controls.StateManager;
 using BellaTo.Utils;
 using BellaTo.Utils.Exceptions;
 using Prism.Commands;

@@ -1,5 +1,6 @@
 using Acr.UserDialogs;
 using BellaTo.Controls;
+using StateManager = BellaTo.Controls.StateManager;
 using Prism.Navigation;
 
 namespace BellaTo.ViewModels

@@ -20,7 +20,6 @@ using BellaTo.ViewModels;
 using Prism.Commands;
 using Prism.Navigation;
 using Rg.Plugins.Popup.Contracts;
-using BellaTo.Controls.Popup;
 using BellaTo.Domain.Model.Domain;
 using BellaTo.Resident.Views.Events;
 using BellaTo.Utils.Enums;

@@ -2,7 +2,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
 using BellaTo.Controls.InfiniteScrolling;
-using BellaTo.Controls.StateLayout;
 using BellaTo.Domain.Interactor.Abstract;
 using BellaTo.Domain.Model.Api;
 using BellaTo.Domain.Model.Domain;
@@ -13,7 +12,7 @@ using Prism.Commands;
 using Prism.Navigation;
 using Rg.Plugins.Popup.Contracts;
 using System.Windows.Input;
-using static BellaTo.Controls.StateManager;
+using BellaTo.Controls.StateManager;
 
 namespace BellaTo.ViewModels.Feed
 {

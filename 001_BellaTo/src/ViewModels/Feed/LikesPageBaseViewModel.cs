@@ -2,7 +2,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
 using BellaTo.Controls.InfiniteScrolling;
-using BellaTo.Controls.StateLayout;
 using BellaTo.Domain;
 using BellaTo.Domain.Interactor.Abstract;
 using BellaTo.Domain.Model.Domain;
@@ -12,7 +11,7 @@ using Prism.Commands;
 using Prism.Navigation;
 using Rg.Plugins.Popup.Contracts;
 using System.Windows.Input;
-using static BellaTo.Controls.StateManager;
+using BellaTo.Controls.StateManager;
 
 namespace BellaTo.ViewModels.Feed
 {
@@ -157,7 +156,7 @@ namespace BellaTo.ViewModels.Feed
             }
 
             // Unlike comments, an empty result shows the empty-data state instead of a blank list.
-            State = LikedUsers.Count > 0 ? States.Normal : States.EmptyData;
+            State = LikedUsers.Count > 0 ? States.Normal : States.NoData;
         }
 
         private void OnInitError(string errorMessage)

@@ -276,7 +276,7 @@ namespace BellaTo.ViewModels.Feed
             // the Empty state below is therefore never reached.
             Complaints.Add(otherItem);
 
-            State = Complaints.Count > 0 ? States.Normal : States.Empty;
+            State = Complaints.Count > 0 ? States.Normal : States.NoData;
         }
 
         private void OnInitError(string errorMessage)

@@ -6,7 +6,6 @@ using BellaTo.Domain.Interactor.Abstract;
 using BellaTo.Resident.Utils;
 using BellaTo.Utils;
 using BellaTo.Utils.Exceptions;
-using BellaTo.Utils.Resources;
 using BellaTo.ViewModels.Events;
 using Prism.Navigation;
 

@@ -7,7 +7,6 @@ using BellaTo.Domain.Request;
 using BellaTo.Resident.Utils;
 using BellaTo.Resident.ViewModels.Account;
 using BellaTo.Utils.Exceptions;
-using BellaTo.Utils.Resources;
 using BellaTo.ViewModels;
 using BellaTo.ViewModels.Feed;
 using BellaTo.Views.Logout;

@@ -11,7 +11,6 @@ using BellaTo.Resident.ViewModels.Account;
 using BellaTo.Utils;
 using BellaTo.Utils.Exceptions;
 using BellaTo.Utils.Managers.Abstract;
-using BellaTo.Utils.Resources;
 using BellaTo.ViewModels;
 using BellaTo.ViewModels.Feed;
 using BellaTo.Views.Logout;

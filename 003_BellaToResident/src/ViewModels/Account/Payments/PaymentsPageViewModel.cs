@@ -5,6 +5,7 @@ using Acr.UserDialogs;
 using BellaTo.Domain.Interactor.Abstract;
 using BellaTo.ViewModels;
 using BellaTo.Controls;
+using StateManager = BellaTo.Controls.StateManager;
 using BellaTo.Utils;
 using BellaTo.Utils.Exceptions;
 using BellaTo.Resident.Utils;
