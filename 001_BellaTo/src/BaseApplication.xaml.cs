@@ -2,10 +2,14 @@ using Acr.UserDialogs;
 using AutoMapper;
 using FFImageLoading;
 using FFImageLoading.Config;
+using BellaTo.Data.Cache.DataStore;
 using BellaTo.Domain.Api;
 using BellaTo.Domain.Interactor.Abstract;
+using BellaTo.Domain.Interactor.Implementation;
 using BellaTo.Domain.Model.Api;
 using BellaTo.Domain.Model.Domain;
+using BellaTo.Domain.Repository.Abstract;
+using BellaTo.Domain.Repository.Implementation;
 using BellaTo.Utils;
 using BellaTo.Utils.Http;
 using MonkeyCache;
@@ -66,6 +70,38 @@ namespace BellaTo
                 {new Unity.Injection.InjectionFactory(MonkeyCacheBarrelFactory)});
             unityContainer.RegisterSingleton<IMapper>(new Unity.Injection.InjectionMember[]
                 {new Unity.Injection.InjectionFactory(MapperFactory)});
+
+            unityContainer.RegisterInstance<IUserDialogs>(UserDialogs.Instance);
+            unityContainer.RegisterSingleton<IDataStore, MonkeyCacheDataStore>();
+
+            unityContainer.RegisterSingleton<IAccountRepository, AccountRepository>();
+            unityContainer.RegisterSingleton<IApplicationRepository, ApplicationRepository>();
+            unityContainer.RegisterSingleton<IAuthRepository, AuthRepository>();
+            unityContainer.RegisterSingleton<IBuildingRepository, BuildingRepository>();
+            unityContainer.RegisterSingleton<IEventsRepository, EventsRepository>();
+            unityContainer.RegisterSingleton<IFeedRepository, FeedRepository>();
+            unityContainer.RegisterSingleton<IInstructorsEventsRepository, InstructorsEventsRepository>();
+            unityContainer.RegisterSingleton<ILocationRepository, LocationRepository>();
+            unityContainer.RegisterSingleton<INotificationsRepository, NotificationsRepository>();
+            unityContainer.RegisterSingleton<IPaymentRepository, PaymentRepository>();
+            unityContainer.RegisterSingleton<ISurveyRepository, SurveyRepository>();
+
+            // Singletons: the sign-up steps share the auth interactor's registration models, and
+            // the view models listen to the events the account, events and instructor events
+            // interactors raise.
+            unityContainer.RegisterSingleton<IAccountInteractor, AccountInteractor>();
+            unityContainer.RegisterSingleton<IAuthInteractor, AuthInteractor>();
+            unityContainer.RegisterSingleton<IBuildingInteractor, BuildingInteractor>();
+            unityContainer.RegisterSingleton<IChoosePhotoInteractor, ChoosePhotoInteractor>();
+            unityContainer.RegisterSingleton<IEventsInteractor, EventsInteractor>();
+            unityContainer.RegisterSingleton<IFaqInteractor, FaqInteractor>();
+            unityContainer.RegisterSingleton<IFeedInteractor, FeedInteractor>();
+            unityContainer.RegisterSingleton<IInstructorEventsInteractor, InstructorEventsInteractor>();
+            unityContainer.RegisterSingleton<ILocationInteractor, LocationInteractor>();
+            unityContainer.RegisterSingleton<INotificationsInteractor, NotificationsInteractor>();
+            unityContainer.RegisterSingleton<IPaymentInteractor, PaymentInteractor>();
+            unityContainer.RegisterSingleton<IServicesInteractor, ServicesInteractor>();
+            unityContainer.RegisterSingleton<ISurveyInteractor, SurveyInteractor>();
         }
 
         private HttpClient HttpClientFactory(IUnityContainer container)
@@ -97,7 +133,8 @@ namespace BellaTo
         private IGoogleMapsApi GoogleMapsApiFactory(IUnityContainer container)
         {
             // This client reuses the same auth and connectivity chain but leaves out
-            // LogHttpMessageHandler. The maps calls send the app's token too, and are not logged.
+            // LogHttpMessageHandler. The maps calls are marked No Auth, so they carry no token,
+            // and are not logged.
             return RestService.For<IGoogleMapsApi>(new HttpClient(
                 new NoInternetHttpMessageHandler(
                     new AuthHttpClientHandler(
@@ -142,10 +179,10 @@ namespace BellaTo
                 cfg.CreateMap<BuildingServiceDto, Domain.BuildingService>();
                 cfg.CreateMap<FaqDto, Domain.FaqItem>();
 
-                cfg.CreateMap<InstructorRegisterDto, Domain.InstructorRegisterModel>();
+                cfg.CreateMap<InstructorRegisterDto, Domain.InstructorRegisterModel>().ReverseMap();
 
                 cfg.CreateMap<AddressDto, Domain.Address>();
-                cfg.CreateMap<GuestDto, Domain.Guest>();
+                cfg.CreateMap<GuestDto, Domain.Guest>().ReverseMap();
                 cfg.CreateMap<BuildingDto, Domain.BuildingInfo>()
                     .ForMember(to => to.Name, opt => opt.MapFrom(item => item.Name))
                     .ForMember(to => to.Address,

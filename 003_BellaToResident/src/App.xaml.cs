@@ -96,7 +96,7 @@ namespace BellaTo.Resident
                 await this.Container.Resolve<IAuthInteractor>().Logout(false);
                 // Building-type apps with no building stored must pick one before anything else;
                 // in every other case the welcome page follows.
-                if (BellaTo.Utils.Config.AppType == AppTypeEnum.Building && string.IsNullOrEmpty(Settings.BuildingId))
+                if (BellaTo.Utils.Config.AppType == AppTypeEnum.Multi && string.IsNullOrEmpty(Settings.BuildingId))
                     await NavigationFlow.NavigateToChooseBuildingPage(NavigationService, null);
                 else
                    await NavigationFlow.NavigateToWelcomePage(NavigationService);
@@ -308,21 +308,21 @@ namespace BellaTo.Resident
             // current app must be a PrismApplication.
             IContainerProvider container = (Prism.PrismApplicationBase.Current as PrismApplication).Container;
             ISurveyInteractor _surveyInteractor = container.Resolve<ISurveyInteractor>();
-            var responseSurvey = await _surveyInteractor.IsAnyPendingSurveysAsync(Settings.BuildingId, Settings.UserId, SurveyType.Event);
+            var responseSurvey = await _surveyInteractor.IsAnyPendingSurveysAsync(Settings.BuildingId, Settings.UserId, SurveyType.ServiceSurvey);
             // Success with an empty Id counts as no pending survey.
             if (responseSurvey.IsSuccessful && !string.IsNullOrEmpty(responseSurvey.Data.Id))
             {
                 Constants.survey = responseSurvey.Data;
-                Constants.SurveyType = (int)SurveyType.Event;
+                Constants.SurveyType = (int)SurveyType.ServiceSurvey;
                 return responseSurvey.Data;
             }
             else
             {
-                var responseSurveyAcc = await _surveyInteractor.IsAnyPendingSurveysAsync(Settings.BuildingId, Settings.UserId, SurveyType.Account);
+                var responseSurveyAcc = await _surveyInteractor.IsAnyPendingSurveysAsync(Settings.BuildingId, Settings.UserId, SurveyType.SatisfactionSurvey);
                 if (responseSurveyAcc.IsSuccessful && !string.IsNullOrEmpty(responseSurveyAcc.Data.Id))
                 {
                     Constants.survey = responseSurveyAcc.Data;
-                    Constants.SurveyType = (int)SurveyType.Account;
+                    Constants.SurveyType = (int)SurveyType.SatisfactionSurvey;
                     return responseSurveyAcc.Data;
                 }
                 else

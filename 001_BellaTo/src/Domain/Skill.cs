@@ -31,6 +31,10 @@ namespace BellaTo.Domain
 
     public class SkillsList : List<Skill>
     {
+        public SkillsList(params Skill[] skills) : base(skills)
+        {
+        }
+
         public string Heading { get; set; }
         /// <summary>
         /// Returns the list itself, not a copy, so Heading and items bind as one group.

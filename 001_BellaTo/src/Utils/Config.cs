@@ -14,7 +14,7 @@ namespace BellaTo.Utils
 #if BETA
             "Commercial"
 #else
-            "MultifamilyMultifamily"
+            "Multifamily"
 #endif
             );
         
@@ -34,12 +34,20 @@ namespace BellaTo.Utils
             "https://portal-prod.service.example/forgotpassword";
 #endif
         
-        public static string RestApi =>
+        /// <summary>
+        /// The BELLATO_SERVER setting (for example http://127.0.0.1:5080): where set, the app's
+        /// server, Google Places and Stripe are reached there instead of at the coded addresses.
+        /// </summary>
+        public static string Server => System.Environment.GetEnvironmentVariable("BELLATO_SERVER") is string server && server.Length > 0 ? server.TrimEnd('/') : null;
+
+        public static string StripeApiBase => Server;
+
+        public static string RestApi => Server != null ? Server + "/api/v3" :
             !Environment.Contains("demo")
                 ? "https://api-prod.service.example/api/v3"
                 : "https://api-demo.service.example/api/v3";
 
-        public static string SignalRHost =>
+        public static string SignalRHost => Server != null ? Server + "/realtime?" :
             !Environment.Contains("demo")
                 ? "https://api-prod.service.example/realtime?"
                 : "https://api-demo.service.example/realtime?";

@@ -15,7 +15,7 @@ namespace BellaTo.Utils
 
         public static string LogFileName = "log.txt";
 
-        public static string GoogleMapsApiBaseAddress = "https://maps.googleapis.com/maps";
+        public static string GoogleMapsApiBaseAddress => Config.Server != null ? Config.Server + "/maps" : "https://maps.googleapis.com/maps";
         public static string ProdEnviroment = "https://portal-prod.service.example/forgotpassword";
         public static string DevelopmentEnviroment => "dev-sandbox";
         public static double ToastExistTime = 2.5;

@@ -185,9 +185,9 @@ namespace BellaTo.Resident.Utils
 
         public static Task NavigateToEditProfilePage(this INavigationService navigationService, NavigationParameters param)
         {
-            // Both branches go to the same page, so the app type has no effect on where this
+            // Both branches go to the same page, so the building type has no effect on where this
             // navigates.
-            if (Config.AppType == BuildingTypeEnum.Commercial)
+            if (Config.BuildingType == BuildingTypeEnum.Commercial)
             {
                 return NavigationFlowBase.NavigateForResultAsync(navigationService, nameof(EditProfilePageViewModel), param);
             }
@@ -199,9 +199,9 @@ namespace BellaTo.Resident.Utils
 
         public static Task NavigateToSignUpStepTwoPage(this INavigationService navigationService)
         {
-            // ResidentByUnit buildings get the commercial step two; every other building type gets
+            // Commercial buildings get the commercial step two; every other building type gets
             // the multifamily step two.
-            if (Config.BuildingType == BuildingTypeEnum.ResidentByUnit)
+            if (Config.BuildingType == BuildingTypeEnum.Commercial)
             {
                 return NavigationFlowBase.NavigateForResultAsync(navigationService, nameof(CommertialStepTwoPageViewModel));
             }

@@ -41,7 +41,7 @@ namespace BellaTo.Resident.ViewModels
             Title = "";
             // The resident app shows the stored building name when one exists; otherwise it falls
             // back to the app's display name.
-            if (Config.AppType == AppTypeEnum.Resident && !string.IsNullOrEmpty(Settings.BuildingName))
+            if (Config.AppType == AppTypeEnum.Multi && !string.IsNullOrEmpty(Settings.BuildingName))
             {
                 BuildingName = Settings.BuildingName;
             }
@@ -56,10 +56,10 @@ namespace BellaTo.Resident.ViewModels
 
             switch (surveyType)
             {
-                case SurveyType.SurveyEvent_Company:
+                case SurveyType.ServiceSurvey:
                     IsFirstSurvey = true;
                     break;
-                case SurveyType.Confidential_Survey:
+                case SurveyType.SatisfactionSurvey:
                     IsFirstSurvey = false;
                     break;
                 default:
@@ -227,11 +227,11 @@ namespace BellaTo.Resident.ViewModels
 
             switch (surveyType)
             {
-                case SurveyType.SurveyEvent_Company:
-                    await _surveyInteractor.CreateSurvey(surveyViewModel, SurveyType.SurveyEvent_Company);
+                case SurveyType.ServiceSurvey:
+                    await _surveyInteractor.CreateSurvey(surveyViewModel, SurveyType.ServiceSurvey);
                     break;
-                case SurveyType.Confidential_Survey:
-                    await _surveyInteractor.CreateSurvey(surveyViewModel, SurveyType.Confidential_Survey);
+                case SurveyType.SatisfactionSurvey:
+                    await _surveyInteractor.CreateSurvey(surveyViewModel, SurveyType.SatisfactionSurvey);
 
                     break;
 

@@ -10,19 +10,6 @@ using BellaTo.RefitInternalGenerated;
 
 namespace BellaTo.Domain.Api
 {
-    /// <summary>
-    /// Refit interface; each parameter becomes a query string parameter of the same name, so
-    /// renaming placeid or key changes the request.
-    /// </summary>
-    public interface IGoogleMapsApi
-    {
-        [Get("/maps/api/place/autocomplete/json")]
-        Task<GooglePlaceAutoCompleteResult> GetPlaces(string input, string key);
-
-        [Get("/maps/api/place/details/json")]
-        Task<GooglePlace> GetPlaceDetails(string placeid, string key);
-    }
-
     [ExcludeFromCodeCoverage]
     [DebuggerNonUserCode]
     [Preserve]

@@ -4,6 +4,11 @@ using System.Threading.Tasks;
 
 namespace BellaTo.Domain.Api
 {
+    /// <summary>
+    /// Refit interface; each parameter becomes a query string parameter of the same name, so
+    /// renaming placeid or key changes the request. The routes follow the base address, which
+    /// already ends in /maps.
+    /// </summary>
     public interface IGoogleMapsApi
     {
         /// <summary>

@@ -31,7 +31,7 @@ namespace BellaTo.Domain.Repository {
         }
 
         protected string GetBuildingId() {
-            return Config.AppType == AppType.ValroviaPrivate
+            return Config.AppType == AppTypeEnum.Single
                 ? Config.BuildingId
                 : Settings.BuildingId;
         }

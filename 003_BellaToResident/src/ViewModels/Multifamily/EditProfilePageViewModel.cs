@@ -97,8 +97,8 @@ namespace BellaTo.Resident.ViewModels.Multifamily
             if (Profile != null)
             {
                 // Both arms yield Profile.Gender, so Gender is always copied as it is.
-                Gender = Profile.Gender == BellaTo.Utils.Enums.Gender.PreferNoToSay
-                    ? BellaTo.Utils.Enums.Gender.PreferNoToSay
+                Gender = Profile.Gender == BellaTo.Utils.Enums.Gender.None
+                    ? BellaTo.Utils.Enums.Gender.None
                     : Profile.Gender;
 
                 Apt.Value = Profile?.HomeAddress?.Apartment;

@@ -35,9 +35,9 @@ namespace BellaTo.Resident.ViewModels.SignUp
             {
                 _authInteractor.ResidentRegisterModel.Clear();
             }
-            // Confidential buildings present this step as account verification rather than
+            // Commercial buildings present this step as account verification rather than
             // sign-up.
-            if (Config.BuildingType == BellaTo.Utils.Enums.BuildingTypeEnum.Confidential)
+            if (Config.BuildingType == BellaTo.Utils.Enums.BuildingTypeEnum.Commercial)
             {
                 Title = "Info Needed to Verify Account";
             }

@@ -75,14 +75,13 @@ namespace BellaTo.Domain.Interactor.Implementation
         }
 
         /// <summary>
-        /// The "community team" is the building's residents list, using the cached or forced
-        /// overload rather than the paged one.
+        /// The building's community team, from the cache unless force is given.
         /// </summary>
         public async Task<Response<IEnumerable<UserBase>>> GetCommunityTeam(bool force = false)
         {
             return await GetResponse(async () =>
             {
-                var residents = await _buildingRepository.GetResidents(GetBuildingId(), force);
+                var residents = await _applicationRepository.GetCommunityTeam(force);
                 var residentsDto = _mapper.Map<IEnumerable<UserBase>>(residents);
 
                 return residentsDto;
@@ -108,7 +107,7 @@ namespace BellaTo.Domain.Interactor.Implementation
         {
             return await GetResponse(async () =>
             {
-                var buildingModelDto = await _buildingRepository.GetBuildings();
+                var buildingModelDto = await _applicationRepository.GetBuildings();
                 var buildingsModels = _mapper.Map<IEnumerable<BuildingModel>>(buildingModelDto);
 
                 return buildingsModels;

@@ -41,7 +41,10 @@ namespace BellaTo.Domain.Interactor.Implementation
         {
             return await GetResponse(async () =>
             {
-                var events = await _eventsRepository.GetEvents(fromDate, toDate, skip, take, eventTypeFilter, isFull);
+                // Appointments are the private events, the rest the public ones.
+                var privateStatus = eventTypeFilter == EventTypeFilterEnum.All ? (EventPrivateStatus?)null
+                    : eventTypeFilter == EventTypeFilterEnum.Appointments ? EventPrivateStatus.Private : EventPrivateStatus.Public;
+                var events = await _eventsRepository.GetEvents(skip, take, fromDate, toDate, GetBuildingId(), privateStatus, isFull);
                 // Past events are removed after paging, so a page can hold fewer than take items
                 // even when more events exist.
                 return events.Where(e => e.EndTime >= DateTimeOffset.Now).Select(e =>

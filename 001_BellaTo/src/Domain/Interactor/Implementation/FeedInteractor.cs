@@ -25,14 +25,14 @@ namespace BellaTo.Domain.Interactor.Implementation
         }
 
         /// <summary>
-        /// skip and take page the feed, fifteen items by default; isInstructor is passed straight
-        /// through to the repository query.
+        /// skip and take page the feed, fifteen items by default; an instructor, who has no
+        /// building of their own, gets the feed of every building.
         /// </summary>
         public async Task<Response<IEnumerable<Post>>> GetPosts(bool isInstructor, int skip = 0, int take = 15)
         {
             return await GetResponse(async () =>
             {
-                var posts = await _feedsRepository.GetPosts(isInstructor, skip, take);
+                var posts = await _feedsRepository.GetPosts(skip, take, isInstructor ? null : GetBuildingId());
 
                 var mapped = _mapper.Map<IEnumerable<Post>>(posts);
 

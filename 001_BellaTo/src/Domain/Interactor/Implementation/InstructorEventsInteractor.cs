@@ -58,16 +58,16 @@ namespace BellaTo.Domain.Interactor.Implementation
         /// </summary>
         public async Task<Response<IEnumerable<InstructorEvent>>> GetSubEvents(DateTime fromDate, DateTime toDate, int skip = 0, int take = 15)
         {
-            return await GetResponse(async () =>
+            return await GetResponse<IEnumerable<InstructorEvent>>(async () =>
             {
-                var instructorEventsDto = await _instructorsEventsRepository.GetInstructorEvents(fromDate, toDate, UserId, skip, take);
+                var instructorEventsDto = await _instructorsEventsRepository.GetInstructorEvents(skip, take, fromDate, toDate, UserId);
                 var instructorEvents = new List<InstructorEvent>();
                 if (instructorEventsDto == null) return instructorEvents;
                 foreach (var instructorEventDto in instructorEventsDto)
                 {
                     var instructorEvent = _mapper.Map<InstructorEvent>(instructorEventDto);
                     // Open event if the event hasn't been submmited and the event is in the past (8 hours in the past)
-                    if (instructorEvent.SubmittedDate != null || instructorEvent.EventDate >= DateTime.Now.AddHours(-8)) continue;
+                    if (instructorEvent.IsSubmited || instructorEvent.StartTime >= DateTime.Now.AddHours(-8)) continue;
                     instructorEvents.Add(instructorEvent);
                 }
                 return instructorEvents;
@@ -81,15 +81,15 @@ namespace BellaTo.Domain.Interactor.Implementation
         /// </summary>
         public async Task<Response<IEnumerable<InstructorEvent>>> GetScheduleEvents(DateTime fromDate, DateTime toDate, int skip = 0, int take = 15)
         {
-            return await GetResponse(async () =>
+            return await GetResponse<IEnumerable<InstructorEvent>>(async () =>
             {
-                var instructorEventsDto = await _instructorsEventsRepository.GetInstructorEvents(fromDate, toDate, UserId, skip, take);
+                var instructorEventsDto = await _instructorsEventsRepository.GetInstructorEvents(skip, take, fromDate, toDate, UserId);
                 var instructorEvents = new List<InstructorEvent>();
                 if (instructorEventsDto == null) return instructorEvents;
                 foreach (var instructorEventDto in instructorEventsDto)
                 {
                     var instructorEvent = _mapper.Map<InstructorEvent>(instructorEventDto);
-                    if (instructorEvent.SubmittedDate != null || instructorEvent.EventDate < DateTime.Now.AddHours(-8)) continue;
+                    if (instructorEvent.IsSubmited || instructorEvent.StartTime < DateTime.Now.AddHours(-8)) continue;
                     instructorEvents.Add(instructorEvent);
                 }
                 return instructorEvents;

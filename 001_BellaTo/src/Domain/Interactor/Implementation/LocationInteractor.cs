@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 using Acr.UserDialogs;
 using DurianCode.PlacesSearchBar;
 using BellaTo.Domain.Interactor.Abstract;
-using BellaTo.Domain.Model.Domain.PlacesModel;
+using static BellaTo.Domain.Model.Domain.PlacesModel;
 using BellaTo.Utils;
 using Xamarin.Forms;
 using BellaTo.Data.Cache.DataStore;

@@ -14,6 +14,7 @@ namespace BellaTo.Domain.Model.Api
         /// Maps the JSON field "Street" to StreetAddress.
         /// </summary>
         [JsonProperty("Street")]
+        [System.Text.Json.Serialization.JsonPropertyName("Street")]
         public string StreetAddress { get; set; }
     }
 

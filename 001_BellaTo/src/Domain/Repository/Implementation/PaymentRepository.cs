@@ -8,6 +8,8 @@ using System.Threading.Tasks;
 
 namespace BellaTo.Domain.Repository.Implementation
 {
+    using Token = Stripe.Token;
+
     public class PaymentRepository : BaseRepository, IPaymentRepository
     {
         public PaymentRepository(IBellaToApi api, IDataStore dataStore) : base(api, dataStore)
@@ -24,9 +26,10 @@ namespace BellaTo.Domain.Repository.Implementation
             return await GetAndHandleEx(async () =>
             {
                 // Sets the process-wide Stripe key on each call, which affects every Stripe
-                // service in use.
+                // service in use. The token service's own client goes to Config.StripeApiBase
+                // where that is set, else to Stripe's address.
                 Stripe.StripeConfiguration.SetApiKey(Config.StripeApiPublicKey);
-                TokenService tokenService = new TokenService();
+                TokenService tokenService = new TokenService(new StripeClient(Config.StripeApiPublicKey, apiBase: Config.StripeApiBase));
                 return tokenService.Create(stripeTokenCreateOptions);                 
             });
         }

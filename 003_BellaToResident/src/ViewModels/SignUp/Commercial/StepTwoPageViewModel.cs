@@ -28,7 +28,7 @@ namespace BellaTo.Resident.ViewModels.SignUp.Commercial
 
         public override int TotalStepsCount => 2;
 
-        public override SignUpButtonAction ButtonAction => SignUpButtonAction.Finish;
+        public override SignUpButtonAction ButtonAction => SignUpButtonAction.SignUp;
 
         /// <summary>
         /// Gender.None is shown as Male so the picker always has a selection.

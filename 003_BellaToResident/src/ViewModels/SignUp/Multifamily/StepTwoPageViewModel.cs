@@ -98,7 +98,7 @@ namespace BellaTo.Resident.ViewModels.SignUp.Multifamily
 
         public override int TotalStepsCount => 2;
 
-        public override SignUpButtonAction ButtonAction => SignUpButtonAction.Finish;
+        public override SignUpButtonAction ButtonAction => SignUpButtonAction.SignUp;
         #endregion
         #region -- Overrided methods --
         /// <summary>

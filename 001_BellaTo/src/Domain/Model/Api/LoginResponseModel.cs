@@ -1,0 +1,8 @@
+namespace BellaTo.Domain.Model.Api
+{
+    public class LoginResponseModel
+    {
+        public Role Role { get; set; }
+        public string UserId { get; set; }
+    }
+}
