@@ -2,6 +2,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
+using Acr.UserDialogs;
+using Rg.Plugins.Popup.Events;
+using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 
 namespace BellaTo.Host
@@ -16,11 +20,17 @@ namespace BellaTo.Host
     {
         public readonly MainLoop Loop = new MainLoop();
         readonly List<string> _crashes = new List<string>();
+        readonly object _user = new object();
         XfDialogs _dialogs;
         List<Page> _shown = new List<Page>();
         ScreenText _last;
+        int _dialogChanges, _drawnChanges;
+        bool _disposed;
 
         public Application App { get; private set; }
+
+        /// <summary>The screen drawn again when Acr dialogs open or close between commands (a toast's time passing, a late reply).</summary>
+        public event Action<string> Redrawn;
 
         /// <summary>The phone's start: Forms.Init, LoadApplication(create()), then the app's start.</summary>
         public void Start(Func<Application> create)
@@ -35,14 +45,40 @@ namespace BellaTo.Host
             {
                 HeadlessPlatform.Init(Loop);
                 _dialogs = new XfDialogs();
+                UserDialogs.Changed += OnDialogsChanged;
+                PopupNavigation.Instance.Pushed += OnPopupPushed;
                 App = create();
                 App.SendStart();
+                // The push service gives the head its token once the app runs.
+                if (App is BaseApplication app)
+                    Loop.Enqueue(() => PushService.HandTokenTo(app));
                 return 0;
             });
         }
 
+        // The platform shows a popup as it is pushed, so its alerts go out at once.
+        static void OnPopupPushed(object sender, PopupNavigationEventArgs e) => e.Page.IsPlatformEnabled = true;
+
+        void OnDialogsChanged()
+        {
+            System.Threading.Interlocked.Increment(ref _dialogChanges);
+            if (Redrawn != null)
+                Task.Run(() =>
+                {
+                    lock (_user)
+                        if (!_disposed && _dialogChanges != _drawnChanges)
+                            Redrawn?.Invoke(Screen());
+                });
+        }
+
         /// <summary>The settled screen as text, with its elements numbered.</summary>
         public string Screen()
+        {
+            lock (_user)
+                return Draw();
+        }
+
+        string Draw()
         {
             // Pages coming into view get Appearing (their view models often load there): settle again after.
             for (var i = 0; i < 10; i++)
@@ -53,6 +89,7 @@ namespace BellaTo.Host
             }
             return Loop.Invoke(() =>
             {
+                _drawnChanges = _dialogChanges;
                 var screen = new ScreenText();
                 lock (_crashes)
                 {
@@ -74,12 +111,15 @@ namespace BellaTo.Host
         /// <summary>Runs one command on the main loop, then returns the settled screen.</summary>
         public string Run(string command)
         {
-            if (_last == null && command.Trim() != "show")
-                Screen();
-            string error = null;
-            try { Loop.Invoke(() => { Execute(command.Trim()); return 0; }); }
-            catch (Exception e) { error = "?? " + e.Message + Environment.NewLine; }
-            return error + Screen();
+            lock (_user)
+            {
+                if (_last == null && command.Trim() != "show")
+                    Screen();
+                string error = null;
+                try { Loop.Invoke(() => { Execute(command.Trim()); return 0; }); }
+                catch (Exception e) { error = "?? " + e.Message + Environment.NewLine; }
+                return error + Screen();
+            }
         }
 
         void Execute(string command)
@@ -104,7 +144,7 @@ namespace BellaTo.Host
                     App.SendResume();
                     return;
                 case "photo":
-                    StandIns.SetNextPhoto(command.Substring(6).Trim());
+                    StandIns.SetNextPhoto(command.Substring(5).Trim());
                     return;
                 default:
                     throw new InvalidOperationException("commands: show, type N TEXT, tap N, back, resume, photo PATH, quit");
@@ -120,13 +160,13 @@ namespace BellaTo.Host
             return _last.Targets[n - 1];
         }
 
-        /// <summary>The phone's back button: an open dialog is cancelled, a popup gets it, else the page on top.</summary>
+        /// <summary>The phone's back button: an open dialog is cancelled (an Acr one waits for its answer), a popup gets it, else the page on top.</summary>
         void Back()
         {
-            var dialog = Dialogs().LastOrDefault(d => d.Back != null);
+            var dialog = Dialogs().LastOrDefault(d => d.Buttons.Count > 0);
             var popup = Popups().LastOrDefault();
             if (dialog != null)
-                dialog.Back();
+                (dialog.Back ?? throw new InvalidOperationException("the dialog waits for an answer: tap one of its buttons"))();
             else if (popup != null)
                 StandIns.PopupBack(popup);
             else if (!TopPage().SendBackButtonPressed())
@@ -154,10 +194,9 @@ namespace BellaTo.Host
                 return false;
             foreach (var page in AllPages())
                 page.IsPlatformEnabled = true;
+            // Popups get Appearing and Disappearing from PopupNavigation itself, and the pages under them stay shown.
             var shown = new List<Page>();
             AddShown(TopPage(), shown);
-            foreach (var popup in Popups())
-                AddShown(popup, shown);
             var gone = _shown.Where(p => !shown.Contains(p)).Reverse().ToList();
             var come = shown.Where(p => !_shown.Contains(p)).ToList();
             _shown = shown;
@@ -194,6 +233,10 @@ namespace BellaTo.Host
 
         public void Dispose()
         {
+            lock (_user)
+                _disposed = true;
+            UserDialogs.Changed -= OnDialogsChanged;
+            PopupNavigation.Instance.Pushed -= OnPopupPushed;
             Loop.Invoke(() => { _dialogs?.Dispose(); return 0; });
             Loop.Stop();
         }

@@ -1,5 +1,6 @@
 // Stand-in for the Android head's entry point: start the app headless, then one command a line from the terminal or a pipe.
 using System;
+using Prism;
 using Xamarin.Forms;
 
 namespace BellaTo.Host
@@ -10,7 +11,10 @@ namespace BellaTo.Host
         {
             using (var host = new Host())
             {
-                host.Start(CreateApp);
+                // A person at a terminal sees the screen again when a dialog opens or closes on its own.
+                if (!Console.IsInputRedirected)
+                    host.Redrawn += Console.Write;
+                host.Start(() => CreateApp(new PlatformInitializer(host.Loop)));
                 Console.Write(host.Screen());
                 string line;
                 while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
@@ -19,7 +23,7 @@ namespace BellaTo.Host
             return 0;
         }
 
-        /// <summary>The head's LoadApplication(new App(...)): BellaTo.Resident's App plugs in here once it builds.</summary>
-        static Application CreateApp() => throw new InvalidOperationException("BellaTo.Resident does not build yet: no app to start");
+        /// <summary>The head's LoadApplication(new App(platform)): BellaTo.Resident's App plugs in here once it builds.</summary>
+        static Application CreateApp(IPlatformInitializer platform) => throw new InvalidOperationException("BellaTo.Resident does not build yet: no app to start");
     }
 }
