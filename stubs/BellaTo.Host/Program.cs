@@ -9,6 +9,10 @@ namespace BellaTo.Host
     {
         public static int Main()
         {
+            // The app is pointed at this machine: at the server named by BELLATO_SERVER, else at the stand-in started here.
+            var server = string.IsNullOrEmpty(Environment.GetEnvironmentVariable("BELLATO_SERVER")) ? BellaTo.Server.StubServer.Start() : null;
+            if (server != null)
+                Environment.SetEnvironmentVariable("BELLATO_SERVER", server.BaseUrl);
             using (var host = new Host())
             {
                 // A person at a terminal sees the screen again when a dialog opens or closes on its own.
@@ -20,6 +24,7 @@ namespace BellaTo.Host
                 while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
                     Console.Write(host.Run(line));
             }
+            server?.Stop();
             return 0;
         }
 
