@@ -12,6 +12,8 @@ using BellaTo.Domain.Repository.Abstract;
 using BellaTo.Domain.Repository.Implementation;
 using BellaTo.Utils;
 using BellaTo.Utils.Http;
+using BellaTo.Utils.Managers.Abstract;
+using BellaTo.Utils.Managers.Implementation;
 using MonkeyCache;
 using MonkeyCache.FileStore;
 using Prism;
@@ -46,7 +48,10 @@ namespace BellaTo
         {
             var unityContainer = containerRegistry.GetContainer();
             RegisterTypes(unityContainer);
+            RegisterPages(containerRegistry);
         }
+
+        protected abstract void RegisterPages(IContainerRegistry containerRegistry);
 
         protected abstract Task OnLogout();
 
@@ -102,6 +107,11 @@ namespace BellaTo
             unityContainer.RegisterSingleton<IPaymentInteractor, PaymentInteractor>();
             unityContainer.RegisterSingleton<IServicesInteractor, ServicesInteractor>();
             unityContainer.RegisterSingleton<ISurveyInteractor, SurveyInteractor>();
+
+            // One live connection, shared by the pages that connect it and the view models that
+            // listen to it.
+            unityContainer.RegisterSingleton<IRealTimeManager, RealTimeManager>();
+            unityContainer.RegisterSingleton<IUpdateManager, UpdateManager>();
         }
 
         private HttpClient HttpClientFactory(IUnityContainer container)

@@ -26,6 +26,7 @@ using BellaTo.Resident.Views.SignUp.Multifamily;
 using BellaTo.Utils;
 using BellaTo.Utils.Enums;
 using BellaTo.Utils.Managers.Abstract;
+using BellaTo.Utils.Services;
 using BellaTo.ViewModels;
 using BellaTo.ViewModels.Account;
 using BellaTo.Views;
@@ -157,13 +158,14 @@ namespace BellaTo.Resident
             await NavigationFlow.NavigateToLoginPageAbsolute(NavigationService);
         }
 
-        void RegisterPages(IContainerRegistry containerRegistry)
+        protected override void RegisterPages(IContainerRegistry containerRegistry)
         {
 
 			// Popup registration comes before page registration so pages can use the popup-aware
 			// navigation service.
 			containerRegistry.RegisterPopupDialogService();
             containerRegistry.RegisterPopupNavigationService();
+            containerRegistry.Register(typeof(IAnalyticsService), typeof(AnalyticsService));
 
             // The key is NavigationFlow.Navigation, not the type name, so navigation paths must
             // use that constant.
@@ -223,6 +225,8 @@ namespace BellaTo.Resident
                 nameof(EventDetailsPageViewModel));
             containerRegistry.RegisterForNavigation<EventAttendeesPage, EventAttendeesPageViewModel>(
                 nameof(EventAttendeesPageViewModel));
+            // Shown as a popup; its XAML wires EventFilterViewModel by name.
+            containerRegistry.RegisterForNavigation<EventFilterView>();
             containerRegistry.RegisterForNavigation<CommunityTeamPage, CommunityTeamPageViewModel>(
                 nameof(CommunityTeamPageViewModel));
             containerRegistry.RegisterForNavigation<WebPage, WebPageViewModel>(

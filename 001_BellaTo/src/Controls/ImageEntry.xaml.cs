@@ -13,7 +13,7 @@ namespace BellaTo.Controls
 	public partial class ImageEntry : Grid
 	{
 		public static readonly BindableProperty TextProperty =
-			 BindableProperty.Create("Text", typeof(string), typeof(ImageEntry), string.Empty, BindingMode.OneWay, null, TextPropertyChanged);
+			 BindableProperty.Create("Text", typeof(string), typeof(ImageEntry), string.Empty, BindingMode.TwoWay, null, TextPropertyChanged);
 
 		/// <summary>
 		/// When false, the XAML shows a transparent BoxView over the entry cell, which covers the

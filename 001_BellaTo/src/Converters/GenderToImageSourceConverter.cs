@@ -29,9 +29,13 @@ namespace BellaTo.Converters
             return ImageSource.FromFile(Equals(value, parameter) ? name + "_active" : name);
         }
 
+        /// <summary>
+        /// The picker's image properties bind two-way by default: an image never changes the
+        /// selection.
+        /// </summary>
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            throw new NotImplementedException();
+            return Binding.DoNothing;
         }
     }
 }

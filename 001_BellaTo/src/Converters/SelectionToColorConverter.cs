@@ -19,9 +19,13 @@ namespace BellaTo.Converters
             return Equals(value, parameter) ? ActiveBackgroundColor : InactiveBackgroundColor;
         }
 
+        /// <summary>
+        /// The pickers' colour properties bind two-way by default: a colour never changes the
+        /// selection.
+        /// </summary>
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            throw new NotImplementedException();
+            return Binding.DoNothing;
         }
     }
 }

@@ -2,6 +2,15 @@ using System;
 using System.Threading.Tasks;
 using BellaTo.Resident.ViewModels.Account;
 using BellaTo.Resident.ViewModels.Account.Payments;
+using BellaTo.Resident.ViewModels;
+using BellaTo.Resident.ViewModels.Building;
+using BellaTo.Resident.ViewModels.Events;
+using BellaTo.Resident.ViewModels.Feed;
+using BellaTo.Resident.ViewModels.Multifamily;
+using BellaTo.Resident.ViewModels.Services;
+using BellaTo.Resident.ViewModels.SignUp;
+using BellaTo.Resident.Views.Building;
+using BellaTo.ViewModels;
 using BellaTo.Utils;
 using BellaTo.Utils.Enums;
 using BellaTo.Utils.Services;
@@ -203,17 +212,17 @@ namespace BellaTo.Resident.Utils
             // the multifamily step two.
             if (Config.BuildingType == BuildingTypeEnum.Commercial)
             {
-                return NavigationFlowBase.NavigateForResultAsync(navigationService, nameof(CommertialStepTwoPageViewModel));
+                return NavigationFlowBase.NavigateForResultAsync(navigationService, "CommertialStepTwoPageViewModel");
             }
             else
             {
-                return NavigationFlowBase.NavigateForResultAsync(navigationService, nameof(MultifamilyStepTwoPageViewModel));
+                return NavigationFlowBase.NavigateForResultAsync(navigationService, "MultifamilyStepTwoPageViewModel");
             }
         }
 
         public static Task NavigateToChangePasswordPage(this INavigationService navigationService)
         {
-            return NavigationFlowBase.NavigateForResultAsync(navigationService, nameof(ViewModels.ChangePasswordViewModel));
+            return NavigationFlowBase.NavigateForResultAsync(navigationService, nameof(ViewModels.Account.ChangePasswordViewModel));
         }
 
         public static Task NavigateToEditCreditCardPage(this INavigationService navigationService, NavigationParameters param)

@@ -369,7 +369,7 @@ namespace BellaTo.Resident.ViewModels
             // stops the loop.
             while (Events.Any() == false && Events.CanLoadMore)
                 await Events.LoadMoreAsync();
-            State = Events.Count > 0 ? States.Completed : States.Empty;
+            State = Events.Count > 0 ? States.Normal : States.NoData;
         }
 
         /// <summary>

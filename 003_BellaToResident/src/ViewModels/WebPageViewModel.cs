@@ -41,9 +41,9 @@ namespace BellaTo.Resident.ViewModels
             // when no url is given.
             if (string.IsNullOrEmpty(url))
             {
-                switch (AppAttribute.Type)
+                switch ((AppAttributeType)AppAttribute.Type)
                 {
-                    case AppAttributeType.Url:
+                    case AppAttributeType.UrlLink:
                         Url = AppAttribute.Link;
                         MessagingCenter.Send(this, "UrlLink", Url);
                         break;
@@ -51,7 +51,7 @@ namespace BellaTo.Resident.ViewModels
                         // On Android, PDFs are wrapped in Google Docs' embedded viewer, because
                         // the Android WebView cannot render PDFs itself. This branch sends no
                         // UrlLink message.
-                        if (AppAttribute.DocumentType == DocumentTypes.PDF && Device.RuntimePlatform == "Android")
+                        if (AppAttribute.DocumentType == DocumentTypes.pdf && Device.RuntimePlatform == "Android")
                         {
                             Url = "https://docs.google.com/gview?embedded=true&url=" + AppAttribute.DocumentPath;
                         }
@@ -61,7 +61,7 @@ namespace BellaTo.Resident.ViewModels
                             MessagingCenter.Send(this, "UrlLink", Url);
                         }
                         break;
-                    case AppAttributeType.Page:
+                    case AppAttributeType.ContentPage:
                         IsContentHtml = true;
                         // On Android the HTML content itself is set as Url, with IsContentHtml
                         // marking it as markup; other platforms load the document path instead.

@@ -44,7 +44,7 @@ namespace BellaTo.Resident.Views
                     webView.Source = htmlSource;
                 }
             });
-            _vm.State = BellaTo.Controls.StateManager.States.Loaded;
+            _vm.State = BellaTo.Controls.StateManager.States.Normal;
         }
 
         protected override void OnDisappearing()
@@ -55,7 +55,7 @@ namespace BellaTo.Resident.Views
 
         private void OnNavigated(object sender, WebNavigatedEventArgs e)
         {
-            ((WebPageViewModel)BindingContext).State = BellaTo.Controls.StateManager.States.Loaded;
+            ((WebPageViewModel)BindingContext).State = BellaTo.Controls.StateManager.States.Normal;
         }
     }
 }

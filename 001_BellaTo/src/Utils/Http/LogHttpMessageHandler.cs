@@ -59,7 +59,7 @@ namespace BellaTo.Utils.Http
         /// <summary>
         /// A log that cannot be written never fails the call itself.
         /// </summary>
-        private static void Write(string line)
+        public static void Write(string line)
         {
             try
             {

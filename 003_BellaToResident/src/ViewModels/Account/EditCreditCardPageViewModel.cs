@@ -61,11 +61,11 @@ namespace BellaTo.Resident.ViewModels.Account
 
                 var optionsForToken = new TokenCreateOptions
                 {
-                    Card = new CreditCardOptions
+                    Card = new TokenCardOptions
                     {
                         Number = CardNumber.Value,
-                        ExpMonth = expMonth,
-                        ExpYear = expYear,
+                        ExpMonth = expMonth.ToString(),
+                        ExpYear = expYear.ToString(),
                         Cvc = CVV.Value
                     }
                 };

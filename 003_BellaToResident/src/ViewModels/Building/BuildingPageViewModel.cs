@@ -9,6 +9,7 @@ using BellaTo.Domain;
 using BellaTo.Domain.Interactor.Abstract;
 using BellaTo.Domain.Model.Domain;
 using BellaTo.Resident.Utils;
+using BellaTo.Utils.Enums;
 using BellaTo.Utils.Exceptions;
 using BellaTo.ViewModels;
 using Prism.Commands;
@@ -120,7 +121,7 @@ namespace BellaTo.Resident.ViewModels.Building
         {
             switch (appAttribute.Type)
             {
-                case (int)AppAttributeType.NewIssue:
+                case (int)AppAttributeType.EmailLink:
 
                     try
                     {
@@ -144,9 +145,9 @@ namespace BellaTo.Resident.ViewModels.Building
                     }
 
                     break;
-                // DigitalMailRoom, Package and Concierge all open the web page with the same
+                // UrlLink, Document and ContentPage all open the web page with the same
                 // parameters; only the Type value differs.
-                case (int)AppAttributeType.DigitalMailRoom:
+                case (int)AppAttributeType.UrlLink:
                     var parametersDigitalMailRoom = new NavigationParameters
                     {
                         { "appAttribute", appAttribute},
@@ -154,10 +155,10 @@ namespace BellaTo.Resident.ViewModels.Building
                     };
                     await NavigationFlow.NavigateToWebPage(NavigationService, parametersDigitalMailRoom);
                     break;
-                case (int)AppAttributeType.Rideshare:
+                case (int)AppAttributeType.AppLink:
                     await OpenRideShareAsync(appAttribute);
                     break;
-                case (int)AppAttributeType.Package:
+                case (int)AppAttributeType.Document:
                     var parametersDigitalPackageTracking = new NavigationParameters
                     {
                         { "appAttribute", appAttribute},
@@ -165,7 +166,7 @@ namespace BellaTo.Resident.ViewModels.Building
                     };
                     await NavigationFlow.NavigateToWebPage(NavigationService, parametersDigitalPackageTracking);
                     break;
-                case (int)AppAttributeType.Concierge:
+                case (int)AppAttributeType.ContentPage:
                     var parametersDigitalConcierges = new NavigationParameters
                     {
                         { "appAttribute", appAttribute},
@@ -173,7 +174,7 @@ namespace BellaTo.Resident.ViewModels.Building
                     };
                     await NavigationFlow.NavigateToWebPage(NavigationService, parametersDigitalConcierges);
                     break;
-                case (int)AppAttributeType.CommunityTeams:
+                case (int)AppAttributeType.CommunityTeam:
                     var parametersDigitalCommunity = new NavigationParameters
                     {
                         { "appAttribute", appAttribute},

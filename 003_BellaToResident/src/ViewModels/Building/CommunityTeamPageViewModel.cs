@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using Acr.UserDialogs;
 using BellaTo.Domain.Interactor.Abstract;
 using BellaTo.Domain.Model.Domain;
+using BellaTo.Utils.Enums;
 using BellaTo.ViewModels;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -96,7 +97,7 @@ namespace BellaTo.Resident.ViewModels.Building
             {
                 switch (appAttributeResponse.Data.Type)
                 {
-                    case (int)AppAttributeType.CommunityTeams:
+                    case (int)AppAttributeType.CommunityTeam:
                         Team = new ObservableCollection<AppAttributeUser>(appAttributeResponse.Data.CommunityTeam);
                         break;
                     case (int)AppAttributeType.Amenities:
@@ -119,12 +120,12 @@ namespace BellaTo.Resident.ViewModels.Building
                
                 
                 // An empty list shows the no-data state rather than an empty ready page.
-                State = Team.Count > 0 ? States.Ready : States.NodData;
+                State = Team.Count > 0 ? States.Normal : States.NoData;
             }
             else
             {
                 Error = GetErrorText(appAttributeResponse.ErrorMessage);
-                State = States.Failed;
+                State = States.Error;
             }
         }
         #endregion -- Private helpers --

@@ -95,7 +95,7 @@ namespace BellaTo.Resident.ViewModels.Building
                         attributes.AppAttributes.OrderBy(x => x.SortOrder);
                     }
                     
-                    State = States.ContentAvaliable;
+                    State = States.Normal;
                 }
                 else
                 {

@@ -268,7 +268,7 @@ namespace BellaTo.Resident.ViewModels.Events
 
                 if (response.IsSuccessful)
                 {
-                    State = States.Loaded;
+                    State = States.Normal;
                 }
                 else
                 {

@@ -43,12 +43,12 @@ namespace BellaTo.Resident.ViewModels.Feed
                 if (profile.IsSuccessful)
                 {
                     Profile = profile.Data;
-                    State = States.Success;
+                    State = States.Normal;
                 }
                 else
                 {
                     Error = GetErrorText(profile.ErrorMessage);
-                    State = States.Failure;
+                    State = States.Error;
                     return;
                 }
             }
@@ -121,7 +121,7 @@ namespace BellaTo.Resident.ViewModels.Feed
                 await Posts.LoadMoreAsync();
             }
 
-            State = States.Success;
+            State = States.Normal;
         }
 
         protected override async Task OnOpenMenu(Post p)

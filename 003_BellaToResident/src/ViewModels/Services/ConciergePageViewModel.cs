@@ -41,9 +41,9 @@ namespace BellaTo.Resident.ViewModels.Services
             _servicesInteractor = servicesInteractor;
             _popupNavigation = popupNavigation;
             _authInteractor = authInteractor;
-            // Starts in Processing so the page shows loading until Init sets Success, Empty or
-            // Fail.
-            State = States.Processing;
+            // Starts in Loading so the page shows loading until Init sets Normal, NoData or
+            // Error.
+            State = States.Loading;
             // Loading runs on a thread-pool thread without awaiting, so the constructor returns at
             // once; property changes arrive from that thread.
             Task.Run(async () => await Init());
@@ -75,7 +75,7 @@ namespace BellaTo.Resident.ViewModels.Services
         /// </summary>
         protected override async Task OnRetry()
         {
-            State = States.Processing;
+            State = States.Loading;
             await Init(true);
         }
         #endregion
@@ -92,13 +92,13 @@ namespace BellaTo.Resident.ViewModels.Services
                     // the source.
                     Services = response.Data.ToList();
 
-                    // An empty list shows the Empty state, not Success.
-                    State = Services.Any() ? States.Success : States.Empty;
+                    // An empty list shows the NoData state, not Normal.
+                    State = Services.Any() ? States.Normal : States.NoData;
                 }
                 else
                 {
                     Error = GetErrorText(response.ErrorMessage);
-                    State = States.Fail;
+                    State = States.Error;
                 }
             }
             catch (BellaToException ex)

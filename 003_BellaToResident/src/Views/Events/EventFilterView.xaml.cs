@@ -3,6 +3,7 @@ using System;
 using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using FilterOptions = BellaTo.Utils.Enums.EventFilterType;
 
 namespace BellaTo.Resident.Views.Events
 {

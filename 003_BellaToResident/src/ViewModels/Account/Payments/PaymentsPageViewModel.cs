@@ -106,7 +106,7 @@ namespace BellaTo.Resident.ViewModels.Account.Payments
                     // generic alert below.
                     CreditsMoney = (double) response.Data?.Credits;
 
-                    State = StateManager.States.Content;
+                    State = StateManager.States.Normal;
                 }
                 else
                 {

@@ -12,6 +12,7 @@ using BellaTo.Resident.ViewModels.Base;
 using BellaTo.Resident.Views.Events.PaymentPopups;
 using BellaTo.Utils.Exceptions;
 using Stripe;
+using Event = BellaTo.Domain.Event;
 using BellaTo.Resident.Utils;
 using Xamarin.Forms;
 
@@ -145,11 +146,11 @@ namespace BellaTo.Resident.ViewModels.Events.PaymentPopups
                     // attaches the card.
                     var cardOptions = new TokenCreateOptions
                     {
-                        Card = new CreditCardOptions
+                        Card = new TokenCardOptions
                         {
                             Number = CardNumber.Value,
-                            ExpMonth = expMonth,
-                            ExpYear = expYear,
+                            ExpMonth = expMonth.ToString(),
+                            ExpYear = expYear.ToString(),
                             Cvc = CVV.Value
                         }
                     };

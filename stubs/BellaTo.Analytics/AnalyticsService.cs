@@ -1,0 +1,22 @@
+// Stand-in for App Center analytics (an outside service): each event is written to the app's log, the one the Log page shows.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BellaTo.Utils.Http;
+
+namespace BellaTo.Utils.Services
+{
+    public class AnalyticsService : IAnalyticsService
+    {
+        public void LogEvent(string eventId) => LogEvent(eventId, new Dictionary<string, string>());
+
+        public void LogEvent(string eventId, string paramName, string value) =>
+            LogEvent(eventId, new Dictionary<string, string> { { paramName, value } });
+
+        public void LogEvent(string eventId, IDictionary<string, string> parameters)
+        {
+            LogHttpMessageHandler.Write($"{DateTime.Now:yyyy-MM-dd HH:mm:ss} event {eventId}"
+                + string.Concat(parameters.Select(p => $" {p.Key}={p.Value}")));
+        }
+    }
+}
