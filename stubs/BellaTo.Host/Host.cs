@@ -83,7 +83,7 @@ namespace BellaTo.Host
             // Pages coming into view get Appearing (their view models often load there): settle again after.
             for (var i = 0; i < 10; i++)
             {
-                Loop.WaitSettled(WaitingForUser);
+                Loop.WaitSettled();
                 if (!Loop.Invoke(UpdateShown))
                     break;
             }
@@ -179,9 +179,6 @@ namespace BellaTo.Host
         IReadOnlyList<Page> Popups() => StandIns.Popups();
 
         IEnumerable<Dialog> Dialogs() => _dialogs.Open.Concat(StandIns.AcrDialogs());
-
-        // An open dialog with buttons means the app waits for the user, not for itself.
-        bool WaitingForUser() => Dialogs().Any(d => d.Buttons.Count > 0);
 
         /// <summary>
         /// What the renderers would do as pages come and go: pages now in view get Appearing, pages

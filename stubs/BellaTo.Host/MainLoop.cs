@@ -10,8 +10,8 @@ namespace BellaTo.Host
     /// <summary>
     /// Runs posted work, due timers and the host's commands one after another on a single thread.
     /// Settled (see WaitSettled): nothing queued or running, no timer due within the quiet window,
-    /// no HTTP request in flight (counted by CountingHandler), and no async void method still going
-    /// unless a dialog waits for the user, all of that for QuietMs in a row; at most MaxWaitMs.
+    /// and no HTTP request in flight (counted by CountingHandler), all of that for QuietMs in a row;
+    /// at most MaxWaitMs. An async void method may wait for good (a page's result), so it is not counted.
     /// </summary>
     public sealed class MainLoop : SynchronizationContext
     {
@@ -23,7 +23,7 @@ namespace BellaTo.Host
         readonly List<LoopTimer> _timers = new List<LoopTimer>();
         readonly Thread _thread;
         bool _running, _stopped;
-        int _asyncVoids, _http;
+        int _http;
 
         public MainLoop()
         {
@@ -41,11 +41,6 @@ namespace BellaTo.Host
         public override void Send(SendOrPostCallback d, object state) => Invoke(() => { d(state); return 0; });
 
         public override SynchronizationContext CreateCopy() => this;
-
-        // Async void methods started with this context current count as work in progress.
-        public override void OperationStarted() => Interlocked.Increment(ref _asyncVoids);
-
-        public override void OperationCompleted() => Interlocked.Decrement(ref _asyncVoids);
 
         public void Enqueue(Action action)
         {
@@ -147,24 +142,23 @@ namespace BellaTo.Host
             return due;
         }
 
-        bool Quiet(bool waitingForUser)
+        bool Quiet()
         {
             lock (_gate)
                 return _queue.Count == 0 && !_running
                     && NextDue() > DateTime.UtcNow.AddMilliseconds(QuietMs)
-                    && Volatile.Read(ref _http) == 0
-                    && (Volatile.Read(ref _asyncVoids) <= 0 || waitingForUser);
+                    && Volatile.Read(ref _http) == 0;
         }
 
         /// <summary>Blocks (off the loop) until the app has settled; false if MaxWaitMs passed first.</summary>
-        public bool WaitSettled(Func<bool> waitingForUser)
+        public bool WaitSettled()
         {
             var start = DateTime.UtcNow;
             var quietSince = DateTime.MaxValue;
             while ((DateTime.UtcNow - start).TotalMilliseconds < MaxWaitMs)
             {
                 var now = DateTime.UtcNow;
-                if (!Quiet(waitingForUser()))
+                if (!Quiet())
                     quietSince = DateTime.MaxValue;
                 else if (quietSince == DateTime.MaxValue)
                     quietSince = now;

@@ -28,7 +28,7 @@ namespace BellaTo.Host
             return 0;
         }
 
-        /// <summary>The head's LoadApplication(new App(platform)): BellaTo.Resident's App plugs in here once it builds.</summary>
-        static Application CreateApp(IPlatformInitializer platform) => throw new InvalidOperationException("BellaTo.Resident does not build yet: no app to start");
+        /// <summary>The head's LoadApplication(new App(platform)).</summary>
+        static Application CreateApp(IPlatformInitializer platform) => new BellaTo.Resident.App(platform);
     }
 }
