@@ -18,6 +18,8 @@ namespace BellaTo.Host
         public static void Init(MainLoop loop)
         {
             Device.PlatformServices = new PlatformServices(loop);
+            // Animations keep their clock in a static: a host started again in this process needs a new one.
+            typeof(Ticker).GetField("s_ticker", BindingFlags.NonPublic | BindingFlags.Static)?.SetValue(null, null);
             Device.Info = new HeadlessDeviceInfo();
             Device.SetIdiom(TargetIdiom.Phone);
             DependencyService.Register<ISystemResourcesProvider, SystemResourcesProvider>();
@@ -70,8 +72,8 @@ namespace BellaTo.Host
 
             public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => Http.GetStreamAsync(uri, cancellationToken);
 
-            // Only the renderers' image cache keeps files here; nothing renders.
-            public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException("no isolated storage headless");
+            // Web images (UriImageSource) keep their cache here: a folder of the app's storage.
+            public IIsolatedStorageFile GetUserStoreForApplication() => new FolderStore();
 
             // Nothing is drawn, so a view is as big as it asks (or a line of text).
             public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint)
@@ -80,6 +82,24 @@ namespace BellaTo.Host
             public void OpenUriAction(Uri uri) => Console.Error.WriteLine("[host] open " + uri);
 
             public void QuitApplication() => Console.Error.WriteLine("[host] the app asked to quit");
+        }
+
+        /// <summary>The app's isolated storage: a folder under LocalApplicationData.</summary>
+        sealed class FolderStore : IIsolatedStorageFile
+        {
+            static string Full(string path) => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "isolated", path);
+
+            public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Full(path)));
+
+            public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+
+            public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+
+            public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Full(path))));
+
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => Task.FromResult<Stream>(File.Open(Full(path), mode, access));
+
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) => Task.FromResult<Stream>(File.Open(Full(path), mode, access, share));
         }
 
         /// <summary>Animation clock: ticks every 16 ms on the main loop while an animation runs.</summary>

@@ -32,6 +32,9 @@ namespace BellaTo.Server
         public string BaseUrl { get; private set; }
         public State State { get; private set; }
 
+        /// <summary>Every request received, as "METHOD /path", in order.</summary>
+        public readonly System.Collections.Concurrent.ConcurrentQueue<string> Requests = new System.Collections.Concurrent.ConcurrentQueue<string>();
+
         public static StubServer Start(int port = 0, string dataFile = null)
         {
             var server = new StubServer();
@@ -48,6 +51,7 @@ namespace BellaTo.Server
             builder.Services.AddSingleton(server);
             builder.Services.AddSignalR().AddJsonProtocol(o => o.PayloadSerializerOptions = new JsonSerializerOptions(Json));
             server._app = builder.Build();
+            server._app.Use((c, next) => { server.Requests.Enqueue(c.Request.Method + " " + c.Request.Path); return next(c); });
             server.Map(server._app);
             server._app.MapHub<RealtimeHub>("/realtime");
             server._app.StartAsync().GetAwaiter().GetResult();
