@@ -87,8 +87,9 @@ namespace BellaTo.Server
                 var image = await ImageBytes(form);
                 lock (State)
                 {
-                    if (Field(form, "Secret") != State.InstructorSecret)
-                        return Fail(400, "The instructor secret is not correct.");
+                    // The secret is what the instructor was given and typed in; the app holds no key to match.
+                    if (Field(form, "Secret") == null)
+                        return Refuse(400, "The instructor secret is required.");
                     return Register(form, image, null);
                 }
             });
@@ -250,9 +251,9 @@ namespace BellaTo.Server
         {
             var email = Field(form, "Email");
             if (email == null || Field(form, "Password") == null || Field(form, "FirstName") == null || Field(form, "LastName") == null)
-                return Fail(400, "Email, password, first name and last name are required.");
+                return Refuse(400, "Email, password, first name and last name are required.");
             if (State.UserByEmail(email) != null)
-                return Fail(409, "Email is already taken.");
+                return Refuse(409, "Email is already taken.");
             var user = new UserRecord
             {
                 Id = State.NewId("user"),
@@ -267,6 +268,9 @@ namespace BellaTo.Server
             SendConfirmation(user);
             return Results.Ok();
         }
+
+        /// <summary>A refused registration: AuthInteractor reads the whole reply body as the message, so it is the plain text.</summary>
+        static IResult Refuse(int status, string description) => Results.Text(description, statusCode: status);
 
         void SendConfirmation(UserRecord user) => State.Mails.Add(new MailRecord
         {

@@ -16,9 +16,13 @@ namespace BellaTo.Converters
             return (value as IEnumerable<string>)?.FirstOrDefault() ?? string.Empty;
         }
 
+        /// <summary>
+        /// The entries' error text binds two-way by default: a shown message never changes the
+        /// errors.
+        /// </summary>
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            throw new NotImplementedException();
+            return Binding.DoNothing;
         }
     }
 }
