@@ -234,6 +234,8 @@ namespace BellaTo.Host
                 _disposed = true;
             UserDialogs.Changed -= OnDialogsChanged;
             PopupNavigation.Instance.Pushed -= OnPopupPushed;
+            // The app's process ends: its popups close with it.
+            PopupNavigation.Instance.PopAllAsync(false).Wait();
             Loop.Invoke(() => { _dialogs?.Dispose(); return 0; });
             Loop.Stop();
         }

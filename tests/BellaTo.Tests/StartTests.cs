@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 namespace BellaTo.Tests
@@ -22,6 +23,29 @@ namespace BellaTo.Tests
             Assert.Contains("(EventsPage)", app.Screen);
             Assert.Contains("Mat Pilates", app.Screen);
             Assert.Equal(tokenCalls, app.Requests("POST /api/v3/token"));
+        }
+
+        [Fact]
+        public void StoredTokenWithoutRegistrationId_SignsOutToWelcome()
+        {
+            using var app = new AppSession();
+            app.ChooseBuilding();
+            app.LogIn("ben@example.com");
+            Assert.Contains("(EventsPage)", app.Screen);
+            app.Quit();
+
+            // The token stays stored; only the push registration id is gone.
+            BellaTo.Utils.Settings.NotificationRegistrationId = null;
+            var requests = app.Server.Requests.Count;
+            app.Start();
+            Assert.Contains("(WelcomePage)", app.Screen);
+            Assert.Equal("", BellaTo.Utils.Settings.UserId);
+            Assert.Equal(0, app.Server.Requests.Skip(requests).Count(r => r.Contains("/Events") || r.Contains("/token")));
+
+            // The sign-out dropped the token: the next start asks for a sign-in again.
+            app.Quit();
+            BellaTo.Utils.Settings.NotificationRegistrationId = "reg-u-ben";
+            Assert.Contains("(WelcomePage)", app.Start());
         }
     }
 }

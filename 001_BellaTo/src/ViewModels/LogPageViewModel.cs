@@ -29,7 +29,7 @@ namespace BellaTo.ViewModels
 
         public override void OnNavigatedTo(INavigationParameters parameters)
         {
-            localPath = Path.Combine(FileSystem.CacheDirectory, Constants.LogFileName);
+            localPath = Utils.Http.LogHttpMessageHandler.LogFilePath;
 
             // Any read failure, including a missing file, shows an empty log rather than failing
             // navigation.

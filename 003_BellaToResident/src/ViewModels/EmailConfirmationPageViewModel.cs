@@ -26,6 +26,7 @@ namespace BellaTo.Resident.ViewModels
             // The cast throws if "isFromLogin" is missing, because unboxing null to bool fails, so
             // every caller must pass it.
             IsFromLogin = (bool)parameters["isFromLogin"];
+            base.OnNavigatedTo(parameters);
         }
 
         public bool IsFromLogin
