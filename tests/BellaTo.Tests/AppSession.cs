@@ -88,5 +88,13 @@ namespace BellaTo.Tests
             _host?.Dispose();
             Server.Stop();
         }
+
+        /// <summary>Shows the screen again until it holds the text (what comes from outside: the live feed, a late popup); at most 10 s.</summary>
+        public string ShowUntil(string text)
+        {
+            for (var i = 0; i < 50 && !Run("show").Contains(text); i++)
+                System.Threading.Thread.Sleep(200);
+            return Screen;
+        }
     }
 }

@@ -22,6 +22,8 @@ namespace BellaTo.Utils.Managers.Implementation
         private readonly IAuthInteractor _authInteractor;
         private readonly IMapper _mapper;
         private HubConnection _connection;
+        // The page going away disconnects just before the page coming in connects: one at a time, in that order.
+        private readonly System.Threading.SemaphoreSlim _gate = new System.Threading.SemaphoreSlim(1, 1);
 
         public event EventHandler<Post> NewPost;
         public event EventHandler<Comment> NewComment;
@@ -52,6 +54,7 @@ namespace BellaTo.Utils.Managers.Implementation
         /// </summary>
         public async Task Connect()
         {
+            await _gate.WaitAsync();
             try
             {
                 if (_connection.State == HubConnectionState.Disconnected)
@@ -61,10 +64,15 @@ namespace BellaTo.Utils.Managers.Implementation
             {
                 Debug.WriteLine($"Live feed not connected: {e.Message}");
             }
+            finally
+            {
+                _gate.Release();
+            }
         }
 
         public async Task Disconnect()
         {
+            await _gate.WaitAsync();
             try
             {
                 await _connection.StopAsync();
@@ -72,6 +80,10 @@ namespace BellaTo.Utils.Managers.Implementation
             catch (Exception e)
             {
                 Debug.WriteLine($"Live feed not disconnected: {e.Message}");
+            }
+            finally
+            {
+                _gate.Release();
             }
         }
     }
