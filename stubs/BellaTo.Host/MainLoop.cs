@@ -15,7 +15,7 @@ namespace BellaTo.Host
     /// </summary>
     public sealed class MainLoop : SynchronizationContext
     {
-        public int QuietMs = 150;
+        public int QuietMs = 300;
         public int MaxWaitMs = 15000;
 
         readonly object _gate = new object();

@@ -67,7 +67,9 @@ namespace BellaTo.Tests
         public string ChooseBuilding(string name = "Harbor Lofts")
         {
             Tap("tap: city");
+            ShowUntil("item: " + name);
             Tap("item: " + name);
+            ShowUntil("(ChooseBuildingPage)");
             return Tap("button: Continue");
         }
 
