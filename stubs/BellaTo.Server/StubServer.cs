@@ -14,6 +14,7 @@ using Microsoft.AspNetCore.Hosting.Server.Features;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.SignalR;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 
 namespace BellaTo.Server
@@ -74,9 +75,8 @@ namespace BellaTo.Server
             var urls = Array.IndexOf(args, "--urls") is int i && i >= 0 && i + 1 < args.Length ? args[i + 1].Split(';')[0] : "http://127.0.0.1:5080";
             var server = Start(new Uri(urls.Replace("*", "localhost").Replace("+", "localhost")).Port);
             Console.WriteLine($"BellaTo server stand-in listening on {server.BaseUrl} (BELLATO_SERVER={server.BaseUrl}); Ctrl+C stops it.");
-            var stop = new ManualResetEventSlim();
-            Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };
-            stop.Wait();
+            // Ctrl+C or a kill (SIGTERM) stops it.
+            server._app.WaitForShutdown();
             server.Stop();
         }
 
