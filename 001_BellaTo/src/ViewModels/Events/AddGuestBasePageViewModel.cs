@@ -19,6 +19,7 @@ namespace BellaTo.ViewModels.Events
     {
         #region -- Protected fields --
         protected string _eventId;
+        private TaskCompletionSource<object> _resultHandler;
         #endregion
 
         #region -- Abstract --
@@ -50,7 +51,11 @@ namespace BellaTo.ViewModels.Events
         {
             // The event id comes from navigation; without it _eventId becomes null.
             _eventId = ((string)parameters["eventId"]);
+            _resultHandler = (parameters as NavigationParameters).GetResultHandler<object>();
         }
+
+        // The page that opened this one waits for it to close (NavigateForResultAsync).
+        public override void Destroy() => _resultHandler?.TrySetResult(null);
         #endregion
 
         #region -- Public properties --
