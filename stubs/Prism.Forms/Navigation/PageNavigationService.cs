@@ -109,6 +109,7 @@ namespace Prism.Navigation
         {
             var removed = await RemoveAsync(Page ?? GetCurrentPage(), useModalNavigation, animated);
             Invoke<INavigatedAware>(PageUtilities.GetShownPage(removed), aware => aware.OnNavigatedFrom(parameters));
+            Invoke<INavigatingAware>(GetCurrentPage(), aware => aware.OnNavigatingTo(parameters));
             Invoke<INavigatedAware>(GetCurrentPage(), aware => aware.OnNavigatedTo(parameters));
             Destroy(removed);
         }
