@@ -87,6 +87,9 @@ namespace BellaTo.Host
                 if (!Loop.Invoke(UpdateShown))
                     break;
             }
+            // What a page starts in the background before its request is not seen by the loop: a page still loading is waited for.
+            for (var until = DateTime.UtcNow.AddMilliseconds(Loop.MaxWaitMs); DateTime.UtcNow < until && Loop.Invoke(() => Loading(Popups().LastOrDefault() ?? Shown())); )
+                Loop.WaitSettled();
             return Loop.Invoke(() =>
             {
                 _drawnChanges = _dialogChanges;
@@ -204,6 +207,17 @@ namespace BellaTo.Host
             return gone.Count + come.Count > 0;
         }
 
+        Page Shown()
+        {
+            var shown = new List<Page>();
+            AddShown(TopPage(), shown);
+            return shown.Last();
+        }
+
+        /// <summary>A running activity indicator in view (list rows aside).</summary>
+        static bool Loading(Element e) => e is ActivityIndicator busy ? busy.IsVisible && busy.IsRunning
+            : !(e is VisualElement visual && !visual.IsVisible) && ((IElementController)e).LogicalChildren.Any(Loading);
+
         static void AddShown(Page page, List<Page> shown)
         {
             for (; page != null; page = page is NavigationPage nav ? nav.CurrentPage : page is TabbedPage tabs ? tabs.CurrentPage : null)
@@ -234,8 +248,12 @@ namespace BellaTo.Host
                 _disposed = true;
             UserDialogs.Changed -= OnDialogsChanged;
             PopupNavigation.Instance.Pushed -= OnPopupPushed;
-            Loop.Invoke(() => { _dialogs?.Dispose(); return 0; });
+            Loop.Invoke(() => { _dialogs?.Dispose(); PopupNavigation.Instance.PopAllAsync(false); return 0; });
             Loop.Stop();
+            // What the app showed goes with it (the plugins keep it in statics): the replies to its dialogs never run.
+            foreach (var dialog in UserDialogs.Open.Where(d => d.Buttons.Count > 0))
+                dialog.Answer(0);
+            UserDialogs.Instance.HideLoading();
         }
     }
 }

@@ -316,13 +316,15 @@ namespace BellaTo.Server
                 var from = QueryDate(fromDate);
                 var to = QueryDate(toDate);
                 var status = privateStatus == null ? (EventPrivateStatus?)null : Enum.Parse<EventPrivateStatus>(privateStatus.Trim('"'), true);
-                return Results.Ok(State.Events
+                var page = State.Events
                     .Where(e => (buildingId == null || e.BuildingId == buildingId)
                         && (from == null || e.StartTime.LocalDateTime >= from) && (to == null || e.StartTime.LocalDateTime <= to)
                         && (status == null || e.EventPrivateStatus == status)
                         && (isFull == null || (e.Attendees.Count >= e.MaxNumberOfAttendance) == isFull)
                         && CanSee(e, me.User))
-                    .OrderBy(e => e.StartTime).Skip(skip).Take(take).Select(State.Event).ToList());
+                    .OrderBy(e => e.StartTime).Skip(skip).Take(take).Select(State.Event).ToList();
+                // A page past the end is null, the app's end-of-list signal; the first page is a list, empty or not.
+                return Results.Ok(skip > 0 && page.Count == 0 ? null : page);
             }));
 
             api.MapGet("/Events/{eventId}", (HttpContext c, string eventId) => WithEvent(c, eventId, (me, e) => Results.Ok(State.Event(e))));

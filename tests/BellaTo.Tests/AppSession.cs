@@ -88,5 +88,8 @@ namespace BellaTo.Tests
             _host?.Dispose();
             Server.Stop();
         }
+
+        /// <summary>Taps the line that many below the first one holding the text: in a list of events, 1 is the row's tap area, 2 its button.</summary>
+        public string TapBelow(string text, int lines) => Run($"tap {Number(text) + lines}");
     }
 }
