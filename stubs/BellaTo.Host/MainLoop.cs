@@ -10,7 +10,8 @@ namespace BellaTo.Host
     /// <summary>
     /// Runs posted work, due timers and the host's commands one after another on a single thread.
     /// Settled (see WaitSettled): nothing queued or running, no timer due within the quiet window,
-    /// and no HTTP request in flight (counted by CountingHandler), all of that for QuietMs in a row;
+    /// no HTTP request in flight (counted by CountingHandler) and no background work waiting to start
+    /// (a view model's Task.Run), all of that for QuietMs in a row;
     /// at most MaxWaitMs. An async void method may wait for good (a page's result), so it is not counted.
     /// </summary>
     public sealed class MainLoop : SynchronizationContext
@@ -147,7 +148,7 @@ namespace BellaTo.Host
             lock (_gate)
                 return _queue.Count == 0 && !_running
                     && NextDue() > DateTime.UtcNow.AddMilliseconds(QuietMs)
-                    && Volatile.Read(ref _http) == 0;
+                    && Volatile.Read(ref _http) == 0 && ThreadPool.PendingWorkItemCount == 0;
         }
 
         /// <summary>Blocks (off the loop) until the app has settled; false if MaxWaitMs passed first.</summary>

@@ -11,17 +11,18 @@ namespace BellaTo.Tests
         {
             using var app = new AppSession();
             app.ChooseBuilding();
-            app.LogIn("dan@example.com");
-            Assert.Contains("Wine & Paint Night | 7:00 PM - 9:00 PM | Cost:  | $25 | Reserved", app.Screen);
+            app.LogIn("ben@example.com");
+            Assert.Contains("Wine & Paint Night | 7:00 PM - 9:00 PM | Cost:  | $25 | Reserve", app.Screen);
             Assert.DoesNotContain("Resident Brunch", app.Screen);
             Assert.Contains("Resident Brunch", app.Run("show"));
 
-            app.TapBelow("Movie Night", 1);
+            app.TapBelow("Sunrise Yoga", 1);
             app.Tap("button: Attend");
             Assert.Contains("button: Attending", app.Screen);
             lock (app.Server.State)
-                Assert.Contains(app.Server.State.Events.Single(e => e.Id == "e-movie").Attendees, a => a.ResidentId == "u-dan" && a.Guest == null);
+                Assert.Contains(app.Server.State.Events.Single(e => e.Id == "e-yoga").Attendees, a => a.ResidentId == "u-ben" && a.Guest == null);
             Assert.Contains("item: Dan Reyes", app.Tap("tap: Who's going"));
+            Assert.Contains("item: Ben Carter", app.Screen);
             app.Tap("tap: back_black");
 
             // Declining first offers the guest page; its rules stop a bad guest before anything is sent.
@@ -35,18 +36,18 @@ namespace BellaTo.Tests
             app.Type("entry \"Email", "gina@example.com");
             Assert.Contains("-- Decline Event --", app.Tap("button: Add"));
             lock (app.Server.State)
-                Assert.Contains(app.Server.State.Events.Single(e => e.Id == "e-movie").Attendees, a => a.ResidentId == "u-dan" && a.Guest?.Email == "gina@example.com");
+                Assert.Contains(app.Server.State.Events.Single(e => e.Id == "e-yoga").Attendees, a => a.ResidentId == "u-ben" && a.Guest?.Email == "gina@example.com");
             app.Tap("button: Discard");
 
             app.Tap("button: Decline");
             app.Tap("tap: back_black");
             Assert.Contains("(EventsPage)", app.Tap("button: Confirm"));
-            Assert.Matches(@"item: .*Movie Night .*\| Attend\r?$", app.Screen.Split('\n').First(l => l.Contains("Movie Night")));
+            Assert.Matches(@"item: .*Sunrise Yoga .*\| Attend\r?$", app.Screen.Split('\n').First(l => l.Contains("Sunrise Yoga")));
             lock (app.Server.State)
             {
-                var movie = app.Server.State.Events.Single(e => e.Id == "e-movie");
-                Assert.DoesNotContain(movie.Attendees, a => a.ResidentId == "u-dan");
-                Assert.Contains("u-dan", movie.Declined);
+                var yoga = app.Server.State.Events.Single(e => e.Id == "e-yoga");
+                Assert.DoesNotContain(yoga.Attendees, a => a.ResidentId == "u-ben");
+                Assert.Contains("u-ben", yoga.Declined);
             }
         }
 
