@@ -98,5 +98,8 @@ namespace BellaTo.Tests
                 System.Threading.Thread.Sleep(200);
             return Screen;
         }
+
+        /// <summary>Taps the line that many below the first one holding the text: in a list of events, 1 is the row's tap area, 2 its button.</summary>
+        public string TapBelow(string text, int lines) => Run($"tap {Number(text) + lines}");
     }
 }
