@@ -17,7 +17,8 @@ namespace BellaTo.Host
     /// what `tap n` and `type n TEXT` do to it. List rows are built from the list's ItemTemplate with
     /// the item as BindingContext; each item a ListView shows for the first time is reported to it
     /// (ItemAppearing) after the drawing, as a phone does when the row scrolls into view: so the end
-    /// of a list coming into view may load more, which the next drawing shows.
+    /// of a list coming into view may load more, which the next drawing shows. A list that can be
+    /// pulled to refresh gets a "pull to refresh" line after its rows; a web view shows its address.
     /// </summary>
     sealed class ScreenText
     {
@@ -140,6 +141,9 @@ namespace BellaTo.Host
                 case ListView list:
                     Rows(list, indent);
                     return;
+                case WebView web:
+                    Line(indent, "web: " + (web.Source is UrlWebViewSource url ? url.Url : web.GetType().GetProperty("Uri")?.GetValue(web)));
+                    return;
             }
             var children = ((IElementController)e).LogicalChildren;
             if (e is View itemsView && (e is ItemsView || children.Count == 0) && ItemsOf(itemsView) is IEnumerable items)
@@ -167,6 +171,8 @@ namespace BellaTo.Host
                 if (AppearedItems.GetOrCreateValue(list).Add(cell.BindingContext))
                     Appearing.Add(() => list.SendCellAppearing(cell));
             }
+            if (list.IsPullToRefreshEnabled && list.IsEnabled)
+                Line(indent, "pull to refresh" + (list.IsRefreshing ? " (refreshing)" : ""), list.BeginRefresh);
             if (list.Footer is View footer)
                 Walk(footer, indent, false);
         }

@@ -98,5 +98,14 @@ namespace BellaTo.Tests
                 System.Threading.Thread.Sleep(200);
             return Screen;
         }
+
+        /// <summary>The view model of the page on screen (the page pushed over a tab, or the tab's own page).</summary>
+        public T PageModel<T>()
+        {
+            Xamarin.Forms.Page page = App.MainPage.Navigation.ModalStack.LastOrDefault() ?? App.MainPage;
+            while (page is Xamarin.Forms.NavigationPage || page is Xamarin.Forms.TabbedPage)
+                page = page is Xamarin.Forms.NavigationPage nav ? nav.CurrentPage : ((Xamarin.Forms.TabbedPage)page).CurrentPage;
+            return (T)page.BindingContext;
+        }
     }
 }
