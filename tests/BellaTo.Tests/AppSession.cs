@@ -99,7 +99,13 @@ namespace BellaTo.Tests
             return Screen;
         }
 
-        /// <summary>Taps the line that many below the first one holding the text: in a list of events, 1 is the row's tap area, 2 its button.</summary>
-        public string TapBelow(string text, int lines) => Run($"tap {Number(text) + lines}");
+        /// <summary>The view model of the page on screen (the page pushed over a tab, or the tab's own page).</summary>
+        public T PageModel<T>()
+        {
+            Xamarin.Forms.Page page = App.MainPage.Navigation.ModalStack.LastOrDefault() ?? App.MainPage;
+            while (page is Xamarin.Forms.NavigationPage || page is Xamarin.Forms.TabbedPage)
+                page = page is Xamarin.Forms.NavigationPage nav ? nav.CurrentPage : ((Xamarin.Forms.TabbedPage)page).CurrentPage;
+            return (T)page.BindingContext;
+        }
     }
 }
