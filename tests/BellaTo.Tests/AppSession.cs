@@ -107,5 +107,8 @@ namespace BellaTo.Tests
                 page = page is Xamarin.Forms.NavigationPage nav ? nav.CurrentPage : ((Xamarin.Forms.TabbedPage)page).CurrentPage;
             return (T)page.BindingContext;
         }
+
+        /// <summary>Taps the line that many below the first one holding the text: in a list of events, 1 is the row's tap area, 2 its button.</summary>
+        public string TapBelow(string text, int lines) => Run($"tap {Number(text) + lines}");
     }
 }
