@@ -58,7 +58,8 @@ namespace BellaTo.Host
                 case TabbedPage tabs:
                     Page(tabs.CurrentPage);
                     foreach (var tab in tabs.Children)
-                        Line("", "tab: " + tab.Title + (tab == tabs.CurrentPage ? " (selected)" : ""), () => tabs.CurrentPage = tab);
+                        Line("", "tab: " + tab.Title + (tab == tabs.CurrentPage ? " (selected)" : ""),
+                            () => { if (tab == tabs.CurrentPage && tabs is BellaTo.Controls.BottomNavTabPage bottomNav) bottomNav.SendTabReselected(); else tabs.CurrentPage = tab; });
                     break;
                 default:
                     Heading("== " + page.Title + " (" + page.GetType().Name + ") ==");

@@ -327,8 +327,7 @@ namespace BellaTo.Server
                         && (isFull == null || (e.Attendees.Count >= e.MaxNumberOfAttendance) == isFull)
                         && CanSee(e, me.User))
                     .OrderBy(e => e.StartTime).Skip(skip).Take(take).Select(State.Event).ToList();
-                // A page past the end is null, the app's end-of-list signal; the first page is a list, empty or not.
-                return Results.Ok(skip > 0 && page.Count == 0 ? null : page);
+                return Results.Ok(Paged(skip, page));
             }));
 
             api.MapGet("/Events/{eventId}", (HttpContext c, string eventId) => WithEvent(c, eventId, (me, e) => Results.Ok(State.Event(e))));
@@ -521,8 +520,8 @@ namespace BellaTo.Server
         {
             // Newest first; without a building, the posts of every building.
             api.MapGet("/Post", (HttpContext c, int skip, int take, string buildingId) => Authorized(c, me =>
-                Results.Ok(State.Posts.Where(p => buildingId == null || p.BuildingId == buildingId).OrderByDescending(p => p.CreationDate)
-                    .Skip(skip).Take(take).Select(p => State.Post(p, me.User.Id)).ToList())));
+                Results.Ok(Paged(skip, State.Posts.Where(p => buildingId == null || p.BuildingId == buildingId).OrderByDescending(p => p.CreationDate)
+                    .Skip(skip).Take(take).Select(p => State.Post(p, me.User.Id)).ToList()))));
 
             api.MapGet("/Post/{postId}", (HttpContext c, string postId) => WithPost(c, postId, (me, p) => Results.Ok(State.Post(p, me.User.Id))));
 
@@ -566,7 +565,7 @@ namespace BellaTo.Server
             }));
 
             api.MapGet("/Like/{postId}", (HttpContext c, string postId, int skip, int take) => WithPost(c, postId, (me, p) =>
-                Results.Ok(p.Likes.Skip(skip).Take(take).Select(State.User).Where(u => u != null).Select(State.UserBase).ToList())));
+                Results.Ok(Paged(skip, p.Likes.Skip(skip).Take(take).Select(State.User).Where(u => u != null).Select(State.UserBase).ToList()))));
 
             api.MapPost("/Post/comment", async (HttpContext c) =>
             {
@@ -584,7 +583,7 @@ namespace BellaTo.Server
 
             // Newest first; the page size is named "limit" here.
             api.MapGet("/Comment/{contentId}", (HttpContext c, string contentId, int skip, int limit) => WithPost(c, contentId, (me, p) =>
-                Results.Ok(p.Comments.OrderByDescending(x => x.CreationDate).Skip(skip).Take(limit).Select(x => State.Comment(p, x)).ToList())));
+                Results.Ok(Paged(skip, p.Comments.OrderByDescending(x => x.CreationDate).Skip(skip).Take(limit).Select(x => State.Comment(p, x)).ToList()))));
 
             api.MapPost("/Post/complaint", async (HttpContext c) =>
             {
@@ -600,7 +599,7 @@ namespace BellaTo.Server
                 });
             });
 
-            api.MapGet("/Complaint/reasons", (HttpContext c, int skip, int take) => Authorized(c, me => Results.Ok(State.ComplaintReasons.Skip(skip).Take(take).ToList())));
+            api.MapGet("/Complaint/reasons", (HttpContext c, int skip, int take) => Authorized(c, me => Results.Ok(Paged(skip, State.ComplaintReasons.Skip(skip).Take(take).ToList()))));
         }
 
         IResult WithPost(HttpContext c, string postId, Func<Session, PostRecord, IResult> handler) => Authorized(c, me =>
@@ -728,6 +727,9 @@ namespace BellaTo.Server
 
         static DateTime? DateField(IFormCollection form, string name) =>
             DateTime.TryParse(Field(form, name), CultureInfo.InvariantCulture, DateTimeStyles.None, out var value) ? value : (DateTime?)null;
+
+        /// <summary>A page past the end is null, the app's end-of-list signal; the first page is a list, empty or not.</summary>
+        static List<T> Paged<T>(int skip, List<T> page) => skip > 0 && page.Count == 0 ? null : page;
 
         static DateTime? QueryDate(string value) =>
             DateTime.TryParse(value, CultureInfo.InvariantCulture, DateTimeStyles.None, out var date) ? date : (DateTime?)null;

@@ -131,6 +131,9 @@ namespace BellaTo.Tests
             TapIn(app, Gym, "2 Comment(s)");
             (await dan.PostAsJsonAsync("Post/comment", new { contentId = "post-gym", text = "Until noon?" })).EnsureSuccessStatusCode();
             Assert.Contains("item: Dan Reyes | Just now | Until noon?", app.ShowUntil("Until noon?"));
+
+            // The Feed tab tapped again from the comments page: back to the feed.
+            Assert.Contains("(SocialFeedPage)", app.Tap("tab: Feed (selected)"));
         }
 
         [Fact]

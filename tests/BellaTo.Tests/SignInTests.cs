@@ -40,6 +40,8 @@ namespace BellaTo.Tests
             Assert.Contains("(LoginPage)", app.Screen);
             Assert.Contains("Please, use residents credentials.", app.Screen);
             Assert.Equal("", BellaTo.Utils.Settings.UserId);
+            app.Quit();
+            Assert.Contains("(WelcomePage)", app.Start());
         }
 
         [Fact]

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -11,6 +12,8 @@ namespace BellaTo.Tests
         {
             using var app = new AppSession();
             Assert.Contains("(ChooseBuildingPage)", app.Screen);
+            // The version check ran after the first page: its answer is stored.
+            Assert.Contains(Directory.EnumerateFiles(app.DataFolder, "settings.json", SearchOption.AllDirectories), f => File.ReadAllText(f).Contains("isNeedUpdate_key"));
             Assert.Contains("(WelcomePage)", app.ChooseBuilding());
             Assert.Contains("button: Sign up", app.Screen);
 

@@ -27,7 +27,7 @@ namespace BellaTo.ViewModels
 
         protected Response<LoginResponseModel> loginResponse;
 
-        private readonly IAuthInteractor _authInteractor;
+        protected readonly IAuthInteractor _authInteractor;
 
         public bool CanPressLoginButton
         {

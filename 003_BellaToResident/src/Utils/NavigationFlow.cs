@@ -287,7 +287,7 @@ namespace BellaTo.Resident.Utils
 
         public static Task NavigateToChooseBuildingPage(this INavigationService navigationService, NavigationParameters param = null)
         {
-            return NavigationFlowBase.NavigateForResultAsync(navigationService, nameof(ChooseBuildingPageViewModel), param);
+            return navigationService.NavigateAsync(nameof(ChooseBuildingPageViewModel), param);
         }
     }
 }

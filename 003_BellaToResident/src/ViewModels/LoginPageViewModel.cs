@@ -42,6 +42,7 @@ namespace BellaTo.Resident.ViewModels
                 }
                 else if (loginResponse.Data.Role != Domain.Model.Api.Role.Resident)
                 {
+                    await _authInteractor.Logout(false);
                     ErrorText = Constants.UseResidentCredentialsErrorMessage;
                 }
                 else
