@@ -87,8 +87,8 @@ namespace BellaTo.Host
                 if (!Loop.Invoke(UpdateShown))
                     break;
             }
-            // What a page starts in the background before its request is not seen by the loop: a page still loading is waited for.
-            for (var until = DateTime.UtcNow.AddMilliseconds(Loop.MaxWaitMs); DateTime.UtcNow < until && Loop.Invoke(() => Loading(Popups().LastOrDefault() ?? Shown())); )
+            // What a page starts in the background before its request is not seen by the loop: a page still loading, or the app's loading dialog, is waited for.
+            for (var until = DateTime.UtcNow.AddMilliseconds(Loop.MaxWaitMs); DateTime.UtcNow < until && (StandIns.LoadingShown() || Loop.Invoke(() => Loading(Popups().LastOrDefault() ?? Shown()))); )
                 Loop.WaitSettled();
             return Loop.Invoke(() =>
             {

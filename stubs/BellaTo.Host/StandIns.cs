@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Acr.UserDialogs;
 using Plugin.Media;
 using Rg.Plugins.Popup.Services;
@@ -19,6 +20,9 @@ namespace BellaTo.Host
                 yield return new Dialog { Title = d.Title, Message = d.Message, Buttons = d.Buttons, Answer = d.Answer,
                                           GetText = d.Text == null ? null : () => d.Text, SetText = t => d.Text = t };
         }
+
+        /// <summary>The loading dialog (UserDialogs.ShowLoading, until HideLoading) is open.</summary>
+        public static bool LoadingShown() => UserDialogs.Open.Any(d => d.Buttons.Count == 0 && d.Title == "Loading...");
 
         /// <summary>Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack: the popups now open, top last.</summary>
         public static IReadOnlyList<Page> Popups() => PopupNavigation.Instance.PopupStack;
