@@ -95,7 +95,7 @@ namespace BellaTo.Resident
             {
                 // The false argument differs from OnLogout, which passes true.
                 await this.Container.Resolve<IAuthInteractor>().Logout(false);
-                // Building-type apps with no building stored must pick one before anything else;
+                // The multi-building app with no building stored must pick one before anything else;
                 // in every other case the welcome page follows.
                 if (BellaTo.Utils.Config.AppType == AppTypeEnum.Multi && string.IsNullOrEmpty(Settings.BuildingId))
                     await NavigationFlow.NavigateToChooseBuildingPage(NavigationService, null);

@@ -1,6 +1,7 @@
-// Stand-in for App Center analytics (an outside service): each event is written to the app's log, the one the Log page shows.
+// Stand-in for App Center analytics (an outside service): each event is written to a file of its own, beside the app's HTTP log.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using BellaTo.Utils.Http;
 
@@ -8,15 +9,28 @@ namespace BellaTo.Utils.Services
 {
     public class AnalyticsService : IAnalyticsService
     {
+        static readonly object FileLock = new object();
+
+        /// <summary>analytics.txt, in the folder of the log the Log page shows.</summary>
+        public static string LogFilePath => Path.Combine(Path.GetDirectoryName(LogHttpMessageHandler.LogFilePath), "analytics.txt");
+
         public void LogEvent(string eventId) => LogEvent(eventId, new Dictionary<string, string>());
 
         public void LogEvent(string eventId, string paramName, string value) =>
             LogEvent(eventId, new Dictionary<string, string> { { paramName, value } });
 
+        /// <summary>An event that cannot be written never fails the app.</summary>
         public void LogEvent(string eventId, IDictionary<string, string> parameters)
         {
-            LogHttpMessageHandler.Write($"{DateTime.Now:yyyy-MM-dd HH:mm:ss} event {eventId}"
-                + string.Concat(parameters.Select(p => $" {p.Key}={p.Value}")));
+            var line = $"{DateTime.Now:yyyy-MM-dd HH:mm:ss} event {eventId}" + string.Concat(parameters.Select(p => $" {p.Key}={p.Value}"));
+            try
+            {
+                lock (FileLock)
+                    File.AppendAllText(LogFilePath, line + Environment.NewLine);
+            }
+            catch (Exception)
+            {
+            }
         }
     }
 }

@@ -15,7 +15,7 @@ namespace  BellaTo.Helpers
         /// <summary>
         /// String form of a building type value.
         /// </summary>
-        internal const string BuildingType = "Multifamily";
+        internal const string BuildingType = "MultifamilyMultifamily";
 
         internal const string Environment = "prod";
 

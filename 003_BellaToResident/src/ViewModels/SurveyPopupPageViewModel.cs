@@ -39,7 +39,7 @@ namespace BellaTo.Resident.ViewModels
             _notificationsInteractor = notificationsInteractor;
 
             Title = "";
-            // The resident app shows the stored building name when one exists; otherwise it falls
+            // The multi-building app shows the stored building name when one exists; otherwise it falls
             // back to the app's display name.
             if (Config.AppType == AppTypeEnum.Multi && !string.IsNullOrEmpty(Settings.BuildingName))
             {

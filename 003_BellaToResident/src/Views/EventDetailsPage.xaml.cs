@@ -57,7 +57,7 @@ namespace BellaTo.Resident.Views
 
         async Task OpenPopup()
         {
-            // Only a credit-paid event the user already attends goes through confirmation; every
+            // Only a paid event the user already attends goes through confirmation; every
             // other case runs the attend action directly.
             if (_vm.Event.EventPaymentType == EventPaymentType.Paid && _vm.Event.IsAttending == true)
             {

@@ -64,7 +64,7 @@ namespace BellaTo.Resident.Views
 
         async Task OnOpenPopup(Event e)
         {
-            // Only a credit-paid event the user already attends asks for confirmation; every other
+            // Only a paid event the user already attends asks for confirmation; every other
             // tap goes straight to AttendCommand.
             if(e.EventPaymentType == EventPaymentType.Paid && e.IsAttending)
             {

@@ -273,7 +273,7 @@ namespace BellaTo.ViewModels.Feed
                 Reason = "Other"
             };
             // "Other" is added after all loading, so it sits at the end and Count is at least 1;
-            // the Empty state below is therefore never reached.
+            // the NoData state below is therefore never reached.
             Complaints.Add(otherItem);
 
             State = Complaints.Count > 0 ? States.Normal : States.NoData;
