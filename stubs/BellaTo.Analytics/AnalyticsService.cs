@@ -9,8 +9,6 @@ namespace BellaTo.Utils.Services
 {
     public class AnalyticsService : IAnalyticsService
     {
-        static readonly object FileLock = new object();
-
         /// <summary>analytics.txt, in the folder of the log the Log page shows.</summary>
         public static string LogFilePath => Path.Combine(Path.GetDirectoryName(LogHttpMessageHandler.LogFilePath), "analytics.txt");
 
@@ -19,18 +17,10 @@ namespace BellaTo.Utils.Services
         public void LogEvent(string eventId, string paramName, string value) =>
             LogEvent(eventId, new Dictionary<string, string> { { paramName, value } });
 
-        /// <summary>An event that cannot be written never fails the app.</summary>
         public void LogEvent(string eventId, IDictionary<string, string> parameters)
         {
-            var line = $"{DateTime.Now:yyyy-MM-dd HH:mm:ss} event {eventId}" + string.Concat(parameters.Select(p => $" {p.Key}={p.Value}"));
-            try
-            {
-                lock (FileLock)
-                    File.AppendAllText(LogFilePath, line + Environment.NewLine);
-            }
-            catch (Exception)
-            {
-            }
+            LogHttpMessageHandler.Write($"{DateTime.Now:yyyy-MM-dd HH:mm:ss} event {eventId}"
+                + string.Concat(parameters.Select(p => $" {p.Key}={p.Value}")), LogFilePath);
         }
     }
 }

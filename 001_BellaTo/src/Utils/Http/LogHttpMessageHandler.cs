@@ -57,15 +57,16 @@ namespace BellaTo.Utils.Http
         }
 
         /// <summary>
-        /// A log that cannot be written never fails the call itself.
+        /// A log that cannot be written never fails the call itself. Another file than this log
+        /// may be named.
         /// </summary>
-        public static void Write(string line)
+        public static void Write(string line, string filePath = null)
         {
             try
             {
                 lock (_fileLock)
                 {
-                    File.AppendAllText(LogFilePath, line + Environment.NewLine);
+                    File.AppendAllText(filePath ?? LogFilePath, line + Environment.NewLine);
                 }
             }
             catch (Exception)
