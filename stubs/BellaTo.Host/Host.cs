@@ -88,8 +88,11 @@ namespace BellaTo.Host
                     break;
             }
             // What a page starts in the background before its request is not seen by the loop: a page still loading, or the app's loading dialog, is waited for.
-            for (var until = DateTime.UtcNow.AddMilliseconds(Loop.MaxWaitMs); DateTime.UtcNow < until && (StandIns.LoadingShown() || Loop.Invoke(() => Loading(Popups().LastOrDefault() ?? Shown()))); )
+            for (var until = DateTime.UtcNow.AddMilliseconds(Loop.MaxWaitMs); DateTime.UtcNow < until && (StandIns.LoadingShown() || Loop.Invoke(() => Loading(Popups().LastOrDefault() ?? _shown.Last()))); )
+            {
                 Loop.WaitSettled();
+                Loop.Invoke(UpdateShown);
+            }
             return Loop.Invoke(() =>
             {
                 _drawnChanges = _dialogChanges;
@@ -205,13 +208,6 @@ namespace BellaTo.Host
             foreach (var page in come)
                 page.SendAppearing();
             return gone.Count + come.Count > 0;
-        }
-
-        Page Shown()
-        {
-            var shown = new List<Page>();
-            AddShown(TopPage(), shown);
-            return shown.Last();
         }
 
         /// <summary>A running activity indicator in view (list rows aside).</summary>
