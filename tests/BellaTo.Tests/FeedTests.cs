@@ -69,6 +69,10 @@ namespace BellaTo.Tests
                 Assert.Contains(app.Server.State.Posts.First(p => p.Id == "post-basil").Comments, c => c.CreatorId == "u-ben" && c.Text == "Hello");
             app.Tap("back_black");
 
+            TapIn(app, "running group on Saturday", "0 Comment(s)");
+            Assert.Contains("No Comments yet", app.Screen);
+            app.Tap("back_black");
+
             TapIn(app, Gym, "menu");
             Assert.DoesNotContain("button: Delete", app.Screen);
             app.Tap("button: Report Post");

@@ -34,7 +34,7 @@ namespace BellaTo.Domain.Interactor.Implementation
             {
                 var posts = await _feedsRepository.GetPosts(skip, take, isInstructor ? null : GetBuildingId());
 
-                var mapped = _mapper.Map<IEnumerable<Post>>(posts);
+                var mapped = posts == null ? null : _mapper.Map<IEnumerable<Post>>(posts);
 
                 return mapped;
             });
@@ -98,7 +98,7 @@ namespace BellaTo.Domain.Interactor.Implementation
             {
                 var people = await _feedsRepository.GetLikedPeople(postId, skip, take);
 
-                return _mapper.Map<IEnumerable<UserBase>>(people);
+                return people == null ? null : _mapper.Map<IEnumerable<UserBase>>(people);
             });
         }
 
@@ -118,7 +118,7 @@ namespace BellaTo.Domain.Interactor.Implementation
             {
                 var comments = await _feedsRepository.GetComments(postId, skip, take);
 
-                return _mapper.Map<IEnumerable<Comment>>(comments);
+                return comments == null ? null : _mapper.Map<IEnumerable<Comment>>(comments);
             });
         }
 
@@ -152,7 +152,7 @@ namespace BellaTo.Domain.Interactor.Implementation
             {
                 var complaints = await _feedsRepository.GetComplaints(skip, take);
 
-                return _mapper.Map<IEnumerable<Complaint>>(complaints);
+                return complaints == null ? null : _mapper.Map<IEnumerable<Complaint>>(complaints);
             });
         }
     }
