@@ -178,7 +178,7 @@ namespace BellaTo
                     .ForMember(to => to.BuildingName, opt => opt.MapFrom(item => item.Building.Name))
                     .ForMember(to => to.ImagePath,
                         opt => opt.MapFrom(item => item.ImagePath != null ? item.ImagePath._560 : null))
-                    .ForMember(to => to.Attendees, opt => opt.MapFrom(item => item.Attendees.Select(user => user.Resident)));
+                    .ForMember(to => to.Attendees, opt => opt.MapFrom(item => item.Attendees));
                 cfg.CreateMap<UserBaseDto, Domain.UserBase>()
                     .ForMember(to => to.FullName, opt => opt.MapFrom(item => $"{item.FirstName} {item.LastName}"))
                     .ForMember(to => to.ImagePath, opt => opt.MapFrom(item => item.ImagePath != null ? item.ImagePath._50 : null));

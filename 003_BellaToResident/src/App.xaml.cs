@@ -334,7 +334,7 @@ namespace BellaTo.Resident
             }
         }
         /// <summary>
-        /// Navigation runs on a pool thread and is not awaited, so the flag reset below can run
+        /// Navigation is queued on the main thread and not awaited, so the flag reset below runs
         /// before the popup opens.
         /// </summary>
         public void surveyPopUp(Survey survey)        
@@ -345,7 +345,7 @@ namespace BellaTo.Resident
                 NavigationParameters parameters = new NavigationParameters();
                 parameters.Add("Survey", survey);
                 parameters.Add("IsComeFromEvent", true);
-                Task.Run(async () => {
+                Device.BeginInvokeOnMainThread(async () => {
                     await NavigationService.NavigateAsync("SurveyPopupPage", parameters);
                 });
                 

@@ -58,6 +58,17 @@ namespace BellaTo.Tests
                 image = ben.Image;
             }
             Assert.Contains("/images/" + image, app.PageModel<ProfilePageViewModel>().Profile.ImagePath);
+
+            // A refused profile update keeps the page, and the new photo is not sent on its own.
+            app.Tap("button: Edit");
+            app.Run("photo " + path);
+            app.Tap("tap: " + image);
+            app.Tap("button: Pick photo");
+            app.Type("entry \"\": ben@example.com", "dan@example.com");
+            Assert.Contains("(EditProfilePage)", app.Tap("button: Save"));
+            lock (app.Server.State)
+                Assert.Equal(("ben@example.com", image), (app.Server.State.User("u-ben").Email, app.Server.State.User("u-ben").Image));
+            app.Run("back");
             app.Run("back");
 
             app.Tap("Change Password");

@@ -73,6 +73,11 @@ namespace BellaTo.Tests
             app.Tap("tap: ALL");
             Assert.Contains("Unfortunately, this event is full.", app.TapBelow("Rooftop Bootcamp", 2));
             Assert.Equal(0, app.Requests("POST /api/v3/events/attendance"));
+
+            // Refreshed with the server gone: the list stays, and the failure is a toast.
+            app.Server.Stop();
+            Assert.Contains("Rooftop Bootcamp", app.Tap("pull to refresh"));
+            Assert.DoesNotContain("(loading)", app.Screen);
         }
     }
 }

@@ -76,13 +76,16 @@ namespace BellaTo.Tests
             TapIn(app, Gym, "menu");
             Assert.DoesNotContain("button: Delete", app.Screen);
             app.Tap("button: Report Post");
+            // A reason typed under Other, then a listed reason chosen: the listed one is sent.
+            app.Tap("tap: Other");
+            app.Type("editor \"Tell us why\"", "Too loud");
             app.Tap("tap: Offensive content");
             app.Tap("button: Send");
             Assert.Contains("Thanks for reporting this post", app.Screen);
             app.Tap("button: OK");
             Assert.Contains("(SocialFeedPage)", app.Screen);
             lock (app.Server.State)
-                Assert.Contains(app.Server.State.Complaints, c => c.UserId == "u-ben" && c.ContentId == "post-gym" && c.ReasonId == "reason-offensive");
+                Assert.Contains(app.Server.State.Complaints, c => c.UserId == "u-ben" && c.ContentId == "post-gym" && c.ReasonId == "reason-offensive" && c.OtherReason == null);
 
             var photo = Path.Combine(app.DataFolder, "pump.png");
             File.WriteAllBytes(photo, new byte[] { 0x89, 0x50, 0x4E, 0x47, 1, 2, 3 });

@@ -33,6 +33,10 @@ namespace BellaTo.Tests
             Assert.True((await events.CheckIn(chair.Id, "u-ana")).Data.Attendees.Single(a => a.Id == "u-ana").IsVisited);
             lock (app.Server.State)
                 Assert.True(app.Server.State.Events.Single(e => e.Id == chair.Id).Attendees.Single(a => a.ResidentId == "u-ana").IsVisited);
+            // The resident's own view of the event keeps the check-in.
+            await Resolve<IAuthInteractor>(app).Login("ana@example.com", AppSession.Password);
+            Assert.True((await Resolve<IEventsInteractor>(app).GetEvent(chair.Id)).Data.Attendees.Single(a => a.Id == "u-ana").IsVisited);
+            await SignIn(app, "ivy@example.com");
             Assert.False((await events.CheckOut(chair.Id, "u-ana")).Data.Attendees.Single(a => a.Id == "u-ana").IsVisited);
             Assert.True((await events.SubmitEvent(chair.Id, 7)).Data.IsSubmited);
 

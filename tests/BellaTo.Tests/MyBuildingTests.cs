@@ -72,6 +72,13 @@ namespace BellaTo.Tests
                 app.Tap("button: Retry");
                 Assert.Contains("item: Resident Services | Pay Rent | Maintenance Request", app.ShowUntil("item: Resident Services"));
                 Assert.Equal(1, server.Requests.Count(r => r.StartsWith("GET /api/v3/AppAttribute/categories")));
+
+                // The team's type changed on the server since the list loaded: the page says so and shows no team.
+                lock (server.State)
+                    server.State.Buildings.Single(b => b.Id == "b-harbor").AppAttributeCategories.SelectMany(c => c.AppAttributes).Single(a => a.Id == "attr-team").Type = 1;
+                Assert.Contains("Content not Found !!!", app.Tap("tap: attr-team"));
+                Assert.DoesNotContain("NullReferenceException", app.Tap("button: OK"));
+                Assert.DoesNotContain("item: Morgan Blake", app.Screen);
             }
             finally
             {

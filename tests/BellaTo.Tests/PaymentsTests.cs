@@ -68,6 +68,20 @@ namespace BellaTo.Tests
         }
 
         [Fact]
+        public void EventDeletedBeforeThePaymentIsConfirmed_IsReportedWithTheLoadingDialogClosed()
+        {
+            using var app = new AppSession();
+            app.ChooseBuilding();
+            app.LogIn("ben@example.com");
+            app.TapBelow("Cooking Class: Fresh Pasta", 2);
+            Assert.Contains("(ConfirmPaymentMethodPage)", app.Tap("button: Confirm"));
+            lock (app.Server.State)
+                app.Server.State.Events.RemoveAll(e => e.Id == "e-cooking");
+            Assert.Contains("Unfortunately, this event is already deleted.", app.Tap("button: Confirm"));
+            Assert.DoesNotContain("Loading...", app.Screen);
+        }
+
+        [Fact]
         public void CreditsPayTheEvent_CancellingRefundsThemToReserveMoney()
         {
             using var app = new AppSession();

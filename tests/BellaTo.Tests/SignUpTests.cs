@@ -31,10 +31,13 @@ namespace BellaTo.Tests
             return app.Tap("button: Continue");
         }
 
+        /// <summary>On a phone set to a day-first culture: the form's dates are still month first.</summary>
         [Fact]
         public void NewResidentSignsUpWithPhoto_ConfirmationResendsTheMail()
         {
             using var app = new AppSession();
+            // The phone's UI thread keeps the device's culture; the app's US default reaches only the other threads.
+            Xamarin.Forms.Device.InvokeOnMainThreadAsync(() => System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("en-GB")).Wait();
             var photo = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGP4z8AAAAMBAQDJ/pLvAAAAAElFTkSuQmCC");
             Assert.Contains("(StepTwoPage)", StepOne(app, "Nora", "nora@example.com", "Secret123!", photo));
 

@@ -26,15 +26,13 @@ namespace BellaTo.Controls
         public static BindableProperty FirstToolbarButtonImageProperty = BindableProperty.Create(nameof(FirstToolbarButtonImage), typeof(string), typeof(CustomNavigationTitleView), string.Empty, BindingMode.TwoWay, propertyChanged: FirstToolbarButtonImageSourcePropertyChanged);
         public string FirstToolbarButtonImage
         {
-            // ToString throws if the stored value is null, for example when a binding source
-            // supplies null.
-            get { return GetValue(FirstToolbarButtonImageProperty).ToString(); }
+            get { return GetValue(FirstToolbarButtonImageProperty)?.ToString(); }
             set { SetValue(FirstToolbarButtonImageProperty, value); }
         }
         public static BindableProperty SecondToolbarButtonImageProperty = BindableProperty.Create(nameof(SecondToolbarButtonImage), typeof(string), typeof(CustomNavigationTitleView), string.Empty, BindingMode.TwoWay, propertyChanged: SecondToolbarButtonImageSourcePropertyChanged);
         public string SecondToolbarButtonImage
         {
-            get { return GetValue(SecondToolbarButtonImageProperty).ToString(); }
+            get { return GetValue(SecondToolbarButtonImageProperty)?.ToString(); }
             set { SetValue(SecondToolbarButtonImageProperty, value); }
         }
         public static BindableProperty FirstToolbarButtonTextProperty = BindableProperty.Create(nameof(FirstToolbarButtonText), typeof(string), typeof(CustomNavigationTitleView), string.Empty, BindingMode.TwoWay, propertyChanged: FirstToolbarButtonTextPropertyChanged);
@@ -42,14 +40,14 @@ namespace BellaTo.Controls
         public string FirstToolbarButtonText
         {
 
-            get { return GetValue(FirstToolbarButtonTextProperty).ToString(); }
+            get { return GetValue(FirstToolbarButtonTextProperty)?.ToString(); }
             set { SetValue(FirstToolbarButtonTextProperty, value); }
         }
         public static BindableProperty SecondToolbarButtonTextProperty = BindableProperty.Create(nameof(SecondToolbarButtonText), typeof(string), typeof(CustomNavigationTitleView), string.Empty, BindingMode.TwoWay, propertyChanged: SecondToolbarButtonTextPropertyChanged);
         public string SecondToolbarButtonText
         {
 
-            get { return GetValue(SecondToolbarButtonTextProperty).ToString(); }
+            get { return GetValue(SecondToolbarButtonTextProperty)?.ToString(); }
             set { SetValue(SecondToolbarButtonTextProperty, value); }
         }
         /// <summary>
@@ -111,11 +109,10 @@ namespace BellaTo.Controls
         static void FirstToolbarButtonImageSourcePropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
             CustomNavigationTitleView control = (CustomNavigationTitleView)bindable;
-            // An empty string (the default) leaves the button's current visibility and image
-            // untouched, so clearing the value does not hide the image button; only
-            // FirstToolbarButtonIsVisible hides it. A null value throws here because ToString is
-            // called on it.
-            if (!string.IsNullOrEmpty(newValue.ToString()))
+            // An empty string (the default) or null leaves the button's current visibility and
+            // image untouched, so clearing the value does not hide the image button; only
+            // FirstToolbarButtonIsVisible hides it.
+            if (!string.IsNullOrEmpty(newValue?.ToString()))
             {
                 control.firstToolbarImageButton.IsVisible = true;
                 // The cast requires ImageSource.FromFile to return a FileImageSource, which is
@@ -126,7 +123,7 @@ namespace BellaTo.Controls
         static void SecondToolbarButtonImageSourcePropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
             CustomNavigationTitleView control = (CustomNavigationTitleView)bindable;
-            if (!string.IsNullOrEmpty(newValue.ToString()))
+            if (!string.IsNullOrEmpty(newValue?.ToString()))
             {
                 control.secondToolbarImageButton.IsVisible = true;
                 control.secondToolbarImageButton.Image = (FileImageSource)ImageSource.FromFile(newValue.ToString());
@@ -135,7 +132,7 @@ namespace BellaTo.Controls
         static void FirstToolbarButtonTextPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
             CustomNavigationTitleView control = (CustomNavigationTitleView)bindable;
-            if (!string.IsNullOrEmpty(newValue.ToString()))
+            if (!string.IsNullOrEmpty(newValue?.ToString()))
             {
                 control.firstToolbarButton.IsVisible = true;
                 control.firstToolbarButton.Text = newValue.ToString();
@@ -144,7 +141,7 @@ namespace BellaTo.Controls
         static void SecondToolbarButtonTextPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
             CustomNavigationTitleView control = (CustomNavigationTitleView)bindable;
-            if (!string.IsNullOrEmpty(newValue.ToString()))
+            if (!string.IsNullOrEmpty(newValue?.ToString()))
             {
                 control.secondToolbarButton.IsVisible = true;
                 control.secondToolbarButton.Text = newValue.ToString();

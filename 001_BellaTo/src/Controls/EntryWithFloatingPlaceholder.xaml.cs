@@ -66,13 +66,9 @@ namespace BellaTo.Controls
         {
             this.InitializeComponent();
 
-            // Runs off the UI thread, so the title starts at placeholder position and size with no
-            // animation. On a fresh instance this can race a Text value set by a binding right
-            // after construction.
-            Task.Run(async () =>
-            {
-                await this.TransitionToPlaceholder(false);
-            });
+            // Runs on the constructing (UI) thread and completes at once, so the title starts at
+            // placeholder position and size with no animation, before any binding sets Text.
+            _ = this.TransitionToPlaceholder(false);
 
             this.entry.TextChanged += this.OnTextChanged;
         }

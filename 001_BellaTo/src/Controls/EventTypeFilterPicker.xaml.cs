@@ -97,9 +97,9 @@ namespace BellaTo.Controls
         /// chosen filter.
         /// </summary>
         public static readonly BindableProperty EventTypeFilterProperty = BindableProperty.Create(
-            propertyName: "EventTypeFilterEnum",
+            propertyName: "EventTypeFilter",
             returnType: typeof(EventTypeFilterEnum),
-            declaringType: typeof(GenderPicker),
+            declaringType: typeof(EventTypeFilterPicker),
             defaultValue: EventTypeFilterEnum.All,
             defaultBindingMode: BindingMode.TwoWay);
 

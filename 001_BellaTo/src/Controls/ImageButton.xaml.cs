@@ -59,8 +59,9 @@ namespace BellaTo.Controls
         static void CommandPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
             var control = (ImageButton)bindable;
-            // Each change adds another recognizer and never removes the old one, so one tap can
-            // run every command ever assigned, and a null value still adds a recognizer.
+            // The recognizer of the previous command is removed, so one tap runs only the current
+            // command; a null value still adds a recognizer.
+            control.GestureRecognizers.Clear();
             control.GestureRecognizers.Add(new TapGestureRecognizer { Command = (ICommand)newValue });
         }
 

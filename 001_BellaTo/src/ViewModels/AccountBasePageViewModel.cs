@@ -151,12 +151,18 @@ namespace BellaTo.ViewModels
             catch (Utils.Exceptions.BellaToException exceptions)
             {
                 // Known app exceptions may show an alert and send the user back to sign-in.
-                // Anything else only shows an alert, and State stays where it was.
+                // Anything else shows an alert, and a load that had not finished ends in the
+                // error state, which offers a retry.
                 await HandleExceptions(exceptions);
             }
             catch (System.Exception e)
             {
                 await _userDialogs.AlertAsync(GetErrorText(e.Message));
+                if (State == StateManager.States.Loading)
+                {
+                    Error = GetErrorText(e.Message);
+                    State = StateManager.States.Error;
+                }
             }
         }
 

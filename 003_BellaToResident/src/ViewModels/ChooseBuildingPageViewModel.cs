@@ -102,6 +102,7 @@ namespace BellaTo.Resident.ViewModels
             finally
             {
                 _userDialogs.HideLoading();
+                CanPressButton = true;
             }
         }
 

@@ -54,9 +54,9 @@ namespace BellaTo.Resident.ViewModels
                 SetProperty(ref _building, value);
                 if (value != null)
                 {
-                    // The check and navigation run on a background task so the setter returns
+                    // The check and navigation are queued on the main thread so the setter returns
                     // without waiting.
-                    _ = System.Threading.Tasks.Task.Run(async () =>
+                    Xamarin.Forms.Device.BeginInvokeOnMainThread(async () =>
                     {
                         // A building without an id is refused: the selection is cleared and the
                         // resident gets the inactive-building alert.

@@ -340,7 +340,7 @@ namespace BellaTo.Resident.ViewModels
             }
             catch (Exception exception)
             {
-                await _userDialogs.AlertAsync(GetErrorText(exception.Message));
+                OnInitError(GetErrorText(exception.Message));
             }
         }
 
@@ -412,6 +412,7 @@ namespace BellaTo.Resident.ViewModels
             if (Events?.Any() == true)
             {
                 _userDialogs.Toast(errorMessage, TimeSpan.FromSeconds(Constants.ToastExistTime));
+                State = States.Normal;
             }
             else
             {
@@ -600,7 +601,7 @@ namespace BellaTo.Resident.ViewModels
                         { "Survey", survey },
                         { "IsComeFromEvent", true },
                     };
-                Task.Run(async () => await NavigationService.NavigateAsync("SurveyPopupPage", parameters));
+                Device.BeginInvokeOnMainThread(async () => await NavigationService.NavigateAsync("SurveyPopupPage", parameters));
 
                 Constants.IsComeFromNotification = false;
             }

@@ -37,7 +37,19 @@ namespace BellaTo.Resident.ViewModels
 
             _userDialogs.ShowLoading();
 
-            var forgotPasswordResponse = await _authInteractor.ForgotPassword(Email.Value);
+            BellaTo.Domain.Response<bool> forgotPasswordResponse;
+            try
+            {
+                forgotPasswordResponse = await _authInteractor.ForgotPassword(Email.Value);
+            }
+            catch (Exception e)
+            {
+                // A request that throws hides the loading overlay and re-enables the button too.
+                _userDialogs.HideLoading();
+                CanPressSendButton = true;
+                await _userDialogs.AlertAsync(GetErrorText(e.Message));
+                return;
+            }
 
             _userDialogs.HideLoading();
 

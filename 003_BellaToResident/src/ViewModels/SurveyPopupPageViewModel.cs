@@ -97,7 +97,9 @@ namespace BellaTo.Resident.ViewModels
             else
             {
                 await NavigationService.GoBackAsync();
-                await _surveyInteractor.DeleteSurvey(new List<string>() { Survey.Id }, Settings.UserId, surveyType); ;
+                // Without a survey there is nothing to delete.
+                if (Survey != null)
+                    await _surveyInteractor.DeleteSurvey(new List<string>() { Survey.Id }, Settings.UserId, surveyType); ;
             }
             // The shared survey state is cleared after either path so the popup is not offered
             // again.

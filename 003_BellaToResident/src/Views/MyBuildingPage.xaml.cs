@@ -47,14 +47,10 @@ namespace BellaTo.Resident.Views
                 // when the page disappears.
                 noteImage = sender as Image;
 
-                if (TooltipEffect.GetHasTooltip(noteImage))
-                {
-                    TooltipEffect.SetHasTooltip(noteImage, false);
-                    // Clearing the flag and setting it again lets a tapped note show its tooltip
-                    // each time, not only on the first tap.
-                    TooltipEffect.SetHasTooltip(noteImage, true);
-
-                }
+                // Clearing the flag and setting it again lets a tapped note show its tooltip each
+                // time, not only on the first tap, also after OnDisappearing cleared it.
+                TooltipEffect.SetHasTooltip(noteImage, false);
+                TooltipEffect.SetHasTooltip(noteImage, true);
 
             }
         }

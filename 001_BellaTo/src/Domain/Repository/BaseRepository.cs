@@ -81,7 +81,7 @@ namespace BellaTo.Domain.Repository {
                 // content is the fallback when it has none.
                 if( ex.StatusCode == HttpStatusCode.Conflict || ex.StatusCode == HttpStatusCode.BadRequest ) {
                     var errorModel = await ex.GetContentAsAsync<ApiErrorResponse>();
-                    throw new Exception( errorModel.Error?.Description ?? ex.Content );
+                    throw new Exception( errorModel?.Error?.Description ?? ex.Content );
                 }
 
                 // Forbidden logs the user out before rethrowing, so callers see
@@ -89,7 +89,7 @@ namespace BellaTo.Domain.Repository {
                 if( ex.StatusCode == HttpStatusCode.Forbidden ) {
                     await Logout( false );
                     var errorModel = await ex.GetContentAsAsync<ApiErrorResponse>();
-                    throw new InactiveInstructorException( errorModel.Error?.Description ?? ex.Content );
+                    throw new InactiveInstructorException( errorModel?.Error?.Description ?? ex.Content );
                 }
 
                 throw ex;

@@ -20,8 +20,8 @@ namespace BellaTo.Validations.Rules
 
             var cultureInfo = new CultureInfo("en-US", true);
 
-            // Parses with the current culture; the en-US culture built above is not passed in.
-            var isValid = DateTime.TryParse(value, out var birthday);
+            // Parses as a US date (MM/DD/YYYY), whatever the device's culture.
+            var isValid = DateTime.TryParse(value, cultureInfo, DateTimeStyles.None, out var birthday);
 
             // The length check rejects short forms such as 1/2/90, whose text is 6 characters
             // long.

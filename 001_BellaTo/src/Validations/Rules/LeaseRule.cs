@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace BellaTo.Validations.Rules
 {
@@ -17,7 +18,7 @@ namespace BellaTo.Validations.Rules
                 return false;
             }
 
-            var isValidDate = DateTime.TryParse(value, out var leaseEndDate);
+            var isValidDate = DateTime.TryParse(value, new CultureInfo("en-US"), DateTimeStyles.None, out var leaseEndDate);
 
             if (!isValidDate)
             {

@@ -124,7 +124,7 @@ namespace BellaTo.ViewModels.Account
 			try
             {
 				// Guards against double taps: the flag is cleared before the first await and only
-				// set again when the popup closes or validation fails.
+				// set again when the popup closes, validation fails or the request throws.
 				if (!CanPresButton)
 					return;
 
@@ -171,11 +171,13 @@ namespace BellaTo.ViewModels.Account
 			catch (BellaToException ex)
 			{
 				_userDialogs.HideLoading();
+				CanPresButton = true;
 				await HandleExceptions(ex);
 			}
 			catch (System.Exception e)
 			{
 				_userDialogs.HideLoading();
+				CanPresButton = true;
 				await _userDialogs.AlertAsync(GetErrorText(e.Message));
 			}
 			finally

@@ -28,16 +28,33 @@ namespace BellaTo.ViewModels.Account
 
 		public ICommand CancelCommand => new DelegateCommand(async () => await OnCancel());
 
-        public ICommand AcceptCommand => new DelegateCommand(async () => await OnAccept());
+        // A failed logout is shown as an alert, after the loading indicator is hidden and the
+        // popup closed, and skips what an override does after the base logout.
+        public ICommand AcceptCommand => new DelegateCommand(async () =>
+        {
+            try
+            {
+                await OnAccept();
+            }
+            catch (System.Exception e)
+            {
+                await _userDialogs.AlertAsync(GetErrorText(e.Message));
+            }
+        });
 
         protected virtual async Task OnAccept()
 		{
 			_userDialogs.ShowLoading();
-			// The popup closes only after logout finishes; if Logout throws, the loading indicator
-			// is not hidden here.
-			await _authInteractor.Logout(true);
-			_userDialogs.HideLoading();
-			await _popupNavigation.PopAsync(true);
+			// The popup closes only after logout finishes, and also when Logout throws.
+			try
+			{
+				await _authInteractor.Logout(true);
+			}
+			finally
+			{
+				_userDialogs.HideLoading();
+				await _popupNavigation.PopAsync(true);
+			}
 		}
 
 		#region -- Private helpers --

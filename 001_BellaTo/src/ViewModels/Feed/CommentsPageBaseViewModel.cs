@@ -144,7 +144,7 @@ namespace BellaTo.ViewModels.Feed
             }
             catch (System.Exception ex)
             {
-                await _userDialogs.AlertAsync(GetErrorText(ex.Message));
+                OnInitError(GetErrorText(ex.Message));
             }
         }
 
@@ -160,17 +160,16 @@ namespace BellaTo.ViewModels.Feed
 
                     var response = await _feedInteractor.GetComments(Post.Id, _skip, 15);
 
-                    // Paging stops only when the server returns no list at all; an empty list
-                    // still allows another request.
-                    _canLoadMore = response.Data != null;
+                    // Paging stops when the server returns no list or an empty one.
+                    _canLoadMore = response.Data?.Any() == true;
 
                     return response.Data;
                 },
                 OnCanLoadMore = () => _canLoadMore
             };
 
-            // If the first page was empty, further pages are fetched until items arrive or the
-            // server returns no list.
+            // If the first page was empty, the next page is fetched; paging ends there unless it
+            // holds items.
             while (!Comments.Any() && Comments.CanLoadMore)
             {
                 await Comments.LoadMoreAsync();
@@ -236,7 +235,7 @@ namespace BellaTo.ViewModels.Feed
                     Text = string.Empty;
                     // After a successful post the whole list reloads from the first page rather
                     // than appending the new comment.
-                    await Task.Run(async () => await OnRetry());
+                    await OnRetry();
                 }
                 if (!response.IsSuccessful)
                 {
@@ -266,8 +265,9 @@ namespace BellaTo.ViewModels.Feed
 
         public void OnNewComment(object sender, Comment newComment)
         {
-            // Only comments for the post currently open are taken.
-            if (Post.Id == newComment.ContentId)
+            // Only comments for the post currently open are taken, once its first load has
+            // built the list; a comment that arrives earlier comes with that load.
+            if (Post?.Id == newComment.ContentId && Comments != null)
             {
                 // Skips comments already listed by id, so a comment that arrives both by reload
                 // and by push is shown once.

@@ -125,7 +125,7 @@ namespace BellaTo.ViewModels.Feed
             }
             catch (System.Exception ex)
             {
-                await _userDialogs.AlertAsync(GetErrorText(ex.Message));
+                OnInitError(GetErrorText(ex.Message));
             }
         }
 
@@ -141,15 +141,15 @@ namespace BellaTo.ViewModels.Feed
 
                     var response = await _feedInteractor.GetLikedPeople(Post.Id, _skip, 15);
 
-                    // Only a null list stops paging; an empty one allows another request.
-                    _canLoadMore = response.Data != null;
+                    // A null or empty list stops paging.
+                    _canLoadMore = response.Data?.Any() == true;
 
                     return response.Data;
                 },
                 OnCanLoadMore = () => _canLoadMore
             };
 
-            // Keeps fetching past empty pages until users arrive or the server returns no list.
+            // An empty first page fetches the next one; paging ends there unless it holds users.
             while (!LikedUsers.Any() && LikedUsers.CanLoadMore)
             {
                 await LikedUsers.LoadMoreAsync();

@@ -47,9 +47,9 @@ namespace BellaTo.ViewModels.Feed
             _feedInteractor = feedInteractor;
             _popupNavigation = popupNavigation;
             _authInteractor = authInteractor;
-            // The first load starts on a worker thread from the constructor, so the list can
+            // The first load is queued on the UI thread from the constructor, so the list can
             // arrive before or after OnNavigatedTo sets Post.
-            Task.Run(async () => await OnRetry());
+            Xamarin.Forms.Device.BeginInvokeOnMainThread(async () => await OnRetry());
             Title = "Report";
         }
 
@@ -155,16 +155,16 @@ namespace BellaTo.ViewModels.Feed
                     _userDialogs.ShowLoading();
 
                     // Null if no reason is chosen, which would fail below when reading its Id
-                    // unless free text was typed.
+                    // unless "Other" is chosen.
                     var chooseItem = Complaints.FirstOrDefault((item) => item.IsChoosen == true);
 
-                    // Typed text wins over the chosen item: ReasonId goes only when OtherReason is
-                    // empty, so exactly one of the two is set.
+                    // The chosen item decides: "Other" sends the typed text, any other reason its
+                    // ReasonId, so exactly one of the two is set.
                     var model = new ComplaintModel
                     {
                         ContentId = Post.Id,
-                        ReasonId = string.IsNullOrEmpty(OtherReason) ? chooseItem.Id : null,
-                        OtherReason = string.IsNullOrEmpty(OtherReason) ? null : OtherReason
+                        ReasonId = IsOtherChoosen ? null : chooseItem.Id,
+                        OtherReason = IsOtherChoosen ? OtherReason : null
                     };
 
                     var response = await _feedInteractor.ReportPost(model);
@@ -240,7 +240,7 @@ namespace BellaTo.ViewModels.Feed
             }
             catch (Exception ex)
             {
-                await _userDialogs.AlertAsync(GetErrorText(ex.Message));
+                OnInitError(GetErrorText(ex.Message));
             }
         }
 
@@ -253,16 +253,20 @@ namespace BellaTo.ViewModels.Feed
                 {
                     _skip += 15;
                     var response = await _feedInteractor.GetComplaints(_skip, 15);
-                    // Paging stops only when the server returns null data; an empty page still
-                    // allows another request.
-                    _canLoadMore = response.Data != null;
-                    return response.Data;
+                    // Paging stops when the server returns null data or an empty page.
+                    _canLoadMore = response.Data?.Any() == true;
+                    // Once "Other" is listed, it moves below the new reasons so it stays last.
+                    var other = Complaints.FirstOrDefault(item => item.Id == null);
+                    if (other == null || !_canLoadMore)
+                        return response.Data;
+                    Complaints.Remove(other);
+                    return response.Data.Append(other);
                 },
                 OnCanLoadMore = () => _canLoadMore
             };
 
-            // Keeps fetching while the list is empty and more pages are allowed, so a run of empty
-            // pages does not leave the screen blank.
+            // An empty first page fetches the next one; paging ends there unless it holds
+            // reasons.
             while (!Complaints.Any() && Complaints.CanLoadMore)
             {
                 await Complaints.LoadMoreAsync();
@@ -272,8 +276,9 @@ namespace BellaTo.ViewModels.Feed
             {
                 Reason = "Other"
             };
-            // "Other" is added after all loading, so it sits at the end and Count is at least 1;
-            // the NoData state below is therefore never reached.
+            // "Other" is added after the first load, and later pages are put before it, so it sits
+            // at the end and Count is at least 1; the NoData state below is therefore never
+            // reached.
             Complaints.Add(otherItem);
 
             State = Complaints.Count > 0 ? States.Normal : States.NoData;
@@ -286,6 +291,7 @@ namespace BellaTo.ViewModels.Feed
             if (Complaints?.Any() == true)
             {
                 _userDialogs.Toast(errorMessage, TimeSpan.FromSeconds(Utils.Constants.ToastExistTime));
+                State = States.Normal;
             }
             else
             {

@@ -58,10 +58,10 @@ namespace BellaTo.ViewModels.Feed
             _realTimeManager.NewComment += OnNewComment;
 
             CanPressButton = true;
-            // The initial load runs on a worker thread; State is then set to Loading here,
-            // possibly after Init has already changed it.
-            Task.Run(async () => await OnRetry());
+            // State is set to Loading before the initial load starts on a worker thread, so it
+            // cannot overwrite the state Init sets.
             State = States.Loading;
+            Task.Run(async () => await OnRetry());
             Title = "Social Feed";
         }
 
@@ -88,7 +88,7 @@ namespace BellaTo.ViewModels.Feed
             // Only a back-navigation carrying "isRefreshPage" reloads the feed.
             if (parameters.Count > 0 && parameters["isRefreshPage"] != null)
             {
-                await Task.Run(async () => await OnRetry());
+                await OnRetry();
             }
         }
         #endregion

@@ -46,9 +46,9 @@ namespace BellaTo.Resident.ViewModels.Building
             _notificationsInteractor = notificationsInteractor;
             Title = "Building";
             BuildingName = AppInfo.Name;
-            // Loading starts in the background from the constructor, so the page appears before
-            // the data arrives and the constructor never waits on the network.
-            Task.Run(async () => await OnRetry());
+            // Loading is queued on the main thread from the constructor, so the page appears
+            // before the data arrives and the constructor never waits on the network.
+            Xamarin.Forms.Device.BeginInvokeOnMainThread(async () => await OnRetry());
         }
 
         #endregion -- Constructors --
@@ -94,14 +94,13 @@ namespace BellaTo.Resident.ViewModels.Building
                 var appAttributeResponse = await _myBuildingInteractor.GetAppAttributes(force);
                 if (appAttributeResponse.IsSuccessful)
                 {
-                    AppAttributeServices = new ObservableCollection<AppAttributeServices>(appAttributeResponse.Data.OrderBy(x => x.SortOrder).ToList());
-
-                    foreach (var sort in AppAttributeServices)
+                    foreach (var sort in appAttributeResponse.Data)
                     {
-                        // OrderBy returns a new sequence and the result is dropped here, so the
-                        // inner AppAttributes keep the order they came in.
-                        sort.AppAttributes.OrderBy(x => x.SortOrder);
+                        // The inner AppAttributes are put in SortOrder before the list is shown.
+                        sort.AppAttributes = sort.AppAttributes.OrderBy(x => x.SortOrder).ToList();
                     }
+
+                    AppAttributeServices = new ObservableCollection<AppAttributeServices>(appAttributeResponse.Data.OrderBy(x => x.SortOrder).ToList());
                     return;
                 }
 

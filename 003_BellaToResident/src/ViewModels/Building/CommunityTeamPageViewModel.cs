@@ -113,14 +113,14 @@ namespace BellaTo.Resident.ViewModels.Building
                         break;
                     default:
                         // For an unknown Type, Team is left as it was; if it is still null, the
-                        // Count check below throws.
+                        // page shows no data.
                         await _userDialogs.AlertAsync("Content not Found !!!");
                         break;
                 }
                
                 
                 // An empty list shows the no-data state rather than an empty ready page.
-                State = Team.Count > 0 ? States.Normal : States.NoData;
+                State = Team?.Count > 0 ? States.Normal : States.NoData;
             }
             else
             {

@@ -84,16 +84,16 @@ namespace BellaTo.Resident.ViewModels.Building
 
                 if (appAttributeServResponse.IsSuccessful)
                 {
+                    foreach (var attributes in appAttributeServResponse.Data)
+                    {
+                        // Each group's AppAttributes are put in SortOrder before the list is
+                        // shown.
+                        attributes.AppAttributes = attributes.AppAttributes.OrderBy(x => x.SortOrder).ToList();
+                    }
+
                     // Groups are shown in ascending SortOrder; a new collection is assigned rather
                     // than edited so the bound list is replaced whole.
                     AppAttributeServices = new ObservableCollection<AppAttributeServices>(appAttributeServResponse.Data.OrderBy(x => x.SortOrder));
-
-                    foreach (var attributes in AppAttributeServices)
-                    {
-                        // OrderBy returns a new sequence and its result is discarded here, so each
-                        // group's AppAttributes keep the order the response gave them.
-                        attributes.AppAttributes.OrderBy(x => x.SortOrder);
-                    }
                     
                     State = States.Normal;
                 }

@@ -7,6 +7,7 @@ using BellaTo.Utils.Exceptions;
 using BellaTo.ViewModels.Account;
 using Prism.Navigation;
 using System;
+using System.Globalization;
 using System.IO;
 using System.Threading.Tasks;
 
@@ -61,7 +62,7 @@ namespace BellaTo.Resident.ViewModels.Commercial
 
                 if (!string.IsNullOrEmpty(Birthday.Value))
                 {
-                    birthdayDT = DateTime.Parse(Birthday.Value);
+                    birthdayDT = DateTime.Parse(Birthday.Value, new CultureInfo("en-US"));
                 }
                 else
                 {
@@ -84,8 +85,9 @@ namespace BellaTo.Resident.ViewModels.Commercial
                 }
 
                 // A photo upload result replaces the profile update result, so only the last call
-                // decides whether the page goes back.
-                if (ProfilePhotoFile != null)
+                // decides whether the page goes back; it is made only when the profile update
+                // succeeded or was not needed, so a failed update is kept and shown.
+                if (ProfilePhotoFile != null && (response.Data || Profile.Equals(editedProfile)))
                 {
                     using (Stream stream = ProfilePhotoFile?.GetStream())
                     {

@@ -104,9 +104,9 @@ namespace BellaTo.Resident.ViewModels.Events
                     Event = (Event)parameters["event"];
                 }
 
-                // The fetch is not awaited, so CreateIsGoingList below runs on the navigation
-                // payload before the server reply arrives.
-                Task.Run(async () =>
+                // The fetch is queued on the main thread and not awaited, so CreateIsGoingList below
+                // runs on the navigation payload before the server reply arrives.
+                Device.BeginInvokeOnMainThread(async () =>
                 {
                     await OnRetry();
                 });

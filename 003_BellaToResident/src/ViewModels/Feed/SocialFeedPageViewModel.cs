@@ -54,13 +54,17 @@ namespace BellaTo.Resident.ViewModels.Feed
             }
             catch (BellaToException exception)
             {
-                // An exception while loading the profile does not stop the method, so posts are
-                // still fetched with Profile left as it was.
+                // An exception while loading the profile stops the method like a failed
+                // response, so no posts are shown whose menu would need Profile.
                 await HandleExceptions(exception);
+                return;
             }
             catch (Exception exception)
             {
                 await _userDialogs.AlertAsync(GetErrorText(exception.Message));
+                Error = GetErrorText(exception.Message);
+                State = States.Error;
+                return;
             }
             
                 // Paging restarts from the first page on every init or retry, so a reload never
@@ -106,16 +110,15 @@ namespace BellaTo.Resident.ViewModels.Feed
 
                     var posts = await _feedInteractor.GetPosts(false, _skip, 15);
 
-                    // Loading stops only when the response carries no data; an empty page still
-                    // leaves _canLoadMore true.
-                    _canLoadMore = posts.Data != null;
+                    // Loading stops when the response carries no data or an empty page.
+                    _canLoadMore = posts.Data?.Any() == true;
                     return posts.Data;
                 },
                 OnCanLoadMore = () => _canLoadMore
             };
 
-            // Keeps fetching until at least one post arrives or loading stops, so an empty first
-            // page does not leave the feed blank while more pages exist.
+            // An empty first page fetches the next one; loading stops there unless it holds
+            // posts.
             while (!Posts.Any() && Posts.CanLoadMore)
             {
                 await Posts.LoadMoreAsync();
@@ -186,7 +189,7 @@ namespace BellaTo.Resident.ViewModels.Feed
                         {
                             // A successful delete reloads the whole feed from the first page
                             // instead of removing one item.
-                            await Task.Run(async () => await OnRetry());
+                            await OnRetry();
                         }
 
                         if (!response.IsSuccessful)

@@ -10,6 +10,7 @@ using BellaTo.ViewModels.Account;
 using Prism.Commands;
 using Prism.Navigation;
 using System;
+using System.Globalization;
 using System.IO;
 using System.Threading.Tasks;
 using System.Windows.Input;
@@ -102,8 +103,8 @@ namespace BellaTo.Resident.ViewModels.Multifamily
                     : Profile.Gender;
 
                 Apt.Value = Profile?.HomeAddress?.Apartment;
-                // Dates are shown in DateDisplayFormatString, and saving parses them back with the
-                // current culture, so the two formats must stay compatible.
+                // Dates are shown in DateDisplayFormatString, and saving parses them back as US
+                // dates, so the two formats must stay compatible.
                 MovedIn.Value = Profile.MovedIn?.ToString(Constants.DateDisplayFormatString);
                 LeaseExpires.Value = Profile.LeaseExpires?.ToString(Constants.DateDisplayFormatString);
 
@@ -137,9 +138,8 @@ namespace BellaTo.Resident.ViewModels.Multifamily
 
                 if (!string.IsNullOrEmpty(Birthday.Value))
                 {
-                    // DateTime.Parse uses the current culture; text that passes the rules but not
-                    // this parse throws and is caught below as a general alert.
-                    birthdayDT = DateTime.Parse(Birthday.Value);
+                    // Read as a US date (MM/DD/YYYY), the format BirthdayRule accepts.
+                    birthdayDT = DateTime.Parse(Birthday.Value, new CultureInfo("en-US"));
                 }
                 else
                 {
@@ -150,7 +150,7 @@ namespace BellaTo.Resident.ViewModels.Multifamily
                 // Both tenancy dates are parsed unconditionally; this relies on Validate having
                 // required them and checked their format.
                 var editedProfile = new Profile(Email.Value, FirstName.Value, LastName.Value, PhoneNumber.Value,
-                    birthdayDT, Work.Value, Gender, BuildingChooseReason.Value, DateTimeOffset.Parse(MovedIn.Value), DateTimeOffset.Parse(LeaseExpires.Value), Apt.Value);
+                    birthdayDT, Work.Value, Gender, BuildingChooseReason.Value, DateTimeOffset.Parse(MovedIn.Value, new CultureInfo("en-US")), DateTimeOffset.Parse(LeaseExpires.Value, new CultureInfo("en-US")), Apt.Value);
 
                 _userDialogs.ShowLoading();
 
@@ -164,10 +164,10 @@ namespace BellaTo.Resident.ViewModels.Multifamily
                     response = await _accountInteractor.UpdateProfile(editedProfile);
                 }
 
-                // A new photo is uploaded after the profile update and its result overwrites the
-                // profile response, so a failed profile update followed by a successful upload
-                // still counts as success.
-                if (ProfilePhotoFile != null)
+                // A new photo is uploaded after the profile update, when that update succeeded or
+                // was not needed, and its result then decides; a failed profile update is kept
+                // and shown.
+                if (ProfilePhotoFile != null && (response.Data || Profile.Equals(editedProfile)))
                 {
                     using (Stream stream = ProfilePhotoFile?.GetStream())
                     {

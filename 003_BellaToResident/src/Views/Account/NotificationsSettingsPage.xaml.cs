@@ -25,11 +25,14 @@ namespace BellaTo.Resident.Views.Account
 
         /// <summary>
         /// Reads IsEnableNotifications rather than e.Value, so it relies on the IsToggled binding
-        /// having already pushed the new state to the view model. A Toggled raised before
-        /// BindingContext is set would find _vm null.
+        /// having already pushed the new state to the view model. A Toggled raised while the
+        /// binding context is applied, before _vm is set, only shows the view model's state and
+        /// is ignored.
         /// </summary>
         void OnToggled(object sender, ToggledEventArgs e)
         {
+            if (_vm == null)
+                return;
             if (_vm.IsEnableNotifications)
             {
                 _vm.EnableNotificationsCommand.Execute(null);

@@ -39,7 +39,7 @@ namespace BellaTo.Domain.Interactor.Implementation
 
         public async Task<Response<IEnumerable<Event>>> GetEvents(DateTime fromDate, DateTime toDate, int skip = 0, int take = 15, EventTypeFilterEnum eventTypeFilter = EventTypeFilterEnum.All, bool? isFull = null)
         {
-            return await GetResponse(async () =>
+            return await GetResponse<IEnumerable<Event>>(async () =>
             {
                 // Appointments are the private events, the rest the public ones.
                 var privateStatus = eventTypeFilter == EventTypeFilterEnum.All ? (EventPrivateStatus?)null
@@ -55,7 +55,7 @@ namespace BellaTo.Domain.Interactor.Implementation
                     x.IsAttending = IsAttending(x);
                     x.IsPaid = IsPaid(e);
                     return x;
-                });
+                }).ToList();
             });
         }
 

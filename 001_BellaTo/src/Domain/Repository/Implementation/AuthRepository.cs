@@ -198,7 +198,7 @@ namespace BellaTo.Domain.Repository.Implementation {
         }
 
         public async Task<bool> EmailExist( string email ) {
-            return await GetAndHandleExOnRefreshToken(
+            return await GetAndHandleEx(
                 async () => {
                     return await _api.EmailExist( email );
                 } );
@@ -213,11 +213,11 @@ namespace BellaTo.Domain.Repository.Implementation {
                 // no logout happens.
                 if( ex.StatusCode == HttpStatusCode.Conflict || ex.StatusCode == HttpStatusCode.BadRequest) {
                     var errorModel = await ex.GetContentAsAsync<ApiErrorResponse>();
-                    throw new Exception( errorModel.Error?.Description ?? ex.Content );
+                    throw new Exception( errorModel?.Error?.Description ?? ex.Content );
                 }
                 else if( ex.StatusCode == HttpStatusCode.Forbidden ) {
                     var errorModel = await ex.GetContentAsAsync<ApiErrorResponse>();
-                    throw new EmailNotConfirmedException( errorModel.Error?.Description ?? ex.Content );
+                    throw new EmailNotConfirmedException( errorModel?.Error?.Description ?? ex.Content );
                 }
                 throw ex;
             }
@@ -233,13 +233,13 @@ namespace BellaTo.Domain.Repository.Implementation {
                 if( ex.StatusCode.Equals( HttpStatusCode.Conflict ) || ex.StatusCode.Equals( HttpStatusCode.BadRequest ) || ex.StatusCode.Equals( HttpStatusCode.Unauthorized )) {
                     await Logout( false );
                     var errorModel = await ex.GetContentAsAsync<ApiErrorResponse>();
-                    throw new IncorrectRefreshTokenException( errorModel.Error?.Description ?? string.Empty );
+                    throw new IncorrectRefreshTokenException( errorModel?.Error?.Description ?? string.Empty );
                 }
 
                 if( ex.StatusCode.Equals( HttpStatusCode.Forbidden ) ) {
                     await Logout( false );
                     var errorModel = await ex.GetContentAsAsync<ApiErrorResponse>();
-                    throw new InactiveInstructorException( errorModel.Error?.Description ?? ex.Content );
+                    throw new InactiveInstructorException( errorModel?.Error?.Description ?? ex.Content );
                 }
 
                 throw ex;

@@ -64,16 +64,16 @@ namespace BellaTo.Domain.Repository.Implementation {
             catch( ApiException ex ) {
                 if( ex.StatusCode == HttpStatusCode.Conflict || ex.StatusCode == HttpStatusCode.BadRequest ) {
                     var errorModel = await ex.GetContentAsAsync<ApiErrorResponse>();
-                    throw new Exception( errorModel.Error?.Description ?? ex.Content );
+                    throw new Exception( errorModel?.Error?.Description ?? ex.Content );
                 }
                 else if( ex.StatusCode == HttpStatusCode.Forbidden ) {
                     await Logout( false );
                     var errorModel = await ex.GetContentAsAsync<OtherErrorResponse>();
-                    throw new Utils.Exceptions.DeletedUserException( errorModel.Error ?? string.Empty );
+                    throw new Utils.Exceptions.DeletedUserException( errorModel?.Error ?? string.Empty );
                 }
                 else if (ex.StatusCode == HttpStatusCode.NotFound) {
                     var errorModel = await ex.GetContentAsAsync<ApiErrorResponse>();
-                    throw new Utils.Exceptions.EventNotFoundException( errorModel.Error?.Description ?? string.Empty );
+                    throw new Utils.Exceptions.EventNotFoundException( errorModel?.Error?.Description ?? string.Empty );
                 }
                 else if( ex.StatusCode == HttpStatusCode.ExpectationFailed ) {
                     var errorModel = await ex.GetContentAsAsync<ApiErrorResponse>();
@@ -84,20 +84,21 @@ namespace BellaTo.Domain.Repository.Implementation {
         }
 
         /// <summary>
-        /// The body is parsed before the status is checked, for any status code. Forbidden means
-        /// the action is not allowed and does not log out.
+        /// The body is parsed only for the statuses mapped here; any other is rethrown as it came.
+        /// Forbidden means the action is not allowed and does not log out.
         /// </summary>
         protected async Task<T> GetAndHandleExOnDeclineEvent<T>( Func<Task<T>> getRemoteFunc ) {
             try {
                 return await getRemoteFunc();
             }
             catch( ApiException ex ) {
-                var errorModel = await ex.GetContentAsAsync<ApiErrorResponse>();
                 if( ex.StatusCode == HttpStatusCode.Conflict || ex.StatusCode == HttpStatusCode.BadRequest ) {
-                    throw new Exception( errorModel.Error?.Description ?? ex.Content );
+                    var errorModel = await ex.GetContentAsAsync<ApiErrorResponse>();
+                    throw new Exception( errorModel?.Error?.Description ?? ex.Content );
                 }
                 else if( ex.StatusCode == HttpStatusCode.Forbidden ) {
-                    throw new Utils.Exceptions.InvalidActionException( errorModel.Error?.Description ?? string.Empty );
+                    var errorModel = await ex.GetContentAsAsync<ApiErrorResponse>();
+                    throw new Utils.Exceptions.InvalidActionException( errorModel?.Error?.Description ?? string.Empty );
                 }
                 throw ex;
             }

@@ -135,7 +135,7 @@ namespace BellaTo.Domain.Repository.Implementation
                     var err = await ex.GetContentAsAsync<ApiErrorResponse>();
                     // Falls back to the raw response body when the error payload carries no
                     // description.
-                    throw new Exception(err.Error?.Description ?? ex.Content);
+                    throw new Exception(err?.Error?.Description ?? ex.Content);
                 }
 
                 if (ex.StatusCode == HttpStatusCode.Forbidden)
@@ -144,7 +144,7 @@ namespace BellaTo.Domain.Repository.Implementation
                     // reading the error body fails.
                     await Logout(false);
                     var err = await ex.GetContentAsAsync<OtherErrorResponse>();
-                    throw new DeletedUserException(err.Error ?? ex.Content);
+                    throw new DeletedUserException(err?.Error ?? ex.Content);
                 }
 
                 if (ex.StatusCode == HttpStatusCode.NotFound)

@@ -113,7 +113,7 @@ namespace BellaTo.Domain.Repository.Implementation
         }
 
         /// <summary>
-        /// The error body is parsed before the status check, for every status. 400 and 409 become
+        /// The error body is parsed only for the statuses mapped here. 400 and 409 become
         /// Exception, 403 becomes InactiveInstructorException, and 404 becomes
         /// EventNotFoundException with the server description or empty text. Other statuses are
         /// rethrown.
@@ -126,18 +126,20 @@ namespace BellaTo.Domain.Repository.Implementation
             }
             catch (ApiException ex)
             {
-                ApiErrorResponse err = await ex.GetContentAsAsync<ApiErrorResponse>();
                 if (ex.StatusCode == HttpStatusCode.Conflict || ex.StatusCode == HttpStatusCode.BadRequest)
                 {
-                    throw new Exception(err.Error?.Description ?? ex.Content);
+                    ApiErrorResponse err = await ex.GetContentAsAsync<ApiErrorResponse>();
+                    throw new Exception(err?.Error?.Description ?? ex.Content);
                 }
                 if (ex.StatusCode == HttpStatusCode.Forbidden)
                 {
-                    throw new InactiveInstructorException(err.Error?.Description ?? ex.Content);
+                    ApiErrorResponse err = await ex.GetContentAsAsync<ApiErrorResponse>();
+                    throw new InactiveInstructorException(err?.Error?.Description ?? ex.Content);
                 }
                 if (ex.StatusCode == HttpStatusCode.NotFound)
                 {
-                    throw new EventNotFoundException(err.Error?.Description ?? String.Empty);
+                    ApiErrorResponse err = await ex.GetContentAsAsync<ApiErrorResponse>();
+                    throw new EventNotFoundException(err?.Error?.Description ?? String.Empty);
                 }
 
                 throw ex;
@@ -160,7 +162,7 @@ namespace BellaTo.Domain.Repository.Implementation
                 if(ex.StatusCode == HttpStatusCode.BadRequest)
                 {
                     var err = await ex.GetContentAsAsync<ApiErrorResponse>();
-                    throw new Exception(err.Error?.Description ?? ex.Content);
+                    throw new Exception(err?.Error?.Description ?? ex.Content);
                 }
                 if(ex.StatusCode == HttpStatusCode.Conflict)
                 {

@@ -88,7 +88,8 @@ namespace BellaTo.Resident.ViewModels.Account.Payments
         #region -- Private helpers --
 
         /// <summary>
-        /// The force argument is not read here. Exceptions are reported but leave State as it was.
+        /// The force argument is not read here. Exceptions are reported; any but the app's own
+        /// then show the error state, which offers a retry.
         /// </summary>
         private async Task Init(bool force = false)
         {
@@ -122,6 +123,8 @@ namespace BellaTo.Resident.ViewModels.Account.Payments
             catch (Exception ex)
             {
                 await _userDialogs.AlertAsync(GetErrorText(ex.Message));
+                Error = GetErrorText(ex.Message);
+                State = StateManager.States.Error;
             }
         }
 
@@ -186,7 +189,7 @@ namespace BellaTo.Resident.ViewModels.Account.Payments
 
                     // Reloads card and credits so the deleted card no longer shows; the toast
                     // appears only after the reload finishes.
-                    await Task.Run(async () => await OnRetry());
+                    await OnRetry();
                     
                     _userDialogs.Toast(Constants.CardDeletedSuccessfully, TimeSpan.FromSeconds(Constants.ToastExistTime));
                 }

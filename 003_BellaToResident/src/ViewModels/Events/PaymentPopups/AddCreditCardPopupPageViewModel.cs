@@ -83,12 +83,11 @@ namespace BellaTo.Resident.ViewModels.Events.PaymentPopups
 
                     if (response.IsSuccessful)
                     {
-                        await _popupNavigation.PopAsync();
-
                         string cardLastFour = response.Data?.Card?.LastFour;
                         // Throws when Data is null; the catch below shows the error and the popup
                         // stays open.
                         double credits = (double)response.Data?.Credits;
+                        await _popupNavigation.PopAsync();
                         await _popupNavigation.PushAsync(
                                 new ChoosePaymentMethodPopupPage
                                 {
@@ -173,10 +172,12 @@ namespace BellaTo.Resident.ViewModels.Events.PaymentPopups
                 }
                 catch (BellaToException e)
                 {
+                    _userDialogs.HideLoading();
                     await HandleExceptions(e);
                 }
                 catch (Exception e)
                 {
+                    _userDialogs.HideLoading();
                     await _userDialogs.AlertAsync(GetErrorText(e.Message));
                 }
                 finally

@@ -110,8 +110,8 @@ namespace BellaTo.Resident.ViewModels.Events.PaymentPopups
             try
             {
                 CanPressButton = false;
-                // The loading indicator is hidden right after the call so the result alerts are
-                // not covered; finally hides it again for the exception paths.
+                // The loading indicator is hidden right after the call, and first in each catch,
+                // so the result and error alerts are not covered.
                 _userDialogs.ShowLoading();
                 var response = await _eventsInteractor.ChangeAttendance(Event, UseCredits);
                 _userDialogs.HideLoading();
@@ -127,18 +127,22 @@ namespace BellaTo.Resident.ViewModels.Events.PaymentPopups
             }
             catch (EventNotFoundException)
             {
+                _userDialogs.HideLoading();
                 await _userDialogs.AlertAsync(Constants.EventNotFoundOnResidentErrorMessage);
             }
             catch (EventIncorrectCostException)
             {
+                _userDialogs.HideLoading();
                 await _userDialogs.AlertAsync(Constants.EventIncorrectCostErrorMessage);
             }
             catch (BellaToException ex)
             {
+                _userDialogs.HideLoading();
                 await HandleExceptions(ex);
             }
             catch (Exception exception)
             {
+                _userDialogs.HideLoading();
                 await _userDialogs.AlertAsync(GetErrorText(exception.Message));
             }
             finally

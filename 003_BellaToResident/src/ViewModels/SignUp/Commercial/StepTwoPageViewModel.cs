@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using BellaTo.Domain.Interactor.Abstract;
 using BellaTo.Domain.Model.Api;
 using BellaTo.Utils;
@@ -49,7 +50,7 @@ namespace BellaTo.Resident.ViewModels.SignUp.Commercial
             base.OnNavigatedFrom(parameters);
 
             DateTime d = new DateTime();
-            _authInteractor.ResidentRegisterModel.Birthday = DateTime.TryParse(Birthday.Value, out d) ? d : (DateTimeOffset?)null;
+            _authInteractor.ResidentRegisterModel.Birthday = DateTime.TryParse(Birthday.Value, new CultureInfo("en-US"), DateTimeStyles.None, out d) ? d : (DateTimeOffset?)null;
             _authInteractor.ResidentRegisterModel.PhoneNumber = PhoneNumber.Value;
             _authInteractor.ResidentRegisterModel.WorkPlace = Work.Value;
             _authInteractor.ResidentRegisterModel.Gender = Gender;
@@ -70,7 +71,7 @@ namespace BellaTo.Resident.ViewModels.SignUp.Commercial
 
                 // Birthday is optional here: empty text is sent as null, otherwise Parse relies on
                 // Validate having accepted the format.
-                _authInteractor.ResidentRegisterModel.Birthday = !string.IsNullOrEmpty(Birthday.Value) ? DateTime.Parse(Birthday.Value) : (DateTime?)null;
+                _authInteractor.ResidentRegisterModel.Birthday = !string.IsNullOrEmpty(Birthday.Value) ? DateTime.Parse(Birthday.Value, new CultureInfo("en-US")) : (DateTime?)null;
                 _authInteractor.ResidentRegisterModel.PhoneNumber = PhoneNumber.Value;
                 _authInteractor.ResidentRegisterModel.WorkPlace = Work.Value;
                 _authInteractor.ResidentRegisterModel.Gender = Gender;
@@ -91,10 +92,12 @@ namespace BellaTo.Resident.ViewModels.SignUp.Commercial
                         };
 
                         // Email is captured before Clear so the confirmation page still receives
-                        // it.
-                        _authInteractor.ResidentRegisterModel.Clear();
-
+                        // it; Clear follows the navigation, so the fields and photo that
+                        // OnNavigatedFrom writes back are cleared too.
                         await NavigationFlow.NavigateToEmailConfirmationPage(NavigationService, parameters);
+
+                        _authInteractor.ResidentRegisterModel.Clear();
+                        _authInteractor.ProfilePhotoFile = null;
                     }
                     else
                     {

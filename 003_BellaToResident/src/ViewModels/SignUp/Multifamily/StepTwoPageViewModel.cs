@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using BellaTo.Domain.Interactor.Abstract;
 using BellaTo.Domain.Model.Api;
 using BellaTo.Utils;
@@ -127,14 +128,14 @@ namespace BellaTo.Resident.ViewModels.SignUp.Multifamily
         public override void OnNavigatedFrom(INavigationParameters parameters)
         {
             DateTime d = new DateTime();
-            // TryParse uses the current culture, so text shown with DateDisplayFormatString must
-            // parse back under it or the date is dropped as null.
-            _authInteractor.ResidentRegisterModel.Birthday =  DateTime.TryParse(Birthday.Value, out d) ? d : (DateTimeOffset?)null ;
+            // Dates are read as US dates (MM/DD/YYYY), the format the rules check; text that does
+            // not parse is dropped as null.
+            _authInteractor.ResidentRegisterModel.Birthday =  DateTime.TryParse(Birthday.Value, new CultureInfo("en-US"), DateTimeStyles.None, out d) ? d : (DateTimeOffset?)null ;
             _authInteractor.ResidentRegisterModel.PhoneNumber = PhoneNumber.Value;
             _authInteractor.ResidentRegisterModel.WorkPlace = Work.Value;
             _authInteractor.ResidentRegisterModel.Gender = Gender;
-            _authInteractor.ResidentRegisterModel.MovedIn = DateTime.TryParse(MovedIn.Value, out d) ? d : (DateTimeOffset?)null;
-            _authInteractor.ResidentRegisterModel.LeaseExpires = DateTime.TryParse(LeaseExpires.Value, out d) ? d : (DateTimeOffset?)null;
+            _authInteractor.ResidentRegisterModel.MovedIn = DateTime.TryParse(MovedIn.Value, new CultureInfo("en-US"), DateTimeStyles.None, out d) ? d : (DateTimeOffset?)null;
+            _authInteractor.ResidentRegisterModel.LeaseExpires = DateTime.TryParse(LeaseExpires.Value, new CultureInfo("en-US"), DateTimeStyles.None, out d) ? d : (DateTimeOffset?)null;
             _authInteractor.ResidentRegisterModel.BuildingChooseReason = BuildingChooseReason.Value;
             _authInteractor.ResidentRegisterModel.Apt = Apt.Value;
             _authInteractor.ProfilePhotoFile = ProfilePhotoFile;
@@ -157,14 +158,14 @@ namespace BellaTo.Resident.ViewModels.SignUp.Multifamily
                     return;
                 }
 
-                _authInteractor.ResidentRegisterModel.Birthday = !string.IsNullOrEmpty(Birthday.Value) ? DateTime.Parse(Birthday.Value) : (DateTime?)null;
+                _authInteractor.ResidentRegisterModel.Birthday = !string.IsNullOrEmpty(Birthday.Value) ? DateTime.Parse(Birthday.Value, new CultureInfo("en-US")) : (DateTime?)null;
                 _authInteractor.ResidentRegisterModel.PhoneNumber = PhoneNumber.Value;
                 _authInteractor.ResidentRegisterModel.WorkPlace = Work.Value;
                 _authInteractor.ResidentRegisterModel.Gender = Gender;
                 // Plain Parse is used here because Validate already required a non-empty,
                 // correctly formatted date; calling this without Validate can throw.
-                _authInteractor.ResidentRegisterModel.MovedIn = DateTime.Parse(MovedIn.Value);
-                _authInteractor.ResidentRegisterModel.LeaseExpires = DateTime.Parse(LeaseExpires.Value);
+                _authInteractor.ResidentRegisterModel.MovedIn = DateTime.Parse(MovedIn.Value, new CultureInfo("en-US"));
+                _authInteractor.ResidentRegisterModel.LeaseExpires = DateTime.Parse(LeaseExpires.Value, new CultureInfo("en-US"));
                 _authInteractor.ResidentRegisterModel.BuildingChooseReason = BuildingChooseReason.Value;
                 _authInteractor.ResidentRegisterModel.Apt = Apt.Value;
                 // ProfilePhotoFile may be null, so the stream may be null; using accepts a null
@@ -185,10 +186,12 @@ namespace BellaTo.Resident.ViewModels.SignUp.Multifamily
                         };
 
                         // The email is read into the parameters before Clear so the confirmation
-                        // page still receives it.
-                        _authInteractor.ResidentRegisterModel.Clear();
-
+                        // page still receives it; Clear follows the navigation, so the fields and
+                        // photo that OnNavigatedFrom writes back are cleared too.
                         await NavigationFlow.NavigateToEmailConfirmationPage(NavigationService, parameters);
+
+                        _authInteractor.ResidentRegisterModel.Clear();
+                        _authInteractor.ProfilePhotoFile = null;
                     }
                     else
                     {
