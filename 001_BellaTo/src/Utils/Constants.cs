@@ -35,6 +35,8 @@ namespace BellaTo.Utils
         public static string PhoneNumberPattern = "^(\\+?[0-9]{0,4})[0-9]{3}[0-9]{7,8}\\b$";
         public static string BirthdayPostFormatString => "yyyy-MM-dd";
         public static string DateDisplayFormatString => "MM/dd/yyyy";
+        /// <summary>The culture the form's month-first dates are read in, whatever the device's.</summary>
+        public static System.Globalization.CultureInfo DateCulture => System.Globalization.CultureInfo.GetCultureInfo("en-US");
         public static string StreetPattern = @"^(\(?[a-zA-Z0-9]([,.'-])?\)?\s?){2,85}$";
         public static string ApartamentPattern = @"^(\(?[a-zA-Z0-9]([,.'-])?\)?\s?){1,100}$";
 

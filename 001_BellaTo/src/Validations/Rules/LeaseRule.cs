@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using BellaTo.Utils;
 
 namespace BellaTo.Validations.Rules
 {
@@ -18,7 +19,7 @@ namespace BellaTo.Validations.Rules
                 return false;
             }
 
-            var isValidDate = DateTime.TryParse(value, new CultureInfo("en-US"), DateTimeStyles.None, out var leaseEndDate);
+            var isValidDate = DateTime.TryParse(value, Constants.DateCulture, DateTimeStyles.None, out var leaseEndDate);
 
             if (!isValidDate)
             {

@@ -18,9 +18,9 @@ namespace BellaTo.Validations.Rules
             var birthday = _getBirthday.Invoke();
 
             DateTime parsedBirthday = new DateTime();
-            bool parsedDateMoveIn = DateTime.TryParse(value, new CultureInfo("en-US"), DateTimeStyles.None, out DateTime parsedMovedDate);
+            bool parsedDateMoveIn = DateTime.TryParse(value, Constants.DateCulture, DateTimeStyles.None, out DateTime parsedMovedDate);
 
-            bool birthdayParsed = birthday == null || DateTime.TryParse(birthday, new CultureInfo("en-US"), DateTimeStyles.None, out parsedBirthday);
+            bool birthdayParsed = birthday == null || DateTime.TryParse(birthday, Constants.DateCulture, DateTimeStyles.None, out parsedBirthday);
 
             if (!parsedDateMoveIn || !birthdayParsed)
             {

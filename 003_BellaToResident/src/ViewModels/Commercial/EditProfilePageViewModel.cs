@@ -7,7 +7,6 @@ using BellaTo.Utils.Exceptions;
 using BellaTo.ViewModels.Account;
 using Prism.Navigation;
 using System;
-using System.Globalization;
 using System.IO;
 using System.Threading.Tasks;
 
@@ -62,7 +61,7 @@ namespace BellaTo.Resident.ViewModels.Commercial
 
                 if (!string.IsNullOrEmpty(Birthday.Value))
                 {
-                    birthdayDT = DateTime.Parse(Birthday.Value, new CultureInfo("en-US"));
+                    birthdayDT = DateTime.Parse(Birthday.Value, Constants.DateCulture);
                 }
                 else
                 {

@@ -10,7 +10,6 @@ using BellaTo.ViewModels.Account;
 using Prism.Commands;
 using Prism.Navigation;
 using System;
-using System.Globalization;
 using System.IO;
 using System.Threading.Tasks;
 using System.Windows.Input;
@@ -139,7 +138,7 @@ namespace BellaTo.Resident.ViewModels.Multifamily
                 if (!string.IsNullOrEmpty(Birthday.Value))
                 {
                     // Read as a US date (MM/DD/YYYY), the format BirthdayRule accepts.
-                    birthdayDT = DateTime.Parse(Birthday.Value, new CultureInfo("en-US"));
+                    birthdayDT = DateTime.Parse(Birthday.Value, Constants.DateCulture);
                 }
                 else
                 {
@@ -150,7 +149,7 @@ namespace BellaTo.Resident.ViewModels.Multifamily
                 // Both tenancy dates are parsed unconditionally; this relies on Validate having
                 // required them and checked their format.
                 var editedProfile = new Profile(Email.Value, FirstName.Value, LastName.Value, PhoneNumber.Value,
-                    birthdayDT, Work.Value, Gender, BuildingChooseReason.Value, DateTimeOffset.Parse(MovedIn.Value, new CultureInfo("en-US")), DateTimeOffset.Parse(LeaseExpires.Value, new CultureInfo("en-US")), Apt.Value);
+                    birthdayDT, Work.Value, Gender, BuildingChooseReason.Value, DateTimeOffset.Parse(MovedIn.Value, Constants.DateCulture), DateTimeOffset.Parse(LeaseExpires.Value, Constants.DateCulture), Apt.Value);
 
                 _userDialogs.ShowLoading();
 

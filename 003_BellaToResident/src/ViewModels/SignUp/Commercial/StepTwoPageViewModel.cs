@@ -50,7 +50,7 @@ namespace BellaTo.Resident.ViewModels.SignUp.Commercial
             base.OnNavigatedFrom(parameters);
 
             DateTime d = new DateTime();
-            _authInteractor.ResidentRegisterModel.Birthday = DateTime.TryParse(Birthday.Value, new CultureInfo("en-US"), DateTimeStyles.None, out d) ? d : (DateTimeOffset?)null;
+            _authInteractor.ResidentRegisterModel.Birthday = DateTime.TryParse(Birthday.Value, Constants.DateCulture, DateTimeStyles.None, out d) ? d : (DateTimeOffset?)null;
             _authInteractor.ResidentRegisterModel.PhoneNumber = PhoneNumber.Value;
             _authInteractor.ResidentRegisterModel.WorkPlace = Work.Value;
             _authInteractor.ResidentRegisterModel.Gender = Gender;
@@ -71,7 +71,7 @@ namespace BellaTo.Resident.ViewModels.SignUp.Commercial
 
                 // Birthday is optional here: empty text is sent as null, otherwise Parse relies on
                 // Validate having accepted the format.
-                _authInteractor.ResidentRegisterModel.Birthday = !string.IsNullOrEmpty(Birthday.Value) ? DateTime.Parse(Birthday.Value, new CultureInfo("en-US")) : (DateTime?)null;
+                _authInteractor.ResidentRegisterModel.Birthday = !string.IsNullOrEmpty(Birthday.Value) ? DateTime.Parse(Birthday.Value, Constants.DateCulture) : (DateTime?)null;
                 _authInteractor.ResidentRegisterModel.PhoneNumber = PhoneNumber.Value;
                 _authInteractor.ResidentRegisterModel.WorkPlace = Work.Value;
                 _authInteractor.ResidentRegisterModel.Gender = Gender;

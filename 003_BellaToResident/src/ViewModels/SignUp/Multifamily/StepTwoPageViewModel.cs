@@ -130,12 +130,12 @@ namespace BellaTo.Resident.ViewModels.SignUp.Multifamily
             DateTime d = new DateTime();
             // Dates are read as US dates (MM/DD/YYYY), the format the rules check; text that does
             // not parse is dropped as null.
-            _authInteractor.ResidentRegisterModel.Birthday =  DateTime.TryParse(Birthday.Value, new CultureInfo("en-US"), DateTimeStyles.None, out d) ? d : (DateTimeOffset?)null ;
+            _authInteractor.ResidentRegisterModel.Birthday =  DateTime.TryParse(Birthday.Value, Constants.DateCulture, DateTimeStyles.None, out d) ? d : (DateTimeOffset?)null ;
             _authInteractor.ResidentRegisterModel.PhoneNumber = PhoneNumber.Value;
             _authInteractor.ResidentRegisterModel.WorkPlace = Work.Value;
             _authInteractor.ResidentRegisterModel.Gender = Gender;
-            _authInteractor.ResidentRegisterModel.MovedIn = DateTime.TryParse(MovedIn.Value, new CultureInfo("en-US"), DateTimeStyles.None, out d) ? d : (DateTimeOffset?)null;
-            _authInteractor.ResidentRegisterModel.LeaseExpires = DateTime.TryParse(LeaseExpires.Value, new CultureInfo("en-US"), DateTimeStyles.None, out d) ? d : (DateTimeOffset?)null;
+            _authInteractor.ResidentRegisterModel.MovedIn = DateTime.TryParse(MovedIn.Value, Constants.DateCulture, DateTimeStyles.None, out d) ? d : (DateTimeOffset?)null;
+            _authInteractor.ResidentRegisterModel.LeaseExpires = DateTime.TryParse(LeaseExpires.Value, Constants.DateCulture, DateTimeStyles.None, out d) ? d : (DateTimeOffset?)null;
             _authInteractor.ResidentRegisterModel.BuildingChooseReason = BuildingChooseReason.Value;
             _authInteractor.ResidentRegisterModel.Apt = Apt.Value;
             _authInteractor.ProfilePhotoFile = ProfilePhotoFile;
@@ -158,14 +158,14 @@ namespace BellaTo.Resident.ViewModels.SignUp.Multifamily
                     return;
                 }
 
-                _authInteractor.ResidentRegisterModel.Birthday = !string.IsNullOrEmpty(Birthday.Value) ? DateTime.Parse(Birthday.Value, new CultureInfo("en-US")) : (DateTime?)null;
+                _authInteractor.ResidentRegisterModel.Birthday = !string.IsNullOrEmpty(Birthday.Value) ? DateTime.Parse(Birthday.Value, Constants.DateCulture) : (DateTime?)null;
                 _authInteractor.ResidentRegisterModel.PhoneNumber = PhoneNumber.Value;
                 _authInteractor.ResidentRegisterModel.WorkPlace = Work.Value;
                 _authInteractor.ResidentRegisterModel.Gender = Gender;
                 // Plain Parse is used here because Validate already required a non-empty,
                 // correctly formatted date; calling this without Validate can throw.
-                _authInteractor.ResidentRegisterModel.MovedIn = DateTime.Parse(MovedIn.Value, new CultureInfo("en-US"));
-                _authInteractor.ResidentRegisterModel.LeaseExpires = DateTime.Parse(LeaseExpires.Value, new CultureInfo("en-US"));
+                _authInteractor.ResidentRegisterModel.MovedIn = DateTime.Parse(MovedIn.Value, Constants.DateCulture);
+                _authInteractor.ResidentRegisterModel.LeaseExpires = DateTime.Parse(LeaseExpires.Value, Constants.DateCulture);
                 _authInteractor.ResidentRegisterModel.BuildingChooseReason = BuildingChooseReason.Value;
                 _authInteractor.ResidentRegisterModel.Apt = Apt.Value;
                 // ProfilePhotoFile may be null, so the stream may be null; using accepts a null
