@@ -1,7 +1,6 @@
 using Acr.UserDialogs;
 using AutoMapper;
 using FFImageLoading;
-using FFImageLoading.Config;
 using BellaTo.Data.Cache.DataStore;
 using BellaTo.Domain.Api;
 using BellaTo.Domain.Interactor.Abstract;

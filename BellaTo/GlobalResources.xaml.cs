@@ -1,5 +1,4 @@
 using System.Linq;
-using BellaTo.Global.Entities;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

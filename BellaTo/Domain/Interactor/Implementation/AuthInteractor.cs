@@ -1,7 +1,6 @@
 using AutoMapper;
 using BellaTo.Domain.Interactor.Abstract;
 using BellaTo.Domain.Model.Api;
-using BellaTo.Domain.ModelDichotomy;
 using BellaTo.Domain.Repository.Abstract;
 using BellaTo.Utils.Enums;
 using Plugin.Media.Abstractions;

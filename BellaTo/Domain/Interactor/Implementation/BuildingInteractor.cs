@@ -1,7 +1,6 @@
 using AutoMapper;
 using BellaTo.Domain.Interactor.Abstract;
 using BellaTo.Domain.Model.Domain;
-using BellaTo.Domain.ModelDichotomy;
 using BellaTo.Domain.Repository.Abstract;
 using System.Collections.Generic;
 using System.Threading.Tasks;

@@ -7,7 +7,6 @@ using BellaTo.Domain.Interactor.Abstract;
 using BellaTo.Domain.Model.Api;
 using BellaTo.Domain.Model.Domain;
 using BellaTo.Domain.Repository.Abstract;
-using BellaTo.Utils.Controls;
 using BellaTo.Utils.Enums;
 using Xamarin.Forms;
 

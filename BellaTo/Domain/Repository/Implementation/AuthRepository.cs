@@ -1,7 +1,6 @@
 using Acr.UserDialogs;
 using BellaTo.Data.Cache.CacheItem;
 using BellaTo.Data.Cache.DataStore;
-using BellaTo.Data.Client;
 using BellaTo.Domain.Api;
 using BellaTo.Domain.Model.Api;
 using BellaTo.Domain.Repository.Abstract;

@@ -3,7 +3,6 @@ using BellaTo.Domain.Api;
 using BellaTo.Domain.Model.Api;
 using BellaTo.Domain.Model.Domain;
 using BellaTo.Domain.Repository.Abstract;
-using BellaTo.Domain.Repository.Abstract.Services;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 
