@@ -1,4 +1,3 @@
-using BellaTo.Domain.Enums;
 using BellaTo.Domain.Interactor.Abstract;
 using BellaTo.Resident.Utils;
 using BellaTo.ViewModels;

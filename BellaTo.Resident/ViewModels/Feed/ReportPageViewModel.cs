@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using Acr.UserDialogs;
 using BellaTo.Domain.Interactor.Abstract;
 using BellaTo.Domain.Model.Domain;
-using BellaTo.Domain.Request;
 using BellaTo.Resident.Utils;
 using BellaTo.Resident.ViewModels.Account;
 using BellaTo.Utils.Exceptions;
