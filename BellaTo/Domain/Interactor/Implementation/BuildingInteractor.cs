@@ -33,9 +33,8 @@ namespace BellaTo.Domain.Interactor.Implementation
                 // Always passes true as the force flag, unlike the other reads, which let the
                 // caller choose.
                 var buildingDto = await _buildingRepository.GetBuilding(buildingId, true);
-                var buildingInfo = _mapper.Map<BuildingInfo>(buildingDto);
 
-                return buildingInfo;
+                return _mapper.Map<BuildingInfo>(buildingDto);
             });
         }
 
@@ -44,9 +43,7 @@ namespace BellaTo.Domain.Interactor.Implementation
             return await GetResponse(async () =>
             {
                 // The building id is a fixed literal here, not the id returned by GetBuildingId.
-                var result = await _buildingRepository.GetAppAttributes("Secret_BuildingId", force);
-
-                return result;
+                return await _buildingRepository.GetAppAttributes("Secret_BuildingId", force);
             });
         }
 
@@ -54,9 +51,7 @@ namespace BellaTo.Domain.Interactor.Implementation
         {
             return await GetResponse(async () =>
             {
-                var result = await _buildingRepository.GetAppAttributesById(appAttributeId, force);
-
-                return result;
+                return await _buildingRepository.GetAppAttributesById(appAttributeId, force);
             });
         }
 
@@ -67,9 +62,8 @@ namespace BellaTo.Domain.Interactor.Implementation
                 // Uses the building id from GetBuildingId. If the repository returns null, reading
                 // MyBuildingTab throws, and GetResponse turns that into a failed response.
                 var buildingDto = await _buildingRepository.GetBuilding(GetBuildingId(), force);
-                var myBuildingTabInfo = _mapper.Map<MyBuildingTab>(buildingDto.MyBuildingTab);
 
-                return myBuildingTabInfo;
+                return _mapper.Map<MyBuildingTab>(buildingDto.MyBuildingTab);
             });
         }
 
@@ -80,10 +74,9 @@ namespace BellaTo.Domain.Interactor.Implementation
         {
             return await GetResponse(async () =>
             {
-                var residents = await _applicationRepository.GetCommunityTeam(force);
-                var residentsDto = _mapper.Map<IEnumerable<UserBase>>(residents);
+                var communityTeam = await _applicationRepository.GetCommunityTeam(force);
 
-                return residentsDto;
+                return _mapper.Map<IEnumerable<UserBase>>(communityTeam);
             });
         }
 
@@ -96,9 +89,8 @@ namespace BellaTo.Domain.Interactor.Implementation
             return await GetResponse(async () =>
             {
                 var residents = await _buildingRepository.GetResidents(buildingId, skip, take, name);
-                var residentsDto = _mapper.Map<IEnumerable<UserBase>>(residents);
 
-                return residentsDto;
+                return _mapper.Map<IEnumerable<UserBase>>(residents);
             });
         }
 
@@ -106,10 +98,9 @@ namespace BellaTo.Domain.Interactor.Implementation
         {
             return await GetResponse(async () =>
             {
-                var buildingModelDto = await _applicationRepository.GetBuildings();
-                var buildingsModels = _mapper.Map<IEnumerable<BuildingModel>>(buildingModelDto);
+                var buildingModelDtos = await _applicationRepository.GetBuildings();
 
-                return buildingsModels;
+                return _mapper.Map<IEnumerable<BuildingModel>>(buildingModelDtos);
             });
         }
     }

@@ -21,8 +21,7 @@ namespace BellaTo.Domain.Repository.Implementation {
         public async Task<ProfileDto> GetProfile() {
             return await GetAndHandleEx( async () => {
                 var profile = await _api.GetProfile();
-                var id = GetUserId();
-                profile.Id = id;
+                profile.Id = GetUserId();
                 return profile;
             } );
         }
