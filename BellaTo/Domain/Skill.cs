@@ -12,9 +12,9 @@ namespace BellaTo.Domain
         /// <summary>
         /// The caller supplies Name; it is not derived from the enum value.
         /// </summary>
-        public Skill(SkillEnum e, string name) 
+        public Skill(SkillEnum skillEnum, string name) 
         {
-            Enum = e;
+            Enum = skillEnum;
             Name = name;
         }
 

@@ -19,7 +19,7 @@ namespace BellaTo.Domain.Interactor.Abstract
 		/// </summary>
 		Task<Response<IEnumerable<Event>>> GetEvents(int skip = 0, int take = 15, EventTypeFilterEnum eventTypeFilter = EventTypeFilterEnum.All, bool? isFull = null);
 		Task<Response<IEnumerable<Event>>> GetEvents(DateTime fromDate, DateTime toDate, int skip = 0, int take = 15, EventTypeFilterEnum eventTypeFilter = EventTypeFilterEnum.All, bool? isFull = null);
-		Task<Response<Event>> GetEvent(string eventId, bool? IsRefeshEvent = null);
+		Task<Response<Event>> GetEvent(string eventId, bool? isRefreshEvent = null);
 		/// <summary>
 		/// The same call both joins and leaves an event, depending on the Event's current state.
 		/// </summary>

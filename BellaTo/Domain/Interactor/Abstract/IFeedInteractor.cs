@@ -19,7 +19,7 @@ namespace BellaTo.Domain.Interactor.Abstract
 		/// <summary>
 		/// Toggles the like: likes or unlikes depending on the post's current state.
 		/// </summary>
-		Task<Response<Post>> ChangeLike(Post p);
+		Task<Response<Post>> ChangeLike(Post post);
 		Task<Response<Comment>> CommentPost(CommentModel model);
 		Task<Response<Complaint>> ReportPost(ComplaintModel model);
 		Task<Response<IEnumerable<UserBase>>> GetLikedPeople(string postId, int skip, int take);

@@ -49,12 +49,12 @@ namespace BellaTo.Domain.Interactor.Implementation
                 // even when more events exist.
                 return events.Where(e => e.EndTime >= DateTimeOffset.Now).Select(e =>
                 {
-                    var x = _mapper.Map<Event>(e);
+                    var mapped = _mapper.Map<Event>(e);
                     // IsAttending reads the mapped Event's attendees, while IsPaid reads the DTO,
                     // because paid amount and resident are only read from EventDto here.
-                    x.IsAttending = IsAttending(x);
-                    x.IsPaid = IsPaid(e);
-                    return x;
+                    mapped.IsAttending = IsAttending(mapped);
+                    mapped.IsPaid = IsPaid(e);
+                    return mapped;
                 }).ToList();
             });
         }
@@ -63,7 +63,7 @@ namespace BellaTo.Domain.Interactor.Implementation
         /// Returns a null payload when the repository finds no event, and in that case EventUpdated
         /// is not raised.
         /// </summary>
-        public async Task<Response<Event>> GetEvent(string eventId, bool? IsRefeshEvent = null)
+        public async Task<Response<Event>> GetEvent(string eventId, bool? isRefreshEvent = null)
         {
             return await GetResponse(async () =>
             {
@@ -74,9 +74,9 @@ namespace BellaTo.Domain.Interactor.Implementation
                 mapped.IsAttending = IsAttending(mapped);
                 mapped.IsPaid = IsPaid(e);
 
-                // A null IsRefeshEvent is passed to listeners as false; the attendance and guest
+                // A null isRefreshEvent is passed to listeners as false; the attendance and guest
                 // paths always pass true.
-                EventUpdated?.Invoke(mapped, IsRefeshEvent ?? false);
+                EventUpdated?.Invoke(mapped, isRefreshEvent ?? false);
                 return mapped;
             });
         }

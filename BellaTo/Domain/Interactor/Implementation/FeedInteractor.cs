@@ -34,9 +34,7 @@ namespace BellaTo.Domain.Interactor.Implementation
             {
                 var posts = await _feedsRepository.GetPosts(skip, take, isInstructor ? null : GetBuildingId());
 
-                var mapped = posts == null ? null : _mapper.Map<IEnumerable<Post>>(posts);
-
-                return mapped;
+                return posts == null ? null : _mapper.Map<IEnumerable<Post>>(posts);
             });
         }
 
@@ -44,9 +42,9 @@ namespace BellaTo.Domain.Interactor.Implementation
         {
             return await GetResponse(async () =>
             {
-                var p = await _feedsRepository.GetPost(postId);
+                var post = await _feedsRepository.GetPost(postId);
 
-                return _mapper.Map<Post>(p);
+                return _mapper.Map<Post>(post);
             });
         }
 
@@ -54,9 +52,9 @@ namespace BellaTo.Domain.Interactor.Implementation
         {
             return await GetResponse(async () =>
             {
-                var p = await _feedsRepository.DeletePost(postId);
+                var post = await _feedsRepository.DeletePost(postId);
 
-                return _mapper.Map<Post>(p);
+                return _mapper.Map<Post>(post);
             });
         }
 
@@ -64,21 +62,21 @@ namespace BellaTo.Domain.Interactor.Implementation
         /// IsLiked is read as the state the caller wants: true sends a like, false sends an unlike,
         /// so the caller must set it before calling.
         /// </summary>
-        public Task<Response<Post>> ChangeLike(Post p)
+        public Task<Response<Post>> ChangeLike(Post post)
         {
-            if (p.IsLiked)
-                return LikePost(p.Id);
+            if (post.IsLiked)
+                return LikePost(post.Id);
 
-            return UnlikePost(p.Id);
+            return UnlikePost(post.Id);
         }
 
         public async Task<Response<Post>> LikePost(string postId)
         {
             return await GetResponse(async () =>
             {
-                var p = await _feedsRepository.LikePost(postId);
+                var post = await _feedsRepository.LikePost(postId);
 
-                return _mapper.Map<Post>(p);
+                return _mapper.Map<Post>(post);
             });
         }
 
@@ -86,9 +84,9 @@ namespace BellaTo.Domain.Interactor.Implementation
         {
             return await GetResponse(async () =>
             {
-                var p = await _feedsRepository.UnlikePost(postId);
+                var post = await _feedsRepository.UnlikePost(postId);
 
-                return _mapper.Map<Post>(p);
+                return _mapper.Map<Post>(post);
             });
         }
 

@@ -101,13 +101,13 @@ namespace BellaTo.Domain.Interactor.Implementation
             var response = await GetResponse(async () =>
             {
                 var instructorEventDto = await _instructorsEventsRepository.PostRequestSub(instructorEvent.Id);
-                var eventDto = new InstructorEvent();
+                var updatedEvent = new InstructorEvent();
                 if (instructorEventDto != null)
                 {
-                    eventDto = _mapper.Map<InstructorEvent>(instructorEventDto);
-                    InstructorEventUpdated?.Invoke(this, eventDto);
+                    updatedEvent = _mapper.Map<InstructorEvent>(instructorEventDto);
+                    InstructorEventUpdated?.Invoke(this, updatedEvent);
                 }
-                return eventDto;
+                return updatedEvent;
             });
             // Raised after GetResponse returns, so listeners are told to reload even when the
             // request failed.
@@ -117,7 +117,7 @@ namespace BellaTo.Domain.Interactor.Implementation
 
         public async Task<Response<InstructorEvent>> Sub(InstructorEvent instructorEvent)
         {
-            var event1 = await GetResponse(async () =>
+            var response = await GetResponse(async () =>
             {
                 var instructorEventDto = await _instructorsEventsRepository.PostSub(instructorEvent.Id);
                 return _mapper.Map<InstructorEvent>(instructorEventDto);
@@ -127,7 +127,7 @@ namespace BellaTo.Domain.Interactor.Implementation
             // InstructorEventUpdated is raised here.
             ShouldUpdateInstructorEvents?.Invoke(this, EventArgs.Empty);
 
-            return event1;
+            return response;
         }
 
         public async Task<Response<InstructorEvent>> CheckIn(string eventId, string userId)
