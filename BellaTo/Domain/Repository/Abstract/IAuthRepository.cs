@@ -26,7 +26,7 @@ namespace BellaTo.Domain.Repository.Abstract
         /// </summary>
         Task<HttpResponseMessage> RegisterResident(ResidentRegisterModel residentRegisterModel, Stream imageStream = null);
 
-        Task<HttpResponseMessage> RegisterInstructor(InstructorRegisterDto instructorRegisterModel, Stream imageStream = null);
+        Task<HttpResponseMessage> RegisterInstructor(InstructorRegisterDto instructorRegisterDto, Stream imageStream = null);
 
         Task<HttpResponseMessage> ResendEmail(string email);
 

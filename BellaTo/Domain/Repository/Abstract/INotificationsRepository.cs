@@ -8,12 +8,12 @@ namespace BellaTo.Domain.Repository.Abstract
         /// <summary>
         /// Registers this device id together with the notification settings.
         /// </summary>
-        Task<bool> EnableNotifications(string RegistrationId, NotificationRequest model);
+        Task<bool> EnableNotifications(string registrationId, NotificationRequest model);
 
         /// <summary>
         /// changeStatus is passed through to the disable request.
         /// </summary>
-        Task<bool> DisableNotifications(string RegistrationIdб, bool changeStatus);
+        Task<bool> DisableNotifications(string registrationId, bool changeStatus);
 
         Task<bool> ResetNotificationsBadge();
     }

@@ -85,27 +85,27 @@ namespace BellaTo.Domain.Repository.Implementation {
                     residentRegisterModel.Apt
             );
         }
-        public async Task<HttpResponseMessage> RegisterInstructor( InstructorRegisterDto instructorRegisterModel, Stream imageStream = null ) {
-            var birthday = instructorRegisterModel.Birthday.HasValue ? instructorRegisterModel.Birthday.Value.ToString(Constants.BirthdayPostFormatString) : null;
+        public async Task<HttpResponseMessage> RegisterInstructor( InstructorRegisterDto instructorRegisterDto, Stream imageStream = null ) {
+            var birthday = instructorRegisterDto.Birthday.HasValue ? instructorRegisterDto.Birthday.Value.ToString(Constants.BirthdayPostFormatString) : null;
             return await _api.RegisterInstructor(
-                instructorRegisterModel.Secret,
+                instructorRegisterDto.Secret,
                     Role.Instructor,
-                    instructorRegisterModel.Email,
-                    instructorRegisterModel.Password,
-                    instructorRegisterModel.FirstName,
-                    instructorRegisterModel.LastName,
-                    instructorRegisterModel.PhoneNumber,
+                    instructorRegisterDto.Email,
+                    instructorRegisterDto.Password,
+                    instructorRegisterDto.FirstName,
+                    instructorRegisterDto.LastName,
+                    instructorRegisterDto.PhoneNumber,
                     birthday,
-                    instructorRegisterModel.Gender,
+                    instructorRegisterDto.Gender,
                     imageStream == null ? null : new StreamPart( imageStream, "image" ),
-                    instructorRegisterModel.WorkPlace,
-                    instructorRegisterModel.City,
-                    instructorRegisterModel.State,
-                    instructorRegisterModel.ZipCode,
-                    instructorRegisterModel.Apartment,
-                    instructorRegisterModel.StreetAddress,
-                    instructorRegisterModel.DistanceFromHome,
-                    instructorRegisterModel.Skills.Select( e => e.ToString() ).ToArray()
+                    instructorRegisterDto.WorkPlace,
+                    instructorRegisterDto.City,
+                    instructorRegisterDto.State,
+                    instructorRegisterDto.ZipCode,
+                    instructorRegisterDto.Apartment,
+                    instructorRegisterDto.StreetAddress,
+                    instructorRegisterDto.DistanceFromHome,
+                    instructorRegisterDto.Skills.Select( e => e.ToString() ).ToArray()
                     );
         }
 

@@ -18,20 +18,20 @@ namespace BellaTo.Domain.Repository.Implementation
         /// Returns the HTTP success flag, so a non-success status yields false instead of an
         /// exception. Only thrown errors reach the base handler.
         /// </summary>
-        public async Task<bool> EnableNotifications(string RegistrationId, NotificationRequest model)
+        public async Task<bool> EnableNotifications(string registrationId, NotificationRequest model)
         {
             return await GetAndHandleEx(async () =>
             {
-                var res = await _api.EnableNotifications(RegistrationId, model); 
+                var res = await _api.EnableNotifications(registrationId, model); 
                 return res.IsSuccessStatusCode;
             });
         }
 
-        public async Task<bool> DisableNotifications(string RegistrationId, bool changeStatus)
+        public async Task<bool> DisableNotifications(string registrationId, bool changeStatus)
         {
             return await GetAndHandleEx(async () =>
             {
-                var res = await _api.DisableNotifications(RegistrationId, changeStatus);
+                var res = await _api.DisableNotifications(registrationId, changeStatus);
                 return res.IsSuccessStatusCode;
             });
         }
