@@ -38,7 +38,7 @@ namespace BellaTo.Domain.Interactor.Implementation
             {
                 // iOS needs photo-library permission for picking; other platforms need storage
                 // access instead.
-                var isAllow = Device.RuntimePlatform != "iOS" ? await _permissionsManager.AskingForStoragePermission() : await _permissionsManager.AskingForPhotosPermission();
+                var isAllow = Device.RuntimePlatform != Device.iOS ? await _permissionsManager.AskingForStoragePermission() : await _permissionsManager.AskingForPhotosPermission();
 
                 if (isAllow)
                 {
@@ -52,7 +52,7 @@ namespace BellaTo.Domain.Interactor.Implementation
             {
                 // Only Android needs storage permission to save the captured file; camera
                 // permission is then required on every platform.
-                var isAllow = Device.RuntimePlatform != "Android" ? true : await _permissionsManager.AskingForStoragePermission();
+                var isAllow = Device.RuntimePlatform != Device.Android ? true : await _permissionsManager.AskingForStoragePermission();
 
                 if (isAllow)
                 {
