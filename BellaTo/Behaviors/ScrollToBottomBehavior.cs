@@ -11,8 +11,8 @@ namespace BellaTo.Behaviors
         int oldCount;
         List<UserBase> list;
         List<string> oldList;
-        bool IsApear = false;
-        bool IsFirstTime = false;
+        bool bindingContextSet = false;
+        bool baselineCaptured = false;
         public ListView ListView { get; set; }
 
         protected override void OnAttachedTo(ListView bindable)
@@ -31,7 +31,7 @@ namespace BellaTo.Behaviors
 
         private void Bindable_BindingContextChanged(object sender, System.EventArgs e)
         {
-            IsApear = true;
+            bindingContextSet = true;
         }
 
         private void Bindable_PropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -39,30 +39,30 @@ namespace BellaTo.Behaviors
             if (e.PropertyName == nameof(ListView.ItemsSource))
             {
 
-                if (!IsFirstTime)
+                if (!baselineCaptured)
                 {
                     // ListView.ItemsSource is read from the ListView property, not the bindable,
                     // so that property must be set to the same list or this throws.
                     list = new List<UserBase>(ListView.ItemsSource as IEnumerable<UserBase>);
                     // The baseline is only captured once the binding context has changed and items
                     // exist, so the initial load does not trigger a scroll.
-                    if (IsApear && list.Count > 0)
+                    if (bindingContextSet && list.Count > 0)
                     {
-                        IsFirstTime = true;
+                        baselineCaptured = true;
                         oldCount = list.Count;
                         oldList = list.Select(a => a.Id).ToList();
                     }
                 }
-                Collection_CollectionChanged();
+                OnItemsSourceChanged();
             }
         }
-        void Collection_CollectionChanged()
+        void OnItemsSourceChanged()
         {
             list = new List<UserBase>(ListView.ItemsSource as IEnumerable<UserBase>);
 
             // Scrolls only when the count grows; removals or same-size replacements just refresh
             // the baseline.
-            if (list.Count > 0 && list.Count > oldCount && IsApear)
+            if (list.Count > 0 && list.Count > oldCount && bindingContextSet)
             {
                 ScrollIntoView(list.Count);
 
@@ -91,18 +91,18 @@ namespace BellaTo.Behaviors
             // items always scroll to the last.
             if (count - oldCount == 1)
             {
-                UserBase compare = new UserBase(); 
+                UserBase firstNewItem = new UserBase(); 
                 if (target.Id == null)
                 {
-                     compare = list.FirstOrDefault(i => !oldList.Contains(i.FullName) && i.Id == null);
+                     firstNewItem = list.FirstOrDefault(i => !oldList.Contains(i.FullName) && i.Id == null);
                 }
                 else
                 {
-                    compare = list.FirstOrDefault(i => !oldList.Contains(i.Id) && i.Id != null);
+                    firstNewItem = list.FirstOrDefault(i => !oldList.Contains(i.Id) && i.Id != null);
                 }
-                if (target == compare)
+                if (target == firstNewItem)
 				{
-                    ListView.ScrollTo(compare, ScrollToPosition.End, true);
+                    ListView.ScrollTo(firstNewItem, ScrollToPosition.End, true);
                 }
             }
             else
