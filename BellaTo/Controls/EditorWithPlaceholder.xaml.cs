@@ -33,7 +33,7 @@ namespace BellaTo.Controls
 
         public static readonly BindableProperty PlaceholderProperty =
             BindableProperty.Create("Placeholder", typeof(string), typeof(EditorWithPlaceholder),
-                                    propertyChanged: HandleBindingPropertyChangingDelegate, defaultValue: string.Empty, defaultBindingMode: BindingMode.TwoWay);
+                                    propertyChanged: PlaceholderPropertyChanged, defaultValue: string.Empty, defaultBindingMode: BindingMode.TwoWay);
 
         /// <summary>
         /// Two-way by default, so text typed into the editor reaches the bound page property
@@ -41,7 +41,7 @@ namespace BellaTo.Controls
         /// </summary>
         public static readonly BindableProperty TextProperty =
             BindableProperty.Create("Text", typeof(string), typeof(EditorWithPlaceholder),
-                                    propertyChanged: HandleTextPropertyChangingDelegate, defaultValue: string.Empty, defaultBindingMode: BindingMode.TwoWay);
+                                    propertyChanged: TextPropertyChanged, defaultValue: string.Empty, defaultBindingMode: BindingMode.TwoWay);
 
         /// <summary>
         /// 99999 stands as a practical no-limit default and is pushed to the inner editor only when
@@ -70,11 +70,10 @@ namespace BellaTo.Controls
             set { SetValue(TextProperty, value); }
         }
 
-        private static void HandleBindingPropertyChangingDelegate(BindableObject bindable, object oldValue, object newValue)
+        private static void PlaceholderPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            EditorWithPlaceholder bindableWithWatermark = (EditorWithPlaceholder)bindable;
-            string newvalue = (string)newValue;
-            bindableWithWatermark.placeholderLabel.Text = newvalue;
+            EditorWithPlaceholder control = (EditorWithPlaceholder)bindable;
+            control.placeholderLabel.Text = (string)newValue;
 
 
         }
@@ -82,13 +81,12 @@ namespace BellaTo.Controls
         /// Copies bound text into the editor; the editor's TextChanged then writes it back to Text,
         /// which stops because an equal value raises no further change.
         /// </summary>
-        private static void HandleTextPropertyChangingDelegate(BindableObject bindable, object oldValue, object newValue)
+        private static void TextPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
 
 
-            EditorWithPlaceholder bindableWithWatermark = (EditorWithPlaceholder)bindable;
-            string newvalue = (string)newValue;
-            bindableWithWatermark.editor.Text = newvalue;
+            EditorWithPlaceholder control = (EditorWithPlaceholder)bindable;
+            control.editor.Text = (string)newValue;
 
 
         }
@@ -96,9 +94,8 @@ namespace BellaTo.Controls
         private static void MaxLengthPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
 
-            EditorWithPlaceholder singleLineEditorWithWatermark = (EditorWithPlaceholder)bindable;
-            var newvalue = (int)newValue;
-            singleLineEditorWithWatermark.editor.MaxLength = newvalue;
+            EditorWithPlaceholder control = (EditorWithPlaceholder)bindable;
+            control.editor.MaxLength = (int)newValue;
 
         }
 

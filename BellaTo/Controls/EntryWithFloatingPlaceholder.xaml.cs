@@ -17,7 +17,7 @@ namespace BellaTo.Controls
         /// equal.
         /// </summary>
         public static readonly BindableProperty TextProperty = BindableProperty
-                        .Create("Text", typeof(string), typeof(EntryWithFloatingPlaceholder), string.Empty, BindingMode.TwoWay, null, HandleBindingPropertyChangedDelegate);
+                        .Create("Text", typeof(string), typeof(EntryWithFloatingPlaceholder), string.Empty, BindingMode.TwoWay, null, TextPropertyChanged);
 
         public static readonly BindableProperty TitleProperty = BindableProperty
                         .Create("Title", typeof(string), typeof(EntryWithFloatingPlaceholder), string.Empty, BindingMode.TwoWay, null, TitlePropertyChanged);
@@ -220,25 +220,25 @@ namespace BellaTo.Controls
             }
         }
 
-        static async void HandleBindingPropertyChangedDelegate(BindableObject bindable, object oldValue, object newValue)
+        static async void TextPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            var entry = bindable as EntryWithFloatingPlaceholder;
+            var view = bindable as EntryWithFloatingPlaceholder;
             // A null Text shows as an empty field, so the focus handlers then treat the control as
             // empty.
-            entry.entry.Text = newValue != null ? newValue.ToString() : string.Empty;
+            view.entry.Text = newValue != null ? newValue.ToString() : string.Empty;
 
             //If we're not in focus and text is present we need to be sure we show the title with no transition
-            if (!entry.entry.IsFocused)
+            if (!view.entry.IsFocused)
             {
                 // Only unfocused changes snap the title. While the user types, the focus handlers
                 // own the title position.
                 if (!string.IsNullOrEmpty((string)newValue))
                 {
-                    await entry.TransitionToTitle(false);
+                    await view.TransitionToTitle(false);
                 }
                 else
                 {
-                    await entry.TransitionToPlaceholder(false);
+                    await view.TransitionToPlaceholder(false);
                 }
             }
         }

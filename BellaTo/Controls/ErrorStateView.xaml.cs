@@ -77,7 +77,7 @@ namespace BellaTo.Controls
                 typeof(ErrorStateView),
                 false,
                 BindingMode.TwoWay,
-                propertyChanged: IsLogOutVisiblePropertyChanging);
+                propertyChanged: IsLogOutVisiblePropertyChanged);
         public bool IsLogOutVisible
         {
             get => (bool)GetValue(IsLogOutVisibleProperty);
@@ -87,7 +87,7 @@ namespace BellaTo.Controls
         /// Runs after the new value is stored, so assigning it again passes an equal value and
         /// raises no further change.
         /// </summary>
-        private static void IsLogOutVisiblePropertyChanging(BindableObject bindable, object oldValue, object newValue)
+        private static void IsLogOutVisiblePropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
             ((ErrorStateView)bindable).IsLogOutVisible = (bool)newValue;
         }
