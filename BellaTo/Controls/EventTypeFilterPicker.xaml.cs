@@ -124,8 +124,8 @@ namespace BellaTo.Controls
         /// </summary>
         private static void AllFilterBackgroundColorPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            var checkbox = (EventTypeFilterPicker)bindable;
-            checkbox.allFilterItem.BackgroundColor = (Color)newValue;
+            var picker = (EventTypeFilterPicker)bindable;
+            picker.allFilterItem.BackgroundColor = (Color)newValue;
         }
 
         public Color AllFilterTextColor
@@ -139,8 +139,8 @@ namespace BellaTo.Controls
         /// </summary>
         private static void AllFilterTextColorPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            var checkbox = (EventTypeFilterPicker)bindable;
-            checkbox.allFilterText.TextColor = (Color)newValue;
+            var picker = (EventTypeFilterPicker)bindable;
+            picker.allFilterText.TextColor = (Color)newValue;
         }
 
         public int AllFilterEventCount
@@ -151,10 +151,10 @@ namespace BellaTo.Controls
 
         private static void AllFilterEventCountPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            var checkbox = (EventTypeFilterPicker)bindable;
+            var picker = (EventTypeFilterPicker)bindable;
             // The label becomes, for example, "ALL (12)" for a count of 12. The count is never
             // formatted or clamped, so a negative value shows as "ALL (-3)".
-            checkbox.allFilterText.Text = $"ALL ({newValue})";
+            picker.allFilterText.Text = $"ALL ({newValue})";
         }
 
         public Color AppointmentsFilterBackgroundColor
@@ -165,8 +165,8 @@ namespace BellaTo.Controls
 
         private static void AppointmentsFilterBackgroundColorPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            var checkbox = (EventTypeFilterPicker)bindable;
-            checkbox.appointmentsFilterItem.BackgroundColor = (Color)newValue;
+            var picker = (EventTypeFilterPicker)bindable;
+            picker.appointmentsFilterItem.BackgroundColor = (Color)newValue;
         }
 
         public Color AppointmentsFilterTextColor
@@ -177,8 +177,8 @@ namespace BellaTo.Controls
 
         private static void AppointmentsFilterTextColorPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            var checkbox = (EventTypeFilterPicker)bindable;
-            checkbox.appointmentsFilterText.TextColor = (Color)newValue;
+            var picker = (EventTypeFilterPicker)bindable;
+            picker.appointmentsFilterText.TextColor = (Color)newValue;
         }
 
         public int AppointmentsFilterEventCount
@@ -193,8 +193,8 @@ namespace BellaTo.Controls
         /// </summary>
         private static void AppointmentsFilterEventCountPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            var checkbox = (EventTypeFilterPicker)bindable;
-            checkbox.appointmentsFilterText.Text = $"APPOINTMENTS ({newValue})";
+            var picker = (EventTypeFilterPicker)bindable;
+            picker.appointmentsFilterText.Text = $"APPOINTMENTS ({newValue})";
         }
 
         public Color EventsFilterBackgroundColor
@@ -205,8 +205,8 @@ namespace BellaTo.Controls
 
         private static void EventsFilterBackgroundColorPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            var checkbox = (EventTypeFilterPicker)bindable;
-            checkbox.eventsFilterItem.BackgroundColor = (Color)newValue;
+            var picker = (EventTypeFilterPicker)bindable;
+            picker.eventsFilterItem.BackgroundColor = (Color)newValue;
         }
 
         public Color EventsFilterTextColor
@@ -217,8 +217,8 @@ namespace BellaTo.Controls
 
         private static void EventsFilterTextColorPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            var checkbox = (EventTypeFilterPicker)bindable;
-            checkbox.eventsFilterText.TextColor = (Color)newValue;
+            var picker = (EventTypeFilterPicker)bindable;
+            picker.eventsFilterText.TextColor = (Color)newValue;
         }
 
         public int EventsFilterEventCount
@@ -229,10 +229,10 @@ namespace BellaTo.Controls
 
         private static void EventsFilterEventCountPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            var checkbox = (EventTypeFilterPicker)bindable;
+            var picker = (EventTypeFilterPicker)bindable;
             // The label is rebuilt in full, so the fixed "EVENTS" caption from the XAML is
             // replaced by "EVENTS (n)".
-            checkbox.eventsFilterText.Text = $"EVENTS ({newValue})";
+            picker.eventsFilterText.Text = $"EVENTS ({newValue})";
         }
 
         /// <summary>

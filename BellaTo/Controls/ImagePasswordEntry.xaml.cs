@@ -137,15 +137,15 @@ namespace BellaTo.Controls
         private static void TextPropertyChanged (
             BindableObject bindable, object oldValue, object newValue)
         {
-            ImagePasswordEntry entry = (ImagePasswordEntry)bindable;
+            ImagePasswordEntry control = (ImagePasswordEntry)bindable;
             // Null maps to an empty string, so the inner entry never holds null.
-            entry.entry.Text = newValue?.ToString () ?? string.Empty;
+            control.entry.Text = newValue?.ToString () ?? string.Empty;
         }
 
         private static void ErrorTextPropertyChanged (
             BindableObject bindable, object oldValue, object newValue)
         {
-            ImagePasswordEntry entry = (ImagePasswordEntry)bindable;
+            ImagePasswordEntry control = (ImagePasswordEntry)bindable;
 
             string stringError = newValue?.ToString ();
 
@@ -155,41 +155,41 @@ namespace BellaTo.Controls
             {
                 // This reads UnderscoreColor only when the error changes. UnderscoreColor is also
                 // bound in the XAML, so a later colour change shows up only through that binding.
-                entry.underscoreBoxView.BackgroundColor = entry.UnderscoreColor;
+                control.underscoreBoxView.BackgroundColor = control.UnderscoreColor;
             }
             else
             {
-                entry.underscoreBoxView.BackgroundColor =
+                control.underscoreBoxView.BackgroundColor =
                     Color.FromHex ("#FFFF2929");
             }
 
             // The raw value is shown, so a whitespace-only message still sets the label text even
             // though the underline stays normal.
-            entry.error.Text = newValue?.ToString ();
+            control.error.Text = newValue?.ToString ();
         }
 
         private static void PlaceholderPropertyChanged (
             BindableObject bindable, object oldValue, object newValue)
         {
-            ImagePasswordEntry entry = (ImagePasswordEntry)bindable;
-            entry.entry.Placeholder = newValue?.ToString () ?? string.Empty;
+            ImagePasswordEntry control = (ImagePasswordEntry)bindable;
+            control.entry.Placeholder = newValue?.ToString () ?? string.Empty;
         }
 
         private static void ImageSourcePropertyChanged (
             BindableObject bindable, object oldValue, object newValue)
         {
-            ImagePasswordEntry entry = (ImagePasswordEntry)bindable;
+            ImagePasswordEntry control = (ImagePasswordEntry)bindable;
             // This throws when the new value is null. A string is treated as a file name, which
             // goes through platform resource lookup.
-            entry.image.Source = Xamarin.Forms.ImageSource.FromFile (
+            control.image.Source = Xamarin.Forms.ImageSource.FromFile (
                 newValue.ToString ());
         }
 
         private static void KeyboardPropertyChanged (
             BindableObject bindable, object oldValue, object newValue)
         {
-            ImagePasswordEntry entry = (ImagePasswordEntry)bindable;
-            entry.entry.Keyboard = (Keyboard)newValue;
+            ImagePasswordEntry control = (ImagePasswordEntry)bindable;
+            control.entry.Keyboard = (Keyboard)newValue;
         }
 
         private void OnTextChanged (object sender, TextChangedEventArgs e)

@@ -3,8 +3,8 @@ using Xamarin.Forms;
 namespace BellaTo.Controls
 {
     /// <summary>
-    /// Subclasses Editor so the text can be selected and copied; the document does not show any
-    /// read-only behaviour being set here.
+    /// Subclasses Editor so the text can be selected and copied; no read-only behaviour is set
+    /// here.
     /// </summary>
     public class SelectableLabel: Editor
     {

@@ -52,7 +52,7 @@ namespace BellaTo.Controls.StateManager
 
             try
             {
-                foreach (var c in Conditions.Where(stateCondition => stateCondition.State != null && stateCondition.State.ToString().Equals(newValue.ToString())))
+                foreach (var condition in Conditions.Where(stateCondition => stateCondition.State != null && stateCondition.State.ToString().Equals(newValue.ToString())))
                 {
                     // The old view fades out over 100 ms and is hidden before the swap. The new
                     // view starts at opacity 0 and fades in over 250 ms.
@@ -63,8 +63,8 @@ namespace BellaTo.Controls.StateManager
                         await Task.Delay(30);
                     }
 
-                    c.Content.Opacity = 0;
-                    this.Content = c.Content;
+                    condition.Content.Opacity = 0;
+                    this.Content = condition.Content;
                     this.Content.IsVisible = true;
                     await this.Content.FadeTo(1, 250);
 
