@@ -18,7 +18,7 @@ namespace BellaTo.Validations.Rules
 
             var cultureInfo = new CultureInfo("en-US", true);
 
-            var isValid = DateTime.TryParse(value, cultureInfo, DateTimeStyles.None, out var birthday);
+            var isValid = DateTime.TryParse(value, cultureInfo, DateTimeStyles.None, out var date);
 
             if (!isValid || value.Length < 10)
             {

@@ -18,11 +18,11 @@ namespace BellaTo.Validations.Rules
             var birthday = _getBirthday.Invoke();
 
             DateTime parsedBirthday = new DateTime();
-            bool parsedDateMoveIn = DateTime.TryParse(value, Constants.DateCulture, DateTimeStyles.None, out DateTime parsedMovedDate);
+            bool movedInParsed = DateTime.TryParse(value, Constants.DateCulture, DateTimeStyles.None, out DateTime parsedMovedDate);
 
             bool birthdayParsed = birthday == null || DateTime.TryParse(birthday, Constants.DateCulture, DateTimeStyles.None, out parsedBirthday);
 
-            if (!parsedDateMoveIn || !birthdayParsed)
+            if (!movedInParsed || !birthdayParsed)
             {
                 return true;
             }

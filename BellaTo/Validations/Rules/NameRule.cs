@@ -10,8 +10,8 @@ namespace BellaTo.Validations.Rules
         public bool Check(string value)
         {
             var isCorrectValue = Regex.IsMatch(value ?? string.Empty, Constants.NamePattern);
-            var isLentghLessThan60 = value?.Length <= 60;
-            return isCorrectValue && isLentghLessThan60;
+            var isLengthAtMost60 = value?.Length <= 60;
+            return isCorrectValue && isLengthAtMost60;
         }
     }
 }
