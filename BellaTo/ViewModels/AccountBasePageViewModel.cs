@@ -94,7 +94,7 @@ namespace BellaTo.ViewModels
             _authInteractor = authInteractor;
             _popupNavigation = popupNavigation;
             _notificationsInteractor = notificationsInteractor;
-            // This subscription is never removed in the code shown, so the interactor keeps this
+            // This subscription is never removed, so the interactor keeps this
             // view model reachable for as long as the interactor lives.
             _accountInteractor.ProfileUpdated += ProfileUpdated;
 
@@ -123,15 +123,15 @@ namespace BellaTo.ViewModels
             {
                 // A failed result leaves any earlier Profile as it was, so the notification sync
                 // below can still run on old data after an error.
-                var profile = await _accountInteractor.GetProfile();
-                if (profile.IsSuccessful)
+                var response = await _accountInteractor.GetProfile();
+                if (response.IsSuccessful)
                 {
-                    Profile = profile.Data;
+                    Profile = response.Data;
                     State = StateManager.States.Normal;
                 }
                 else
                 {
-                    Error = GetErrorText(profile.ErrorMessage);
+                    Error = GetErrorText(response.ErrorMessage);
                     State = StateManager.States.Error;
                 }
 
@@ -148,12 +148,12 @@ namespace BellaTo.ViewModels
                     }
                 }
             }
-            catch (Utils.Exceptions.BellaToException exceptions)
+            catch (Utils.Exceptions.BellaToException ex)
             {
                 // Known app exceptions may show an alert and send the user back to sign-in.
                 // Anything else shows an alert, and a load that had not finished ends in the
                 // error state, which offers a retry.
-                await HandleExceptions(exceptions);
+                await HandleExceptions(ex);
             }
             catch (System.Exception e)
             {

@@ -93,13 +93,13 @@ namespace BellaTo.ViewModels
             await Task.FromResult(0);
         }
 
-        public void OpenEmailApp(string emailSettings)
+        public void OpenEmailApp(string emailUrl)
         {
             try
             {
                 // The Uri constructor throws on a null or malformed value, and any such failure is
                 // shown as the no-email-app toast.
-                Device.OpenUri(new Uri(emailSettings));
+                Device.OpenUri(new Uri(emailUrl));
             }
             catch (Exception)
             {

@@ -156,14 +156,14 @@ namespace BellaTo.ViewModels.Feed
 
                     // Null if no reason is chosen, which would fail below when reading its Id
                     // unless "Other" is chosen.
-                    var chooseItem = Complaints.FirstOrDefault((item) => item.IsChoosen == true);
+                    var chosenItem = Complaints.FirstOrDefault((item) => item.IsChoosen == true);
 
                     // The chosen item decides: "Other" sends the typed text, any other reason its
                     // ReasonId, so exactly one of the two is set.
                     var model = new ComplaintModel
                     {
                         ContentId = Post.Id,
-                        ReasonId = IsOtherChoosen ? null : chooseItem.Id,
+                        ReasonId = IsOtherChoosen ? null : chosenItem.Id,
                         OtherReason = IsOtherChoosen ? OtherReason : null
                     };
 
