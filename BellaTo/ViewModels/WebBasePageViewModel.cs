@@ -26,11 +26,9 @@ namespace BellaTo.ViewModels
         {
             // Missing keys give null for the url and title. IsContentHtml is never set here and
             // stays false.
-            var url = (string)parameters["url"];
-            var title = (string)parameters["title"];
-            Url = url;
+            Url = (string)parameters["url"];
 
-            Title = title;
+            Title = (string)parameters["title"];
         }
     }
 }

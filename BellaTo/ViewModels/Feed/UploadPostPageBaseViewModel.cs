@@ -55,8 +55,7 @@ namespace BellaTo.ViewModels.Feed
             // existing image path.
             if (parameters["profile"] != null)
             {
-                var profile = (Profile)parameters["profile"];
-                Profile = profile;
+                Profile = (Profile)parameters["profile"];
             }
             if (parameters["post"] != null)
             {
