@@ -72,9 +72,7 @@ namespace BellaTo.Resident.ViewModels.Building
         protected override async Task OnLogOut()
         {
             var popupPage = new LogoutPopupPage();
-            var pop = _popupNavigation;
-            var publicError = _authInteractor;
-            var popupPageViewModel = new LogoutPopupPageViewModel(NavigationService, _userDialogs, pop, publicError);
+            var popupPageViewModel = new LogoutPopupPageViewModel(NavigationService, _userDialogs, _popupNavigation, _authInteractor);
             popupPage.BindingContext = popupPageViewModel;
             await _popupNavigation.PushAsync(popupPage, true);
         }

@@ -245,8 +245,7 @@ namespace BellaTo.Resident.ViewModels.Building
         protected override async Task OnLogOut()
         {
             var page = new LogoutPopupPage();
-            IAuthInteractor authInteractor = _authInteractor;
-            var vm = new LogoutPopupPageViewModel(NavigationService, _userDialogs, _popupNavigation, authInteractor);
+            var vm = new LogoutPopupPageViewModel(NavigationService, _userDialogs, _popupNavigation, _authInteractor);
             page.BindingContext = vm;
 
             await _popupNavigation.PushAsync(page);

@@ -65,8 +65,7 @@ namespace BellaTo.Resident.ViewModels.Commercial
                 }
                 else
                 {
-                    DateTime? dateTimePlaceholder = null;
-                    birthdayDT = dateTimePlaceholder;
+                    birthdayDT = null;
                 }
 
                 // Builds the profile from the base fields only; it is compared with the loaded one
@@ -123,9 +122,7 @@ namespace BellaTo.Resident.ViewModels.Commercial
         /// </summary>
         protected override bool Validate()
         {
-            var isValidBase = base.Validate();
-
-            return isValidBase;
+            return base.Validate();
         }
 
         protected override async Task OnLogoutToLoginPage()

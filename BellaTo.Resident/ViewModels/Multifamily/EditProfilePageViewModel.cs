@@ -142,8 +142,7 @@ namespace BellaTo.Resident.ViewModels.Multifamily
                 }
                 else
                 {
-                    DateTime? dateTimePlaceholder = null;
-                    birthdayDT = dateTimePlaceholder;
+                    birthdayDT = null;
                 }
 
                 // Both tenancy dates are parsed unconditionally; this relies on Validate having
