@@ -5,6 +5,7 @@ using BellaTo.Domain.Interactor.Abstract;
 using BellaTo.Domain.Model.Domain;
 using BellaTo.Resident.Utils;
 using BellaTo.Resident.ViewModels.Account;
+using BellaTo.Utils.Enums;
 using BellaTo.Utils.Exceptions;
 using BellaTo.Utils.Services;
 using BellaTo.ViewModels;
@@ -123,10 +124,10 @@ namespace BellaTo.Resident.ViewModels.Building
         {
             switch (appAttribute.Type)
             {
-                // Type 0 composes an email. Empty To, Cc and Bcc are replaced by empty strings so
-                // each list always holds one entry, and the replacement is written back onto the
+                // EmailLink composes an email. Empty To, Cc and Bcc are replaced by empty strings
+                // so each list always holds one entry, and the replacement is written back onto the
                 // attribute itself.
-                case 0:
+                case (int)AppAttributeType.EmailLink:
                     try
                     {
                         if (String.IsNullOrEmpty(appAttribute.Email))
@@ -155,9 +156,9 @@ namespace BellaTo.Resident.ViewModels.Building
                         await _userDialogs.AlertAsync("Content not Found !!!");
                     }
                     break;
-                // Types 1, 3 and 4 all open the in-app web page with the attribute and its Name as
-                // title; any change must be kept in step across the three.
-                case 1:
+                // UrlLink, Document and ContentPage all open the in-app web page with the attribute
+                // and its Name as title; any change must be kept in step across the three.
+                case (int)AppAttributeType.UrlLink:
                     {
                         var navPar = new NavigationParameters();
                         navPar.Add("appAttribute", appAttribute);
@@ -165,10 +166,10 @@ namespace BellaTo.Resident.ViewModels.Building
                         await NavigationFlow.NavigateToWebPage(NavigationService, navPar);
                     }
                     break;
-                case 2:
+                case (int)AppAttributeType.AppLink:
                     await OpenRideShareAsync(appAttribute);
                     break;
-                case 3:
+                case (int)AppAttributeType.Document:
                     {
                         var navPar = new NavigationParameters();
                         navPar.Add("appAttribute", appAttribute);
@@ -177,7 +178,7 @@ namespace BellaTo.Resident.ViewModels.Building
 
                     }
                     break;
-                case 4:
+                case (int)AppAttributeType.ContentPage:
                     {
                         var navPar = new NavigationParameters();
                         navPar.Add("appAttribute", appAttribute);
@@ -185,7 +186,7 @@ namespace BellaTo.Resident.ViewModels.Building
                         await NavigationFlow.NavigateToWebPage(NavigationService, navPar);
                     }
                     break;
-                case 5:
+                case (int)AppAttributeType.CommunityTeam:
                     {
                         var navPar = new NavigationParameters();
                         navPar.Add("appAttribute", appAttribute);
@@ -193,8 +194,9 @@ namespace BellaTo.Resident.ViewModels.Building
                         await NavigationFlow.NavigateToCommunityTeamPage(NavigationService, navPar);
                     }
                     break;
-                // Types 5 and 6 both open the community team page with the same parameters.
-                case 6:
+                // CommunityTeam and Amenities both open the community team page with the same
+                // parameters.
+                case (int)AppAttributeType.Amenities:
                     {
                         var navPar = new NavigationParameters();
                         navPar.Add("appAttribute", appAttribute);
