@@ -80,10 +80,10 @@ namespace BellaTo.Resident.ViewModels
             {
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    var s = await App.Instance.CheckUserIsAnyPendingSurvey();
-                    if (s != null)
+                    var pendingSurvey = await App.Instance.CheckUserIsAnyPendingSurvey();
+                    if (pendingSurvey != null)
                     {
-                        surveyPopUp(s);
+                        surveyPopUp(pendingSurvey);
                     }
                 });
             }
@@ -148,9 +148,9 @@ namespace BellaTo.Resident.ViewModels
         /// Option 1 requests events that are not full, option 2 requests full events, and any other
         /// value requests all events.
         /// </summary>
-        private void LoadEventbyFilter(int SelectedOption)
+        private void LoadEventbyFilter(int selectedOption)
         {
-            switch (SelectedOption)
+            switch (selectedOption)
             {
                 case 1:
                     State = States.Loading;

@@ -94,10 +94,10 @@ namespace BellaTo.Resident.ViewModels.Building
                 var appAttributeResponse = await _myBuildingInteractor.GetAppAttributes(force);
                 if (appAttributeResponse.IsSuccessful)
                 {
-                    foreach (var sort in appAttributeResponse.Data)
+                    foreach (var serviceGroup in appAttributeResponse.Data)
                     {
                         // The inner AppAttributes are put in SortOrder before the list is shown.
-                        sort.AppAttributes = sort.AppAttributes.OrderBy(x => x.SortOrder).ToList();
+                        serviceGroup.AppAttributes = serviceGroup.AppAttributes.OrderBy(x => x.SortOrder).ToList();
                     }
 
                     AppAttributeServices = new ObservableCollection<AppAttributeServices>(appAttributeResponse.Data.OrderBy(x => x.SortOrder).ToList());
@@ -147,39 +147,39 @@ namespace BellaTo.Resident.ViewModels.Building
                 // UrlLink, Document and ContentPage all open the web page with the same
                 // parameters; only the Type value differs.
                 case (int)AppAttributeType.UrlLink:
-                    var parametersDigitalMailRoom = new NavigationParameters
+                    var parametersUrlLink = new NavigationParameters
                     {
                         { "appAttribute", appAttribute},
                         { "title", appAttribute.Name }
                     };
-                    await NavigationFlow.NavigateToWebPage(NavigationService, parametersDigitalMailRoom);
+                    await NavigationFlow.NavigateToWebPage(NavigationService, parametersUrlLink);
                     break;
                 case (int)AppAttributeType.AppLink:
                     await OpenRideShareAsync(appAttribute);
                     break;
                 case (int)AppAttributeType.Document:
-                    var parametersDigitalPackageTracking = new NavigationParameters
+                    var parametersDocument = new NavigationParameters
                     {
                         { "appAttribute", appAttribute},
                         { "title", appAttribute.Name }
                     };
-                    await NavigationFlow.NavigateToWebPage(NavigationService, parametersDigitalPackageTracking);
+                    await NavigationFlow.NavigateToWebPage(NavigationService, parametersDocument);
                     break;
                 case (int)AppAttributeType.ContentPage:
-                    var parametersDigitalConcierges = new NavigationParameters
+                    var parametersContentPage = new NavigationParameters
                     {
                         { "appAttribute", appAttribute},
                         { "title", appAttribute.Name}
                     };
-                    await NavigationFlow.NavigateToWebPage(NavigationService, parametersDigitalConcierges);
+                    await NavigationFlow.NavigateToWebPage(NavigationService, parametersContentPage);
                     break;
                 case (int)AppAttributeType.CommunityTeam:
-                    var parametersDigitalCommunity = new NavigationParameters
+                    var parametersCommunityTeam = new NavigationParameters
                     {
                         { "appAttribute", appAttribute},
                         { "title", appAttribute.Name }
                     };
-                    await NavigationFlow.NavigateToCommunityTeamPage(NavigationService, parametersDigitalCommunity);
+                    await NavigationFlow.NavigateToCommunityTeamPage(NavigationService, parametersCommunityTeam);
                     break;
                 // Amenities share the community team page, which picks its list by the attribute's
                 // Type.
@@ -210,12 +210,12 @@ namespace BellaTo.Resident.ViewModels.Building
                 }
                 else
                 {
-                    var parametersDigitalConcierges = new NavigationParameters
+                    var parameters = new NavigationParameters
                     {
                         { "appAttribute", appAttribute},
                         { "title", appAttribute.Name}
                     };
-                    await NavigationFlow.NavigateToWebPage(NavigationService, parametersDigitalConcierges);
+                    await NavigationFlow.NavigateToWebPage(NavigationService, parameters);
                 }
             }
             catch (Exception)

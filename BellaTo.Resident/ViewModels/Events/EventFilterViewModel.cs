@@ -78,9 +78,9 @@ namespace BellaTo.Resident.ViewModels.Events
         /// <summary>
         /// Exactly one flag ends up true, so the screen shows one selected option.
         /// </summary>
-        private void SetRadioButtons(int SelectedOption)
+        private void SetRadioButtons(int selectedOption)
         {
-            switch (SelectedOption)
+            switch (selectedOption)
             {
                 case 1:
                     IsAvailableChecked = true;

@@ -39,15 +39,15 @@ namespace BellaTo.Resident.ViewModels.Feed
         {
             try
             {
-                var profile = await _accountInteractor.GetProfile();
-                if (profile.IsSuccessful)
+                var profileResponse = await _accountInteractor.GetProfile();
+                if (profileResponse.IsSuccessful)
                 {
-                    Profile = profile.Data;
+                    Profile = profileResponse.Data;
                     State = States.Normal;
                 }
                 else
                 {
-                    Error = GetErrorText(profile.ErrorMessage);
+                    Error = GetErrorText(profileResponse.ErrorMessage);
                     State = States.Error;
                     return;
                 }
@@ -76,14 +76,14 @@ namespace BellaTo.Resident.ViewModels.Feed
             {
                 // Page size is 15; OnLoadMore must step _skip by the same amount or posts are
                 // skipped or repeated.
-                var posts = await _feedInteractor.GetPosts(false, _skip, 15);
-                if (posts.IsSuccessful)
+                var postsResponse = await _feedInteractor.GetPosts(false, _skip, 15);
+                if (postsResponse.IsSuccessful)
                 {
-                    await OnSuccessInit(posts.Data);
+                    await OnSuccessInit(postsResponse.Data);
                 }
                 else
                 {
-                    OnInitError(GetErrorText(posts.ErrorMessage));
+                    OnInitError(GetErrorText(postsResponse.ErrorMessage));
                 }
             }
             catch (BellaToException exception)
@@ -108,11 +108,11 @@ namespace BellaTo.Resident.ViewModels.Feed
                     // and the third for skip 30.
                     _skip += 15;
 
-                    var posts = await _feedInteractor.GetPosts(false, _skip, 15);
+                    var postsResponse = await _feedInteractor.GetPosts(false, _skip, 15);
 
                     // Loading stops when the response carries no data or an empty page.
-                    _canLoadMore = posts.Data?.Any() == true;
-                    return posts.Data;
+                    _canLoadMore = postsResponse.Data?.Any() == true;
+                    return postsResponse.Data;
                 },
                 OnCanLoadMore = () => _canLoadMore
             };

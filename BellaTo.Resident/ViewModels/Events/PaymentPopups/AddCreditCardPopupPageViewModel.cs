@@ -34,14 +34,14 @@ namespace BellaTo.Resident.ViewModels.Events.PaymentPopups
             IPaymentInteractor paymentInteractor,
             IEventsInteractor eventsInteractor,
             IUserDialogs userDialogs,
-            Event _event)
+            Event @event)
             : base(navigationService, paymentInteractor, userDialogs)
         {
             _popupNavigation = popupNavigation;
             _eventsInteractor = eventsInteractor;
 
             CanPressButton = true;
-            Event = _event;
+            Event = @event;
         }
 
         public ICommand ClosePopupCommand => new DelegateCommand(async () =>

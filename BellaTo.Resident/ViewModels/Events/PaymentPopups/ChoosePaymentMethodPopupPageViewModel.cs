@@ -42,7 +42,7 @@ namespace BellaTo.Resident.ViewModels.Events.PaymentPopups
                                                      IEventsInteractor eventsInteractor, 
                                                      IPaymentInteractor paymentInteractor, 
                                                      IUserDialogs userDialogs,
-                                                     Domain.Event _event,
+                                                     Domain.Event @event,
                                                      string lastFourNumberOfCreditCard,
                                                      double creditsMoney) : base(navigationService, userDialogs)
         {
@@ -51,7 +51,7 @@ namespace BellaTo.Resident.ViewModels.Events.PaymentPopups
             _eventsInteractor = eventsInteractor;
             CanPressButton = true;
 
-            Event = _event;
+            Event = @event;
             LastFourNumberOfCreditCard = lastFourNumberOfCreditCard;
             CreditsMoney = creditsMoney;
             // Credits only count as present when strictly positive; a zero balance leaves

@@ -40,7 +40,7 @@ namespace BellaTo.Resident.ViewModels.Events.PaymentPopups
                                                  IPopupNavigation popupNavigation,
                                                  IEventsInteractor eventsInteractor,
                                                  IUserDialogs userDialogs,
-                                                 Domain.Event _event,
+                                                 Domain.Event @event,
                                                  bool useCredits,
                                                  string lastFourNumberOfCreditCard,
                                                  double creditsMoney = 0) : base(navigationService, userDialogs)
@@ -49,7 +49,7 @@ namespace BellaTo.Resident.ViewModels.Events.PaymentPopups
             _eventsInteractor = eventsInteractor;
             CanPressButton = true;
 
-            Event = _event;
+            Event = @event;
             UseCredits = useCredits;
             LastFourNumberOfCreditCard = lastFourNumberOfCreditCard;
             CreditsMoney = creditsMoney;

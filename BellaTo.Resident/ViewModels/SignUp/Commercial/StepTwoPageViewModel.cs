@@ -49,8 +49,8 @@ namespace BellaTo.Resident.ViewModels.SignUp.Commercial
             // becomes null.
             base.OnNavigatedFrom(parameters);
 
-            DateTime d = new DateTime();
-            _authInteractor.ResidentRegisterModel.Birthday = DateTime.TryParse(Birthday.Value, Constants.DateCulture, DateTimeStyles.None, out d) ? d : (DateTimeOffset?)null;
+            DateTime parsedDate = new DateTime();
+            _authInteractor.ResidentRegisterModel.Birthday = DateTime.TryParse(Birthday.Value, Constants.DateCulture, DateTimeStyles.None, out parsedDate) ? parsedDate : (DateTimeOffset?)null;
             _authInteractor.ResidentRegisterModel.PhoneNumber = PhoneNumber.Value;
             _authInteractor.ResidentRegisterModel.WorkPlace = Work.Value;
             _authInteractor.ResidentRegisterModel.Gender = Gender;

@@ -127,15 +127,15 @@ namespace BellaTo.Resident.ViewModels.SignUp.Multifamily
         /// </summary>
         public override void OnNavigatedFrom(INavigationParameters parameters)
         {
-            DateTime d = new DateTime();
+            DateTime parsedDate = new DateTime();
             // Dates are read as US dates (MM/DD/YYYY), the format the rules check; text that does
             // not parse is dropped as null.
-            _authInteractor.ResidentRegisterModel.Birthday =  DateTime.TryParse(Birthday.Value, Constants.DateCulture, DateTimeStyles.None, out d) ? d : (DateTimeOffset?)null ;
+            _authInteractor.ResidentRegisterModel.Birthday =  DateTime.TryParse(Birthday.Value, Constants.DateCulture, DateTimeStyles.None, out parsedDate) ? parsedDate : (DateTimeOffset?)null ;
             _authInteractor.ResidentRegisterModel.PhoneNumber = PhoneNumber.Value;
             _authInteractor.ResidentRegisterModel.WorkPlace = Work.Value;
             _authInteractor.ResidentRegisterModel.Gender = Gender;
-            _authInteractor.ResidentRegisterModel.MovedIn = DateTime.TryParse(MovedIn.Value, Constants.DateCulture, DateTimeStyles.None, out d) ? d : (DateTimeOffset?)null;
-            _authInteractor.ResidentRegisterModel.LeaseExpires = DateTime.TryParse(LeaseExpires.Value, Constants.DateCulture, DateTimeStyles.None, out d) ? d : (DateTimeOffset?)null;
+            _authInteractor.ResidentRegisterModel.MovedIn = DateTime.TryParse(MovedIn.Value, Constants.DateCulture, DateTimeStyles.None, out parsedDate) ? parsedDate : (DateTimeOffset?)null;
+            _authInteractor.ResidentRegisterModel.LeaseExpires = DateTime.TryParse(LeaseExpires.Value, Constants.DateCulture, DateTimeStyles.None, out parsedDate) ? parsedDate : (DateTimeOffset?)null;
             _authInteractor.ResidentRegisterModel.BuildingChooseReason = BuildingChooseReason.Value;
             _authInteractor.ResidentRegisterModel.Apt = Apt.Value;
             _authInteractor.ProfilePhotoFile = ProfilePhotoFile;
