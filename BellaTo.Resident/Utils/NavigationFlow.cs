@@ -65,58 +65,57 @@ namespace BellaTo.Resident.Utils
             // uses local time and the current culture.
             AnalyticsService.LogEvent(Constants.NavigatedToEventsTab, Settings.UserId, DateTime.Now.ToString());
 
-            // Despite its name, this flag only sets animation: transitions animate on iOS and not
-            // on other platforms.
-            var useModalNavigation = Device.RuntimePlatform == Device.iOS;
+            // Transitions animate on iOS and not on other platforms.
+            var animate = Device.RuntimePlatform == Device.iOS;
 
             // selectedTab must match a tab name registered in MainTabbedPage, here the view model
             // name from nameof.
             return navigationService.NavigateAsync(new Uri(Root + $"/{nameof(MainTabbedPageViewModel)}?selectedTab={nameof(EventsPageViewModel)}", UriKind.Absolute)
-                ,animated: useModalNavigation);
+                ,animated: animate);
         }
 
         public static Task NavigateToFeedPage(this INavigationService navigationService, NavigationParameters param = null)
         {
             AnalyticsService.LogEvent(Constants.NavigatedToFeedTab, Settings.UserId, DateTime.Now.ToString());
 
-            var useModalNavigation = Device.RuntimePlatform == Device.iOS;
+            var animate = Device.RuntimePlatform == Device.iOS;
 
             return navigationService.NavigateAsync(new Uri(Root + $"/{nameof(MainTabbedPageViewModel)}?selectedTab={nameof(SocialFeedPageViewModel)}", UriKind.Absolute), param
-                , animated: useModalNavigation);
+                , animated: animate);
         }
 
         public static Task NavigateToMyBuildingPage(this INavigationService navigationService, NavigationParameters param = null)
         {
             AnalyticsService.LogEvent(Constants.NavigatedToMyBuildingTab, Settings.UserId, DateTime.Now.ToString());
 
-            var useModalNavigation = Device.RuntimePlatform == Device.iOS;
+            var animate = Device.RuntimePlatform == Device.iOS;
 
             return navigationService.NavigateAsync(new Uri(Root + $"/{nameof(MainTabbedPageViewModel)}?selectedTab={nameof(MyBuildingPageViewModel)}", UriKind.Absolute), param
-                , animated: useModalNavigation);
+                , animated: animate);
         }
 
         public static Task NavigateToServicesPage(this INavigationService navigationService, NavigationParameters param = null)
         {
-            var useModalNavigation = Device.RuntimePlatform == Device.iOS;
+            var animate = Device.RuntimePlatform == Device.iOS;
 
             return navigationService.NavigateAsync(new Uri(Root + $"/{nameof(MainTabbedPageViewModel)}?selectedTab={nameof(ConciergePageViewModel)}", UriKind.Absolute), param
-                , animated: useModalNavigation);
+                , animated: animate);
         }
 
         public static Task NavigateToAccountPage(this INavigationService navigationService, NavigationParameters param = null)
         {
-            var useModalNavigation = Device.RuntimePlatform == Device.iOS;
+            var animate = Device.RuntimePlatform == Device.iOS;
 
             return navigationService.NavigateAsync(new Uri(Root + $"/{nameof(MainTabbedPageViewModel)}?selectedTab={nameof(AccountPageViewModel)}", UriKind.Absolute), param
-                , animated: useModalNavigation);
+                , animated: animate);
         }
 
         public static Task NavigateToWelcomePage(this INavigationService navigationService)
         {
-            var useModalNavigation = Device.RuntimePlatform == Device.iOS;
+            var animate = Device.RuntimePlatform == Device.iOS;
 
-            return navigationService.NavigateAsync($"{nameof(WelcomePageViewModel)}".WithNavAndAbsoluteUri(), 
-                animated: useModalNavigation);
+            return navigationService.NavigateAsync(nameof(WelcomePageViewModel).WithNavAndAbsoluteUri(), 
+                animated: animate);
         }
 
         /// <summary>
@@ -125,13 +124,13 @@ namespace BellaTo.Resident.Utils
         /// </summary>
         public static Task NavigateToLoginPageAbsolute(this INavigationService navigationService)
         {
-            var useModalNavigation = Device.RuntimePlatform == Device.iOS;
+            var animate = Device.RuntimePlatform == Device.iOS;
 
             var path = $"{nameof(WelcomePageViewModel)}/{nameof(LoginPageViewModel)}";
 
             // The path holds "/", so WithNavAndAbsoluteUri adds both pages after the navigation
             // page.
-            return navigationService.NavigateAsync(path.WithNavAndAbsoluteUri(), animated: useModalNavigation);
+            return navigationService.NavigateAsync(path.WithNavAndAbsoluteUri(), animated: animate);
         }
 
         /// <summary>
@@ -150,9 +149,9 @@ namespace BellaTo.Resident.Utils
 
         public static Task NavigateToEmailConfirmationPage(this INavigationService navigationService, NavigationParameters param)
         {
-            var useModalNavigation = Device.RuntimePlatform == Device.iOS;
+            var animate = Device.RuntimePlatform == Device.iOS;
 
-            return navigationService.NavigateAsync(nameof(EmailConfirmationPageViewModel).WithNavAndAbsoluteUri(), param, animated: useModalNavigation);
+            return navigationService.NavigateAsync(nameof(EmailConfirmationPageViewModel).WithNavAndAbsoluteUri(), param, animated: animate);
         }
 
         /// <summary>
