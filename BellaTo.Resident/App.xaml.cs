@@ -283,12 +283,12 @@ namespace BellaTo.Resident
             {
                 Container.Resolve<IUpdateManager>().ShowPopup();
             }
-            var _authInteractor = this.Container.Resolve<IAuthInteractor>();
+            var authInteractor = this.Container.Resolve<IAuthInteractor>();
 
             // Checks only when signed in, not opened from a notification, and no survey is already
             // held in Constants.survey, so a survey found earlier is not offered again on each
             // resume.
-            if (_authInteractor.TokenExists && Constants.IsComeFromNotification == false && Constants.survey==null)
+            if (authInteractor.TokenExists && Constants.IsComeFromNotification == false && Constants.survey==null)
             {
                 Device.BeginInvokeOnMainThread(  async() =>
                 {
@@ -311,8 +311,8 @@ namespace BellaTo.Resident
             // Takes the container from the current application rather than this instance, so the
             // current app must be a PrismApplication.
             IContainerProvider container = (Prism.PrismApplicationBase.Current as PrismApplication).Container;
-            ISurveyInteractor _surveyInteractor = container.Resolve<ISurveyInteractor>();
-            var responseSurvey = await _surveyInteractor.IsAnyPendingSurveysAsync(Settings.BuildingId, Settings.UserId, SurveyType.ServiceSurvey);
+            ISurveyInteractor surveyInteractor = container.Resolve<ISurveyInteractor>();
+            var responseSurvey = await surveyInteractor.IsAnyPendingSurveysAsync(Settings.BuildingId, Settings.UserId, SurveyType.ServiceSurvey);
             // Success with an empty Id counts as no pending survey.
             if (responseSurvey.IsSuccessful && !string.IsNullOrEmpty(responseSurvey.Data.Id))
             {
@@ -322,7 +322,7 @@ namespace BellaTo.Resident
             }
             else
             {
-                var responseSurveyAcc = await _surveyInteractor.IsAnyPendingSurveysAsync(Settings.BuildingId, Settings.UserId, SurveyType.SatisfactionSurvey);
+                var responseSurveyAcc = await surveyInteractor.IsAnyPendingSurveysAsync(Settings.BuildingId, Settings.UserId, SurveyType.SatisfactionSurvey);
                 if (responseSurveyAcc.IsSuccessful && !string.IsNullOrEmpty(responseSurveyAcc.Data.Id))
                 {
                     Constants.survey = responseSurveyAcc.Data;
