@@ -69,7 +69,6 @@ namespace BellaTo.Resident.Views
 
         private async Task CreateCancelReservationPopupAsync()
         {
-            var popupNavigation = _popupNavigation;
             // Refund applies only to a paid booking whose start is more than one hour away;
             // exactly one hour or less gives no refund, e.g. starting 60 minutes from now fails
             // the check.
@@ -83,8 +82,8 @@ namespace BellaTo.Resident.Views
             }
             // The popup runs the same attend action on confirm, so the view model reads GetRefund,
             // set just above, when cancelling.
-            var confirmView = new ActionPopupView(_vm.AttendCommand, popupNavigation, "Confirm your cancellation?", "Refunds credits are given for cancellations more than 60 mins from start time. No refund credits for cancellations 60 mins or less from start time.", "Confirm", "Discard", null, null);
-            await popupNavigation.PushAsync(confirmView);
+            var confirmView = new ActionPopupView(_vm.AttendCommand, _popupNavigation, "Confirm your cancellation?", "Refunds credits are given for cancellations more than 60 mins from start time. No refund credits for cancellations 60 mins or less from start time.", "Confirm", "Discard", null, null);
+            await _popupNavigation.PushAsync(confirmView);
         }
 
         protected override void OnDisappearing()

@@ -55,32 +55,32 @@ namespace BellaTo.Resident.Views
                 // The command is assigned on every appearance, replacing any earlier one, so it
                 // stays bound to this page's popup handling; if the binding context is not yet an
                 // EventsPageViewModel, the command is not set.
-                _vm.OpenPopupCommand = new DelegateCommand<Event>(async (e) =>
+                _vm.OpenPopupCommand = new DelegateCommand<Event>(async (selectedEvent) =>
                 {
-                    await OnOpenPopup(e);
+                    await OnOpenPopup(selectedEvent);
                 });
             }
         }
 
-        async Task OnOpenPopup(Event e)
+        async Task OnOpenPopup(Event selectedEvent)
         {
             // Only a paid event the user already attends asks for confirmation; every other
             // tap goes straight to AttendCommand.
-            if(e.EventPaymentType == EventPaymentType.Paid && e.IsAttending)
+            if(selectedEvent.EventPaymentType == EventPaymentType.Paid && selectedEvent.IsAttending)
             {
-                await CreateCancelReservationPopupAsync(e);
+                await CreateCancelReservationPopupAsync(selectedEvent);
             }
             else
             {
-                _vm.AttendCommand?.Execute(e);
+                _vm.AttendCommand?.Execute(selectedEvent);
             }
         }
 
-        async Task CreateCancelReservationPopupAsync(Event e)
+        async Task CreateCancelReservationPopupAsync(Event selectedEvent)
         {
             // Refund only when the start is strictly more than an hour away and the booking was
             // paid; exactly 60 minutes before start gives no refund, matching the popup text.
-            if(e.StartTime > DateTimeOffset.Now.AddHours(1) && e.IsPaid)
+            if(selectedEvent.StartTime > DateTimeOffset.Now.AddHours(1) && selectedEvent.IsPaid)
             {
                 _vm.GetRefund = true;
             }
@@ -89,15 +89,15 @@ namespace BellaTo.Resident.Views
                 _vm.GetRefund = false;
             }
 
-            var p = new ActionPopupView(_vm.AttendCommand,
+            var confirmView = new ActionPopupView(_vm.AttendCommand,
                                         _popupNavigation,
                                         "Confirm your cancellation?", 
                                         "Refunds credits are given for cancellations more than 60 mins from start time. No refund credits for cancellations 60 mins or less from start time.", 
                                         "Confirm", 
                                         "Discard",
-                                        e);
+                                        selectedEvent);
             
-            await _popupNavigation.PushAsync(p, true);    
+            await _popupNavigation.PushAsync(confirmView, true);    
         }
 
         private void InitializeComponent()
@@ -414,7 +414,7 @@ namespace BellaTo.Resident.Views
 				// converters on EventPaymentType, so only one of the two is visible.
 				priceLayout.SetBinding(VisualElement.IsVisibleProperty, new Binding("EventPaymentType", converter: FindConverter("EventPaymentTypeToPriceVisibillityConverter")));
 
-				var label = new Label
+				var freeLabel = new Label
 				{
 					StyleId = "label",
 					FontFamily = (string)FindResource("Regular"),
@@ -422,9 +422,9 @@ namespace BellaTo.Resident.Views
 					Text = "Free",
 					TextColor = (Color)FindResource("UnselectedItemColor")
 				};
-				Grid.SetRow(label, 2);
-				Grid.SetColumn(label, 1);
-				label.SetBinding(VisualElement.IsVisibleProperty, new Binding("EventPaymentType", converter: FindConverter("InverseEventPaymentTypeToPriceVisibillityConverter")));
+				Grid.SetRow(freeLabel, 2);
+				Grid.SetColumn(freeLabel, 1);
+				freeLabel.SetBinding(VisualElement.IsVisibleProperty, new Binding("EventPaymentType", converter: FindConverter("InverseEventPaymentTypeToPriceVisibillityConverter")));
 
 				// Button
 				var loadingIndicator = new ActivityIndicator
@@ -467,7 +467,7 @@ namespace BellaTo.Resident.Views
 				attendingButton.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsLoading", converter: FindConverter("InversBooleanConverter")));
 				// The "Free" label is passed to the converter as its parameter, so the button text
 				// converter receives that label alongside IsAttending.
-				attendingButton.SetBinding(Button.TextProperty, new Binding("IsAttending", converter: FindConverter("EventIsAttendingToAttendButtonTextConverter"), converterParameter: label));
+				attendingButton.SetBinding(Button.TextProperty, new Binding("IsAttending", converter: FindConverter("EventIsAttendingToAttendButtonTextConverter"), converterParameter: freeLabel));
 				attendingButton.SetBinding(Button.TextColorProperty, new Binding("IsAttending", converter: FindConverter("EventIsAttendingToAcceptButtonTextColorConverter")));
 
 				var stackLayoutAttending = new StackLayout
@@ -508,7 +508,7 @@ namespace BellaTo.Resident.Views
 				grid.Children.Add(dateLayout);
 				grid.Children.Add(detailsLayout);
 				grid.Children.Add(priceLayout);
-				grid.Children.Add(label);
+				grid.Children.Add(freeLabel);
 				grid.Children.Add(stackLayoutAttending);
 
 				var content = new StackLayout
