@@ -25,7 +25,7 @@ namespace BellaTo.Resident.Views
             _analyticsService = analyticsService;
             InitializeComponent();
             NavigationPage.SetHasNavigationBar(this, false);
-            if (Device.RuntimePlatform != "Android")
+            if (Device.RuntimePlatform != Device.Android)
             {
                 _statusBarStyledHelper.SetLightTheme();
             }

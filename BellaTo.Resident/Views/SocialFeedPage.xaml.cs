@@ -25,7 +25,7 @@ namespace BellaTo.Resident.Views
 			_realTimeManager = (Prism.PrismApplicationBase.Current as PrismApplication).Container.Resolve<IRealTimeManager>();
 			// Loads the compiled XAML for this page.
 			InitializeComponent ();
-			listView.ItemTemplate = new DataTemplate(new ac { parentValues = new object[] { this } }.LoadDataTemplate);
+			listView.ItemTemplate = new DataTemplate(new PostTemplateLoader { parentValues = new object[] { this } }.LoadDataTemplate);
 			NavigationPage.SetHasBackButton(this, false);
 		}
 
@@ -48,7 +48,7 @@ namespace BellaTo.Resident.Views
 			await _realTimeManager.Disconnect();
 		}
 
-        private sealed partial class ac
+        private sealed partial class PostTemplateLoader
         {
             internal object[] parentValues;
 

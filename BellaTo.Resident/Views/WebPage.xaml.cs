@@ -27,12 +27,12 @@ namespace BellaTo.Resident.Views
             }
             // The subscription is added on each appearing and removed on disappearing, so the
             // handler runs only while the page is visible and is not registered twice.
-            MessagingCenter.Subscribe<WebPageViewModel, string>(this, "UrlLink", (s, e) =>
+            MessagingCenter.Subscribe<WebPageViewModel, string>(this, "UrlLink", (s, url) =>
             {
                 // Only the message payload is checked for emptiness; the address itself is read
                 // from the view model. An empty payload or HTML mode renders the stored content
                 // page instead.
-                if (!string.IsNullOrEmpty(e) && !_vm.IsContentHtml)
+                if (!string.IsNullOrEmpty(url) && !_vm.IsContentHtml)
                 {
                     webView.Source = _vm.Url;
                 }
