@@ -96,11 +96,11 @@ namespace BellaTo.Resident.ViewModels.Feed
             }
         }
 
-        protected override async Task OnSuccessInit(System.Collections.Generic.IEnumerable<Post> events)
+        protected override async Task OnSuccessInit(System.Collections.Generic.IEnumerable<Post> posts)
         {
             // A null result becomes an empty list so the collection always exists and the
             // load-more loop below can run.
-            Posts = new InfiniteScrollCollection<Domain.Model.Domain.Post>(events ?? new System.Collections.Generic.List<Domain.Model.Domain.Post>())
+            Posts = new InfiniteScrollCollection<Domain.Model.Domain.Post>(posts ?? new System.Collections.Generic.List<Domain.Model.Domain.Post>())
             {
                 OnLoadMore = async () =>
                 {

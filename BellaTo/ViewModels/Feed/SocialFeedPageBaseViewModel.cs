@@ -130,7 +130,7 @@ namespace BellaTo.ViewModels.Feed
 
         protected abstract Task Init();
 
-        protected abstract Task OnSuccessInit(IEnumerable<Post> events);
+        protected abstract Task OnSuccessInit(IEnumerable<Post> posts);
 
         protected virtual async Task OnOpenMenu(Post p)
         {
