@@ -89,7 +89,7 @@ namespace BellaTo.Resident.Views.Commercial
         }
 
         /// <summary>
-        /// This is null when the binding context is any other type. Line 43 checks for that, but
+        /// This is null when the binding context is any other type. OnBindingContextChanged checks for that, but
         /// OnChoosePhoto does not.
         /// </summary>
         private EditPessonalInfoPageBaseViewModel ViewModel => BindingContext as EditPessonalInfoPageBaseViewModel;
