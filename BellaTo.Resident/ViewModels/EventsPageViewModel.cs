@@ -145,21 +145,21 @@ namespace BellaTo.Resident.ViewModels
             }
         }
         /// <summary>
-        /// Option 1 requests events that are not full, option 2 requests full events, and any other
+        /// Available requests events that are not full, Full requests full events, and any other
         /// value requests all events.
         /// </summary>
         private void LoadEventbyFilter(int selectedOption)
         {
             switch (selectedOption)
             {
-                case 1:
+                case (int)EventFilterType.Available:
                     State = States.Loading;
                     Task.Run(async () =>
                     {
                         await Init(true, false);
                     });
                     break;
-                case 2:
+                case (int)EventFilterType.Full:
                     State = States.Loading;
                     Task.Run(async () =>
                     {

@@ -2,6 +2,7 @@ using System.Windows.Input;
 using Acr.UserDialogs;
 using Prism.Commands;
 using Prism.Navigation;
+using BellaTo.Utils.Enums;
 using BellaTo.ViewModels;
 using Xamarin.Forms;
 
@@ -82,12 +83,12 @@ namespace BellaTo.Resident.ViewModels.Events
         {
             switch (selectedOption)
             {
-                case 1:
+                case (int)EventFilterType.Available:
                     IsAvailableChecked = true;
                     IsAllChecked = false;
                     IsFullChecked = false;
                     break;
-                case 2:
+                case (int)EventFilterType.Full:
                     IsAvailableChecked = false;
                     IsAllChecked = false;
                     IsFullChecked = true;
